@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the reward widgets for coin, gold, score and two items.
+/// </summary>
+public class ArenaAwardScript : MonoBehaviour
+{
+    public GameObject CoinObj;
+    public UILabel CoinLab;
+    public GameObject GoldObj;
+    public UILabel GoldLab;
+    public GameObject ScoreObj;
+    public UILabel ScoreLab;
+    public GameObject Item0Obj;
+    public UILabel Item0Lab;
+    public ItemIconScript Item0;
+    public GameObject Item1Obj;
+    public UILabel Item1Lab;
+    public ItemIconScript Item1;
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+class CameraDef
+{
+    /// <summary>
+    /// Unity layer indices, which must lie in the range 0 to 31.
+    /// </summary>
+    public const int LAYER_UI_2D            = 8;
+    public const int LAYER_UI_2D_UP         = 9;
+    public const int LAYER_UI_2D_VIEW       = 10;
+    public const int LAYER_UI_2D_SCENE      = 29;
+    public const int LAYER_UI_2D_UP_UP      = 31;
+}

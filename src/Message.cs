@@ -1,0 +1,13 @@
+/// <summary>
+/// Handler signature used to deliver game hints.
+/// </summary>
+public delegate void OnReceiveHint(GameHint hint);
+public enum TimerType
+{
+    /// <summary>
+    /// UnKnown is -1, so a zero value defaults to Once.
+    /// </summary>
+    UnKnown = -1,
+    Once = 0,
+    Repeat,
+}

@@ -1,0 +1,24 @@
+internal class tk2dBuffNormalEvent : ITk2dAniCallback
+{
+    private BuffDisplay m_SkillBuffShow;
+
+
+    public tk2dBuffNormalEvent(BuffDisplay buffShow)
+    {
+        m_SkillBuffShow = buffShow;
+    }
+
+
+    /// <summary>
+    /// The buff display is told when its clip finishes; animation events are ignored.
+    /// </summary>
+    public void AnimationCompleted(string clipName)
+    {
+        m_SkillBuffShow.PlayCompleted();
+    }
+
+    public void AnimationEventTriggered(string clipName,
+                                        string info)
+    {
+    }
+}

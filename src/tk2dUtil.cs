@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class tk2dUtil
+{
+    public static tk2dSpriteAnimator CreateTk2dAnimator(string name, int layer)
+    {
+        // The sprite component is added before the animator so the animator has a sprite to drive.
+        GameObject obj = new GameObject(name);
+        obj.layer = layer;
+        obj.transform.localScale = Vector3.one;
+        obj.AddComponent<tk2dSprite>();
+        return obj.AddComponent<tk2dSpriteAnimator>();
+    }
+
+    public static tk2dSprite CreateTk2dSprite(string name, int layer)
+    {
+        GameObject obj = new GameObject(name);
+        obj.layer = layer;
+        return obj.AddComponent<tk2dSprite>();
+    }
+}
