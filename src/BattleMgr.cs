@@ -267,10 +267,10 @@ class BattleMgr : IUpdate
 
     public BevUnit CreateUnit(UnitProp unitProp, int figureId, UnitLeftOrRight lor)
 	{
-        // resType 0 uses the Common library; any other value uses BattleCommon.
+        // resType 0 uses the TK2D library; any other value uses SmoothMove2D.
         LibraryType libType = FigureUnitConfig.dic[figureId].resType == 0 ? 
-            LibraryType.Common : LibraryType.BattleCommon;
-        BevUnit unit = dalmetorFactory.Get().CreateAnimator<BevUnit>(unitProp.Name, (int)Layer.Terrain2, libType);
+            LibraryType.TK2D : LibraryType.SmoothMove2D;
+        BevUnit unit = dalmetorFactory.Get().CreateAnimator<BevUnit>(unitProp.Name, LayerMgr.TK_UNIT, libType);
         unit.PreInit(FigureUnitConfig.dic[figureId], unitProp, lor);
         if (unitProp is HeroProp)
         {

@@ -630,7 +630,7 @@ class BattleState : BaseState
             for (int i = 0; i < bevUnitList.Count; i++)
             {
                 // Only right-side units are killed; left-side units are the player's.
-                if (bevUnitList[i].aUnitAttribute.aUnitLOR == Logic.eUnitLOR.Left)
+                if (bevUnitList[i].aUnitAttribute.aUnitLOR == UnitLeftOrRight.Left)
                 {
                     continue;
                 }
@@ -656,7 +656,7 @@ class BattleState : BaseState
     /// <param name="demoBattleID"></param>
     public void StartBattle(int demoBattleID)
     {
-        if (App.Playback.GetMode() == PlayBackMgr.Mode.Default)
+        if (App.Playback.GetMode() == PlayBackMgr.Mode.None)
         {
             App.Playback.Play(PlayBackMgr.Mode.Record);
         }
@@ -742,7 +742,7 @@ class BattleState : BaseState
     {
         // A fresh battle with no playback mode starts recording, so the creation entry below is
         // saved for later replay.
-        if (App.Playback.GetMode() == PlayBackMgr.Mode.Default)
+        if (App.Playback.GetMode() == PlayBackMgr.Mode.None)
         {
             App.Playback.Play(PlayBackMgr.Mode.Record);
         }

@@ -135,7 +135,7 @@ class BeHit
 			
 			if (ResAniConfig.dic[m_BeHitConf.resAniIds[confIdx]].rotationZ180)
 			{
-				float az = m_TargetUnit.aUnitAttribute.aUnitOrientation == CharDefine.Orientation.LEFT ? 180 : 0;
+				float az = m_TargetUnit.aUnitAttribute.aUnitOrientation == UnitLeftOrRight.Left ? 180 : 0;
 				entity.transform.eulerAngles = new Vector3(0,az,0);
 			}
 		}
@@ -146,7 +146,7 @@ class BeHit
 	        // gives 0.5. The z factor uses scale.y.
 	        entity.transform.localScale = new Vector3(1f / m_TargetUnit.BattleUnitScale.x, 1f / m_TargetUnit.BattleUnitScale.y, 1f / m_TargetUnit.BattleUnitScale.y);
 			
-			float ay = m_TargetUnit.aUnitAttribute.aUnitOrientation == CharDefine.Orientation.LEFT ? 180 : 0;
+			float ay = m_TargetUnit.aUnitAttribute.aUnitOrientation == UnitLeftOrRight.Left ? 180 : 0;
 			entity.transform.eulerAngles = new Vector3(0,ay,0);
 			entity.transform.localPosition = offset;
 		}

@@ -222,7 +222,7 @@ internal class BevUnit : SimpleFigureUnit, IUpdate
     public void OnSkillStart(UnitSkill skill)
     {
         // Only normal skills show the skill range circle; OnSkillEnd always hides it.
-        if(skill.aSkillConf.skillType == SkillType.Normal)
+        if(skill.aSkillConf.skillType == (int)SkillType.NormalAttack)
         {
             m_UnitAttachEffect.ActiveSkillCircle(true);
         }
@@ -343,7 +343,7 @@ internal class BevUnit : SimpleFigureUnit, IUpdate
     {
         foreach (UnitSkill skill in m_UnitSkills)
         {
-            if (skill.aSkillConf.skillType == SkillType.Active)
+            if (skill.aSkillConf.skillType == (int)SkillType.ActiveSkill)
             {
                 BattleApp.aSkill.AddSkill(skill, randomValue);
             }
@@ -360,7 +360,7 @@ internal class BevUnit : SimpleFigureUnit, IUpdate
 
         foreach (UnitSkill skill in m_UnitSkills)
         {
-            if (skill.aSkillConf.skillType == SkillType.Active)
+            if (skill.aSkillConf.skillType == (int)SkillType.ActiveSkill)
             {
                 if(!UnitBrainAssist.CheckSkillIsCanTrigger(this, skill))
                 {
@@ -419,11 +419,11 @@ internal class BevUnit : SimpleFigureUnit, IUpdate
         for (int i = 0; i < m_UnitSkills.Length; i++)
         {
             OtherUtil.CheckCollectionContain(SkillConfig.dic, skillIds[i]);
-            if (SkillConfig.dic[skillIds[i]].skillType == SkillType.Passivity)
+            if (SkillConfig.dic[skillIds[i]].skillType == (int)SkillType.PassivitySkill)
             {
                 m_UnitSkills[i] = new PassivityUnitSkill(SkillConfig.dic[skillIds[i]], this);
             }
-            else if (SkillConfig.dic[skillIds[i]].skillType == SkillType.Active)
+            else if (SkillConfig.dic[skillIds[i]].skillType == (int)SkillType.ActiveSkill)
             {
                 m_UnitSkills[i] = new ActiveUnitSkill(SkillConfig.dic[skillIds[i]], this);
             }
@@ -652,7 +652,7 @@ internal class BevUnit : SimpleFigureUnit, IUpdate
         {
             if (this.aPlayingSkill != null)
             {
-                if (aPlayingSkill.aSkillConf.skillType == SkillType.Active &&
+                if (aPlayingSkill.aSkillConf.skillType == (int)SkillType.ActiveSkill &&
                 this.m_status == BevUnit.Status.Guide_Skill)
                 {
                     return;

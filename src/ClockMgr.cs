@@ -11,10 +11,9 @@ class ClockMgr
     private long _syncMs;
 
     /// <summary>
-    /// TIME_ZONE hours as 100 ns ticks. It is read once at construction, so the config must already
-    /// be loaded.
+    /// TIME_ZONE hours as 100 ns ticks, read on use: the config loads after construction.
     /// </summary>
-    private long _zoneOffset = SysConf.TIME_ZONE * 60 * 60 * 10000000L;
+    private long _zoneOffset { get { return SysConf.TIME_ZONE * 60 * 60 * 10000000L; } }
 
     public ClockMgr()
     {

@@ -153,7 +153,7 @@ public class DebugBattle : MonoBehaviour {
 					foreach (UnitSkill skill in bu.aSkills)
 					{
 						// Passive skills get no button.
-						if(skill.aSkillConf.skillType == (int)SkillType.Passive)
+						if(skill.aSkillConf.skillType == (int)SkillType.PassivitySkill)
 						{
 							continue;
 						}
@@ -162,9 +162,9 @@ public class DebugBattle : MonoBehaviour {
 						{
 							// Active skills go through the battle's trigger for the hero's props.
 							// All other types are cast directly.
-							if(skill.aSkillConf.skillType == (int)SkillType.Active)
+							if(skill.aSkillConf.skillType == (int)SkillType.ActiveSkill)
 							{
-								BattleApp.aBattle.TriggerActiveSkill(bu.aUnitAttribute.aUnitProp);
+								BattleApp.aBattle.TriggerActiveSkill(bu.aUnitAttribute.aUnitProp, null);
 							}
 							else
 							{

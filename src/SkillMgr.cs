@@ -58,7 +58,7 @@ class SkillMgr
             {
                 return;
             }
-            skill.InitRandomValue();
+            skill.InitRandomValue(null);
             skillList.Add(skill);
             // Highest priority first; index 0 is the skill that Trigger fires.
             skillList.Sort(SortByPriority);
@@ -118,7 +118,7 @@ class SkillMgr
         //trigger skill immediately
         foreach (var owner in m_unitSkillDic.Keys)
         {
-            if (owner.aUnitAttribute.aLifeState == UnitLifeState.Alive)
+            if (owner.aUnitAttribute.aLifeState == UnitLiftState.Living)
             {
                 var skillList = m_unitSkillDic[owner];
                 if (skillList.Count == 0)
@@ -147,7 +147,7 @@ class SkillMgr
                 }
                 else
                 {
-                    if (owner.UnitStatus == UnitState.Original && !owner.IsInGCD())
+                    if (owner.UnitStatus == BevUnit.Status.Normal && !owner.IsInGCD())
                     {
                         if (m_Pause)
                         {

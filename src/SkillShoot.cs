@@ -90,7 +90,7 @@ class SkillShoot : ImpUnitSkill {
 	/// point. LockTarget and Direction use the fire point as the destination.
 	/// </summary>
 	BaseBullet CreateBulletPos( BevUnit target, BulletConfig bulletConf, int idx, Vector2 offsetPos ) {                       
-		float unitDir = ( ( m_UnitSkill.aSkillOwner.aUnitAttribute.aUnitOrientation == UnitConstValue.UnitOrientation.Left ) ? -1.0f : 1.0f );
+		float unitDir = ( ( m_UnitSkill.aSkillOwner.aUnitAttribute.aUnitOrientation == UnitLeftOrRight.Left ) ? -1.0f : 1.0f );
 		Vector2 firePos = m_UnitSkill.aSkillOwner.aTrans.localToWorldMatrix.MultiplyPoint( offsetPos );
 		Vector2 destPos = Vector2.zero;
 		switch( ( TrajectoryTargetType )bulletConf.bulletTargetType ) {

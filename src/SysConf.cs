@@ -376,8 +376,8 @@ class SysConf
         {
             platformPath = Application.persistentDataPath + "/res/android";
         }
-        // On platforms outside the branches above, platformPath stays empty, so these paths become
-        // "/animation" and so on, rooted at the filesystem.
+        // Platforms outside the branches above have no persistent tree (PERSISTENT_RES_URL is empty).
+        if (platformPath == string.Empty) return;
         CreateDirectory(platformPath);
         CreateDirectory(platformPath + "/animation");
         CreateDirectory(platformPath + "/conf");
@@ -433,6 +433,8 @@ class SysDef
                     return "file:///" + Application.dataPath + "/res/ios/";
                 case RuntimePlatform.WindowsPlayer:
                     return "file:///" + Application.dataPath + "/../../res/webplayer/";
+                case RuntimePlatform.LinuxPlayer:
+                    return "file://" + Application.dataPath + "/res/";
 				default:
 					return "file:///" + Application.dataPath + "/res/";
             }

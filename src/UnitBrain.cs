@@ -389,11 +389,11 @@ class UnitBrain : IUpdate
         {
             return;
         }
-        // A skill that can't break interrupts only a moving unit. A breaking skill interrupts
+        // A skill that can't break interrupts only a unit outside a skill. A breaking skill interrupts
         // anything except an ongoing cast.
         if (ImpSkillConfig.dic[impSkillConfId].canBreak == false)
         {
-            if (m_FigureUnit.UnitStatus != BevUnit.Status.Move)
+            if (m_FigureUnit.UnitStatus != BevUnit.Status.Normal)
             {
                 return;
             }

@@ -28,7 +28,7 @@ class UnitBrainAssist
         // stays null and no targets are found.
         foreach (UnitSkill skill in figureUnit.aSkills)
         {
-            if (skill.aSkillConf.skillType == (int)SkillType.NORMAL)
+            if (skill.aSkillConf.skillType == (int)SkillType.NormalAttack)
             {
                 atkTargetConf = TargetSelectorConfig.dic[skill.aSkillConf.targetSelectorId];
             }

@@ -91,7 +91,7 @@ internal class UnitSkill : IUpdate
                 Debug.LogError("InValid impSkillID, m_SkillConf.ID:" + m_SkillConf.id);
                 continue;
             }
-            ImpUnitSkill impSkill = Factory.CreateImpSkill(this, ImpSkillConfig.dic[m_SkillConf.impSkillIds[i]], Vector2.zero);
+            ImpUnitSkill impSkill = Factory.CreateImpSkill(this, ImpSkillConfig.dic[m_SkillConf.impSkillIds[i]], Vector2.zero, null, null);
             if (impSkill == null)
             {
                 Debug.LogError("the impUnitskill is null ,ImpSkillConfig Id: " + m_SkillConf.impSkillIds[i]);

@@ -54,6 +54,11 @@ abstract class UnitProp
 		CUR_VAM_SKILL = 35,
 		
 		SKILL_COMBAT	= 36, // 技能战力系数，无实际意义，存放技能战力系数
+		DOT			= 37,	// 持续伤害（buff）
+		HOT			= 38,	// 持续治疗（buff）
+		SUFFER_HURT	= 39,	// 周期HP变化（buff）
+		HURT_LEAK_ENERGY = 40,	// 周期EP变化（buff）
+		ADD_SPEED_MOVE	= 41,	// 加速（buff）
 	}
 
 	/// <summary>

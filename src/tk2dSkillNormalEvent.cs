@@ -58,7 +58,7 @@ internal class tk2dSkillNormalEvent : ITk2dAniCallback
             m_UnitSkill.End();
 
             //need to back on idle state
-            if (m_UnitSkill.aSkillOwner.aUnitAttribute.aLifeState == UnitLiftState.Alive)
+            if (m_UnitSkill.aSkillOwner.aUnitAttribute.aLifeState == UnitLiftState.Living)
             {
                 m_UnitSkill.aSkillOwner.Play("idle");
             }
@@ -121,7 +121,7 @@ internal class tk2dSkillNormalEvent : ITk2dAniCallback
             case "revive":
                 Logger.LogMsg(info);
                 m_UnitSkill.aSkillOwner.OnTriggerSkill();
-                if (m_UnitSkill.aSkillOwner.aUnitAttribute.aUnitLOR == UnitLOR.Left)
+                if (m_UnitSkill.aSkillOwner.aUnitAttribute.aUnitLOR == UnitLeftOrRight.Left)
                 {
                     // Only units on the left side update the battle frame's hero icon on revive.
                     BattleFrame battleFrame = App.UI.GetFrame(FrameID.BATTLE_FRAME) as BattleFrame;

@@ -1,0 +1,6 @@
+public class BattleReportInfo
+{
+    public bool isLeftWin;
+    public BattleReportTeam leftTeam;
+    public BattleReportTeam rightTeam;
+}

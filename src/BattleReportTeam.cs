@@ -1,0 +1,4 @@
+public class BattleReportTeam
+{
+    public HeroWrap[] heros = new HeroWrap[0];
+}

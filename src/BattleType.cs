@@ -1,0 +1,10 @@
+public enum BattleType
+{
+    PVE,
+    PVP,
+    PVP_REPLAY,
+    PVP_ENTIRETY,
+    CAMP,
+    DemoBattle,
+    STAGE,
+}

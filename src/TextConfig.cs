@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A UI text by id.
+/// </summary>
+[Serializable]
+public class TextConfig
+{
+    public int id;
+    public string value;
+
+	//--------------------
+
+	static public Dictionary<int, TextConfig> dic = new Dictionary<int, TextConfig>();
+	static public List<TextConfig> arr = new List<TextConfig>();
+
+	//--------------------
+
+	static public void Load()
+	{
+		dic.Clear();
+		arr.Clear();
+		
+		ConfFact.ReqConf(@"TextConfig.dk", OnLoaded);
+	}
+
+	//--------------------
+	
+	static public void PostInitDic()
+	{
+		foreach (var item in arr)
+			dic.Add(item.id, item);
+	}
+
+	//--------------------
+
+	static void OnLoaded(string text)
+	{
+		try
+		{
+			string line = null;
+			string[] strs = null;
+			string[] subStrs = null;
+	
+			string[] lines = text.Split(new char[]{'\n'});
+			for (int k = 0; k < lines.Length; k++)
+			{
+				line = lines[k];
+				if (line.Length <= 0)
+					continue;
+
+				strs = DesUtil.Decrypt(line).Split(new char[]{','});
+				if (strs.Length > 0)
+				{
+					// A last column starting with "1" drops the row.
+					string tmpStr = strs[strs.Length - 1];
+					if (tmpStr.StartsWith("1"))
+						continue;
+				}
+				for (int i = 0; i < strs.Length; i ++)
+				{
+					strs[i] = strs[i].Replace("\\u2c", ",");
+				}
+
+				TextConfig data = new TextConfig();
+				data.id = Convert.ToInt32(strs[0] == string.Empty ? "0" : strs[0].Trim());
+				data.value = strs[1];
+				dic.Add(data.id, data);
+				arr.Add(data);
+			}
+			ConfFact.OnConfLoaded();
+		}
+		catch (Exception exc)
+		{
+			Logger.LogException(exc);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace tutorial
+{
+	public class BattleEnd : EventBase
+	{
+		public BattleEnd()
+			: base(EventType.BattleEnd)
+		{
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace tutorial
+{
+	public class BattleStart : EventBase
+	{
+		public BattleStart()
+			: base(EventType.BattleStart)
+		{
+		}
+	}
+}
