@@ -9,6 +9,9 @@ public static class GameStart
     /// <summary>Makes the boot scene's objects: the UI root, the tk2d cameras, the battle scene and App.</summary>
     public static void Boot(string persistentPath)
     {
+        // The data tables write numbers with '.' decimals.
+        System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         Application.persistentDataPath = persistentPath;
         Directory.CreateDirectory(persistentPath);
 
@@ -21,7 +24,8 @@ public static class GameStart
         // Inactive while its components are added, so that App's fields are set before its Awake.
         GameObject go = new GameObject("App");
         go.SetActive(false);
-        go.AddComponent<GraphicsResMgr>();
+        // The scene's shader list is art: it stays empty here.
+        go.AddComponent<GraphicsResMgr>().shaders = new Shader[0];
         App app = go.AddComponent<App>();
         app.Cameras = cameras;
         app.BattleScene = battleScene;

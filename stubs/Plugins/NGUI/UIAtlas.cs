@@ -9,10 +9,8 @@ public class UIAtlas : MonoBehaviour
 	{
 		public string name = "";
 		public Rect outer = new Rect(0f, 0f, 1f, 1f);
-		public Rect inner = new Rect(0f, 0f, 1f, 1f);
 	}
 
-	public Material spriteMaterial;
 	public List<Sprite> spriteList = new List<Sprite>();
 
 	/// <summary>The atlas entry with that name, or null.</summary>
@@ -25,8 +23,4 @@ public class UIAtlas : MonoBehaviour
 	}
 }
 
-public class UIFont : MonoBehaviour
-{
-	public UIAtlas atlas;
-	public int size = 16;
-}
+public class UIFont : MonoBehaviour { }

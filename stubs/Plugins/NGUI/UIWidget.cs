@@ -38,7 +38,6 @@ public class UIWidget : MonoBehaviour
 public class UILabel : UIWidget
 {
 	public string text = "";
-	public UIFont font;
 
 	/// <summary>Printed size in units of the font size: longest line in characters by the number of lines
 	/// (colour codes such as [ff0000] and [-] are not printed).</summary>

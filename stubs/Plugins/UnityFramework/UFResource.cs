@@ -115,10 +115,11 @@ namespace UnityFramework.Resource
 
 		private static string ReqObject(string url, Func<WWW, string, Object> build, Action<Object> callback)
 		{
+			UFResourceRunner runner = Runner;
 			Object cached;
 			if (s_Cache.TryGetValue(url, out cached) && cached)
 			{
-				Runner.StartCoroutine(Later(cached, callback));
+				runner.StartCoroutine(Later(cached, callback));
 				return (++s_ReqId).ToString();
 			}
 			List<Action<Object>> waiting;

@@ -15,8 +15,6 @@ public class tk2dSprite : MonoBehaviour
 		set { m_Collection = value; }
 	}
 
-	public int spriteId { get { return m_SpriteId; } }
-
 	public void SetSprite(int newSpriteId)
 	{
 		m_SpriteId = newSpriteId;

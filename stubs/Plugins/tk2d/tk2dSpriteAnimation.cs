@@ -101,11 +101,6 @@ public class tk2dSpriteAnimationClip
 	public float fps = 30f;
 	public WrapMode wrapMode = WrapMode.Loop;
 	public tk2dSpriteAnimationFrame[] frames = new tk2dSpriteAnimationFrame[0];
-
-	public tk2dSpriteAnimationFrame GetFrame(int frame)
-	{
-		return frames[frame];
-	}
 }
 
 public class tk2dSpriteAnimationFrame

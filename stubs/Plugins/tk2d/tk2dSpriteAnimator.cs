@@ -18,7 +18,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	private int m_Done;     // last unwrapped frame already reported
 	private bool m_Playing;
 	private bool m_Paused;
-	private int m_PlayId;   // changes whenever a new play starts or the clip stops
+	private int m_PlayId;   // changes whenever a play starts or a Once clip ends
 
 	public tk2dSpriteAnimationClip CurrentClip { get { return m_Clip; } }
 
@@ -31,8 +31,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		get { return m_Fps; }
 		set { m_Fps = value; }
 	}
-
-	public int CurrentFrame { get { return m_Clip == null ? 0 : FrameAt(m_Done < 0 ? 0 : m_Done); } }
 
 	public tk2dSpriteAnimationClip GetClipByName(string name)
 	{
@@ -63,12 +61,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		m_Done = (int)m_Time - 1;
 		m_Playing = true;
 		m_Paused = false;
-		m_PlayId++;
-	}
-
-	public void Stop()
-	{
-		m_Playing = false;
 		m_PlayId++;
 	}
 

@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Runs the game as the start does: a fresh engine, the boot scene, then frames.</summary>
+static class GameRun
+{
+    public static readonly string Assets = FindAssets();
+
+    static string FindAssets([System.Runtime.CompilerServices.CallerFilePath] string here = "")
+    {
+        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", "Assets"));
+    }
+
+    public static string NewFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    /// <summary>Ends the previous run (OnApplicationQuit closes its connection) and clears the engine.</summary>
+    public static void Fresh(string dataPath = null)
+    {
+        Player.Quit();
+        Player.Reset();
+        Application.dataPath = dataPath ?? Assets;
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+    }
+
+    public static void Boot()
+    {
+        Fresh();
+        GameStart.Boot(NewFolder());
+    }
+
+    /// <summary>Runs frames until the condition holds; fails after maxFrames.</summary>
+    public static void Until(Func<bool> done, int maxFrames = 3000)
+    {
+        for (int i = 0; i < maxFrames; i++)
+        {
+            if (done())
+                return;
+            Player.Frame();
+        }
+        Assert.True(done(), "condition not reached in " + maxFrames + " frames");
+    }
+
+    public static void BootToLogin()
+    {
+        Boot();
+        Until(() => App.State.ActivedState is LoginState && App.UI.GetActivedFrame(FrameID.LOGIN_FRAME) != null);
+        Player.RunFrames(5);
+    }
+
+    public static string Screen()
+    {
+        return UICamera.DumpScreen() + GUI.Dump();
+    }
+
+    public static void Click(string path)
+    {
+        GameObject go = UICamera.FindByPath(path);
+        Assert.True(go != null, "no object " + path);
+        UICamera.Click(go);
+        Player.Frame();
+    }
+}
