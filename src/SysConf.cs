@@ -433,8 +433,6 @@ class SysDef
                     return "file:///" + Application.dataPath + "/res/ios/";
                 case RuntimePlatform.WindowsPlayer:
                     return "file:///" + Application.dataPath + "/../../res/webplayer/";
-                case RuntimePlatform.LinuxPlayer:
-                    return "file://" + Application.dataPath + "/res/";
 				default:
 					return "file:///" + Application.dataPath + "/res/";
             }
