@@ -58,9 +58,6 @@ class BattleMgr : IUpdate
                 m_WaveCount ++;
             }
         }
-        // Starts at 1 and is then increased by the unit count, so one extra WaveResLoaded call is
-        // needed beyond one per unit resource.
-        m_WaveResCount = 1;
         InitWaveData();
     }
 
@@ -89,7 +86,9 @@ class BattleMgr : IUpdate
 		m_RightCount = 0;
 		
         // GetWaveResCount also fills m_LeftCount and m_RightCount with the living units, so the
-        // resets above must come first.
+        // resets above must come first. The count starts at 1 for every wave: InitLifeBar makes
+        // one WaveResLoaded call beyond one per unit resource.
+        m_WaveResCount = 1;
         m_WaveResCount += GetWaveResCount();
 
 		InitLeftUnit();
@@ -446,9 +445,8 @@ class BattleMgr : IUpdate
             }
         }
 
-		// Count drops as actions are popped, so only about half of the queued actions run each
-		// frame and the rest wait; actions run newest first.
-		for (int i = 0; i < m_ActionList.Count; i++)
+		// Every queued action runs, newest first; one queued by an action runs too.
+		while (m_ActionList.Count > 0)
 		{
 			Action action = m_ActionList.Pop ();
 			action.Invoke ();
@@ -502,7 +500,7 @@ class BattleMgr : IUpdate
             SwitchStateBattle(StateBattle.Win);
         }
 
-        if (m_RightCount > 0 && m_LeftCount < 0)
+        if (m_RightCount > 0 && m_LeftCount == 0)
         {
             SwitchStateBattle(StateBattle.Loss);
         }

@@ -374,9 +374,9 @@ class BattleSceneMgr
         {
             // scenes holds one mid map per wave; when it has no entry for the current wave, the
             // preload is skipped with a warning.
-            if (aSceneConf.scenes.Length <= aBattleState.CurWave)
+            if (aSceneConf.scenes.Length < aBattleState.CurWave)
             {
-                Logger.LogWarning("the PveConf scenes Length <= aBattleState CurWave   pveId:" + aBattleState.PveID);
+                Logger.LogWarning("the PveConf scenes Length < aBattleState CurWave   pveId:" + aBattleState.PveID);
                 return;
             }
             LoadBattleMap(aBattleState.PveConf.sceneId, aBattleState.CurWave);

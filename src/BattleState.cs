@@ -669,6 +669,7 @@ class BattleState : BaseState
         {
             RobotConfig robotConf = RobotConfig.dic[leftRobotConf.robots[i]];
             HeroProp robotHero = new HeroProp(robotConf.heroID);
+            robotHero.SetUID(-9600 + i);
             robotHero.Level = robotConf.level;
             robotHero.Grade = robotConf.grade;
             robotHero.Star = robotConf.star;
@@ -691,6 +692,7 @@ class BattleState : BaseState
         {
             RobotConfig robotConf = RobotConfig.dic[rightRobotConf.robots[i]];
             HeroProp robotHero = new HeroProp(robotConf.heroID);
+            robotHero.SetUID(-9500 + i);
             robotHero.Level = robotConf.level;
             robotHero.Grade = robotConf.grade;
             robotHero.Star = robotConf.star;

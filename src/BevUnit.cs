@@ -297,13 +297,13 @@ internal class BevUnit : SimpleFigureUnit, IUpdate
 
     public void UpdateEx()
     {
-        // Auto cast only applies to right side units at full rage in stage, camp and demo battles;
+        // Auto cast only applies to right side units at full rage in PVE, camp and demo battles;
         // rage is reset only when the active skill actually triggers.
         if (m_UnitAttribute.aUnitProp.CurEP >= UnitProp.MAX_EP
             && m_UnitAttribute.aUnitLOR == UnitLeftOrRight.Right
             && DebugBattle.EnemyCanCastSkill)
         {
-            if (BattleApp.aBattle.aBattleState.BattleType == BattleType.STAGE
+            if (BattleApp.aBattle.aBattleState.BattleType == BattleType.PVE
             || BattleApp.aBattle.aBattleState.BattleType == BattleType.CAMP
             || BattleApp.aBattle.aBattleState.BattleType == BattleType.DemoBattle)
             {

@@ -24,6 +24,9 @@ class Buff : IUpdate
     {
         m_ImpUnitSkill = impUnitSkill;
         m_BuffConf = buffConf;
+        // A plain buff acts on its target; the typed buffs set their own target lists.
+        m_UnitTargets = new List<BevUnit>();
+        m_UnitTargets.Add(target);
 
         if (BuffAttriFuncConfig.dic.ContainsKey(m_BuffConf.buffAttriFuncId))
         {

@@ -112,7 +112,7 @@ internal class BuffDisplay
 
     protected virtual void OnTk2dSpriteLoaded(int idx,int confIdx)
     {
-        ResLoaded(m_BuffResLoader.aTk2dAniExs[idx].aObj,confIdx);
+        ResLoaded(m_BuffResLoader.aTk2dSpriteExs[idx].aObj,confIdx);
         OnLoaded();
     }
 
@@ -157,9 +157,8 @@ internal class BuffDisplay
             entity.transform.localPosition = OtherUtil.GetUnitAnchor(m_SkillBuff.aTargetUnits[0], m_SkillBuff.aBuffConf.anchorType);
         }
 
-        // Both branches give 180, so the flip below depends only on the config's rotationZ180 flag
-        // and not on the facing.
-        var rot = ((int)m_SkillBuff.aTargetUnits[0].aUnitAttribute.aUnitOrientation == (int)UnitLeftOrRight.Left) ? 180 : 180;
+        // Turned (or mirrored, below) only for a target facing left, as bullets and effects do.
+        var rot = ((int)m_SkillBuff.aTargetUnits[0].aUnitAttribute.aUnitOrientation == (int)UnitLeftOrRight.Left) ? 180 : 0;
         // Resources that cannot be turned 180 degrees are mirrored through a negative x scale
         // instead.
         if (rot == 180 && !ResAniConfig.dic[m_SkillBuff.aBuffConf.resAniIds[confIdx]].rotationZ180)

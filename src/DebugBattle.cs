@@ -58,11 +58,10 @@ public class DebugBattle : MonoBehaviour {
 				info.SetUID(1545456L);
 				bformations.Add(info);
 
-				// An unknown PVE id returns without any message, after the formation has already
-				// been built.
+				// An unknown PVE id is logged by the catch below, so the area still ends.
 				if (PVEConfig.dic.ContainsKey(pveid) == false)
 				{
-					return;
+					throw new ArgumentException("unknown PVE id " + pveid);
 				}
 				BattleSceneMgr.LoadBattleMap(PVEConfig.dic[pveid].sceneId, 1);
 				BattleState state = App.State.SetActive(StateID.BATTLE_STATE) as BattleState;
@@ -89,8 +88,7 @@ public class DebugBattle : MonoBehaviour {
 				defenceFormations.Add(new HeroProp(heroid));
 
 				BattleState state = App.State.SetActive(StateID.BATTLE_STATE) as BattleState;
-				// The scene name is fixed, and the battle type passed is PVE.
-				state.StartBattle(attackFormations, defenceFormations, "bbg_darkforest_bridge", BattleType.PVE);
+				state.StartBattle(attackFormations, defenceFormations, "bbg_darkforest_bridge", BattleType.PVP);
 			}
 			catch (Exception e)
 			{
@@ -108,14 +106,9 @@ public class DebugBattle : MonoBehaviour {
 
 		if(GUILayout.Button("Replay"))
 		{
-			var battleState = App.State.ActivedState as BattleState;
-			if(battleState != null)
-			{
-				// The running battle is reset before the last recorded data is loaded and played
-				// back.
-				battleState.ResetBattle();
-			}
+			// Playback runs only in the battle state; entering it again ends a running battle first.
 			Queue<PlayBackEntityBase> replayData = App.Playback.GetLastReplayData();
+			App.State.SetActive(StateID.BATTLE_STATE);
 			App.Playback.InitData(replayData);
 			App.Playback.Play(PlayBackMgr.Mode.Replay);
 		}

@@ -1,6 +1,9 @@
+using System.Collections.Generic;
+using System.Linq;
+
 /// <summary>
-/// Preloads the robot figures of the first (demo) battle, DemoBattleConfig row 1, which a new
-/// account plays before reaching the hall.
+/// Preloads the robot figures and skill effects of the first (demo) battle, DemoBattleConfig row 1,
+/// which a new account plays before reaching the hall.
 /// </summary>
 class FirstBattlePrepareMgr
 {
@@ -17,8 +20,17 @@ class FirstBattlePrepareMgr
     {
         _start = true;
         DemoBattleConfig conf = DemoBattleConfig.dic[DEMO_BATTLE_ID];
-        PreLoaderMgr.LoadUnit(GetHeroIDs(conf.leftRobotTeam), UnitPropType.Hero, null);
-        PreLoaderMgr.LoadUnit(GetHeroIDs(conf.RightRobotTeam), UnitPropType.Enemy, null);
+        int[] left = GetHeroIDs(conf.leftRobotTeam);
+        int[] right = GetHeroIDs(conf.RightRobotTeam);
+        PreLoaderMgr.LoadUnit(left, UnitPropType.Hero, null);
+        PreLoaderMgr.LoadUnit(right, UnitPropType.Enemy, null);
+
+        List<UnitProp> units = new List<UnitProp>();
+        foreach (int heroID in left.Concat(right))
+        {
+            units.Add(new HeroProp(heroID));
+        }
+        PreLoaderMgr.LoadEffect(units, 0.01f, 100);
     }
 
     public bool IsAllLoaded()

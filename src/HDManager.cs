@@ -5,7 +5,7 @@ using UnityEngine;
 
 internal class HDManager : BasePlatFunc, IPlatCallBack, IPlatFuncs{ 
 
-	private const string LOGIN_URL = "http://login.game.example/gm/Plat/Hdong";
+	private static string LOGIN_URL { get { return SysConf.LOGIN_URL; } }
 	
 	private Dictionary<string,object> parameters;
     private string uid;

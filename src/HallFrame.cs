@@ -851,21 +851,16 @@ internal class HallFrame : BaseFrame
                 StringBuilder sb = new StringBuilder();
                 int sec = App.Prop.Player.RemainVigorSec % 60;
                 int min = App.Prop.Player.RemainVigorSec / 60;
-                // The result is in minutes, not seconds. It counts the points still to refill
-                // beyond the one currently counting down. With maxVigor 100, Vigor 90 and
-                // vigorTime 360 it gives 9 * 360 / 60 = 54, which shows as 00 hours and 54
-                // minutes.
-                int needSecond = (App.Prop.Player.LevelConf.maxVigor - App.Prop.Player.Vigor - 1) * SysTimeConfig.arr[0].vigorTime / 60;
-                int recoverHour = needSecond / 60;
-                needSecond = needSecond % 60;
-                sb.Append(TextConfig.dic[3182].value).AppendLine(App.Clock.LocalTime.ToString ("hh:mm:ss"));
+                // Full refill: the current countdown plus one interval for every further point.
+                int needSecond = (App.Prop.Player.LevelConf.maxVigor - App.Prop.Player.Vigor - 1) * SysTimeConfig.arr[0].vigorTime + App.Prop.Player.RemainVigorSec;
+                int recoverHour = needSecond / 3600;
+                int recoverMin = needSecond / 60 % 60;
+                sb.Append(TextConfig.dic[3182].value).AppendLine(App.Clock.LocalTime.ToString ("HH:mm:ss"));
                 sb.Append(TextConfig.dic[3183].value).AppendLine(App.Prop.Player.DailyVigor + "/" + App.Prop.Player.VIPConf.vigorCount);
                 if (App.Prop.Player.Vigor < App.Prop.Player.LevelConf.maxVigor)
                 {
                     sb.Append(TextConfig.dic[3184].value).AppendLine("00:" + min.ToString("D2") + ":" + sec.ToString("D2"));
-                    // The full-refill time combines the minutes above with the seconds of the
-                    // current countdown.
-                    sb.Append(TextConfig.dic[3185].value).AppendLine(recoverHour.ToString("D2") + ":" + needSecond.ToString("D2") + ":" + sec.ToString("D2"));
+                    sb.Append(TextConfig.dic[3185].value).AppendLine(recoverHour.ToString("D2") + ":" + recoverMin.ToString("D2") + ":" + (needSecond % 60).ToString("D2"));
                     sb.Append(TextConfig.dic[3186].value).AppendLine((SysTimeConfig.arr[0].vigorTime / 60) + TextConfig.dic[3187].value);
                 }
                 string str = sb.ToString();

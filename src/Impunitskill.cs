@@ -174,10 +174,13 @@ class ImpUnitSkill
 		}
 
 		bool isCrt = false;
-		// Negative skillProp means damage and positive means healing; the avoid buffs below zero
-		// it for the matching damage type.
+		// Negative skillProp means damage and positive means healing; a dodge, and the avoid buffs
+		// below for the matching damage type, zero it.
 		double skillProp = SkillFormula.GetDamage( this, m_UnitSkill.aSkillOwner, target, out isCrt );	//发生战斗时的伤害计算
 		double avoidDmg = 0;
+		if( isDodge ) {
+			skillProp = 0.0;
+		}
 		if( m_UnitSkill.aSkillConf.skillPropType == ( double )UnitConstValue.SkillPropType.Mag ) {//魔法
 			if( BattleApp.aBuff.CheckBuffState( target, BuffStateType.MagAvoid ) ) {
 				skillProp = 0.0;

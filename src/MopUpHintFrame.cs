@@ -36,6 +36,7 @@ class MopUpHintFrame : BaseFrame
         {
             NGUITools.Destroy(go);
         }
+        itemGoList.Clear();
 
         base.DeInit();
     }
@@ -73,6 +74,7 @@ class MopUpHintFrame : BaseFrame
         {
             NGUITools.Destroy(item);
         }
+        itemGoList.Clear();
 
         RefreshMultiple();
     }
@@ -106,7 +108,7 @@ class MopUpHintFrame : BaseFrame
             // displayed.
             if(_mopupData.Wraps[index].bonusTypes[i] == 3)
             {
-                Script.CoinLabel.text = _mopupData.Wraps[0].bonusCounts[i].ToString();
+                Script.CoinLabel.text = _mopupData.Wraps[index].bonusCounts[i].ToString();
             }
             else if(_mopupData.Wraps[index].bonusTypes[i] == 1)
             {
@@ -170,15 +172,14 @@ class MopUpHintFrame : BaseFrame
             for (int n = 0; n < _mopupData.Wraps[i].extraItemIDs.Length; ++n)
             {
                 int itemId = _mopupData.Wraps[i].extraItemIDs[n];
-                // Counts how often each extra item ID occurs across battles; for example, two
-                // battles that each drop item 7 show it once with a count of 2.
+                // Sums each extra item's counts across battles.
                 if (!extraItems.ContainsKey(itemId))
                 {
-                    extraItems.Add(itemId, 1);
+                    extraItems.Add(itemId, _mopupData.Wraps[i].extraItemCounts[n]);
                 }
                 else
                 {
-                    extraItems[itemId]++;
+                    extraItems[itemId] += _mopupData.Wraps[i].extraItemCounts[n];
                 }
             }
             NGUITools.SetActive(getObj, true);
@@ -215,9 +216,7 @@ class MopUpHintFrame : BaseFrame
 
             if (_mopupData.Wraps[index].bonusTypes[i] == 3)
             {
-                // Coins are always read from the first battle's counts, while experience comes
-                // from the battle at this index.
-                item.MultiCoinLabel.text = _mopupData.Wraps[0].bonusCounts[i].ToString();
+                item.MultiCoinLabel.text = _mopupData.Wraps[index].bonusCounts[i].ToString();
             }
             else if (_mopupData.Wraps[index].bonusTypes[i] == 1)
             {

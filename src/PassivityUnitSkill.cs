@@ -31,6 +31,9 @@ class PassivityUnitSkill : UnitSkill {
 		}
 		
 		Logger.LogMsg( "PassivityUnitSkill:" + m_SkillConf.desc );	
+		// As for a normal skill, the cooldown runs again and the use gives its attack EP anew.
+		BattleApp.aSkillTime.ResumeTime( this );
+		EPCalced = false;
 		if( m_SkillConf.skillAniName != string.Empty ) {
 			PlayAni();
 		}

@@ -203,7 +203,7 @@ class PlayBackMgr : IUpdate
                     enemyProps.Add(item.Clone() as HeroProp);
                 }
                 bState.StartBattle(myProps, enemyProps, "bbg_darkforest_bridge",
-                    battle.IsPVPReplay ? BattleType.PVP_REPLAY : BattleType.PVP_ENTIRETY
+                    battle.IsPVPReplay ? BattleType.PVP_REPLAY : BattleType.PVP
                     );
 
                 // Marks that a battle exists, so UpdateEx stops once that battle is gone.
@@ -260,7 +260,10 @@ class PlayBackMgr : IUpdate
             {
                 // The effect falls back to the source unit when the target is no longer found.
                 bevUnit = BattleApp.aBattle.GetBevUnitByUID(pbEffect.srcUID);
-                bevUnit.aUnitBrain.ReplayBeHurted(pbEffect);
+                if (bevUnit)
+                {
+                    bevUnit.aUnitBrain.ReplayBeHurted(pbEffect);
+                }
             }
         }
         else if (entity is PlayBackMove)

@@ -10,6 +10,9 @@ public class PlayerInitConfig
 {
     public int id;
     public int[] heroIDs;
+    public int coin;
+    public int gold;
+    public int vigor;
 
 	//--------------------
 
@@ -79,6 +82,9 @@ public class PlayerInitConfig
 					
 					data.heroIDs[i] = Convert.ToInt32(subStrs[i].Trim());
 				}
+				data.coin = Convert.ToInt32(strs[2] == string.Empty ? "0" : strs[2].Trim());
+				data.gold = Convert.ToInt32(strs[3] == string.Empty ? "0" : strs[3].Trim());
+				data.vigor = Convert.ToInt32(strs[4] == string.Empty ? "0" : strs[4].Trim());
 				dic.Add(data.id, data);
 				arr.Add(data);
 			}

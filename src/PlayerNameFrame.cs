@@ -13,6 +13,34 @@ internal class PlayerNameFrame : BaseFrame
     {
     }
 
+    private PlayerNameFrameNGUI Script
+    {
+        get { return FrameObj ? FrameObj.GetComponent<PlayerNameFrameNGUI>() : null; }
+    }
+
+    public override void Init()
+    {
+        if (Script)
+        {
+            Script.BtnCloseListener.onClick = (go) =>
+            {
+                App.UI.DeActive(ID);
+            };
+        }
+        base.Init();
+    }
+
+    public override void Refresh()
+    {
+        base.Refresh();
+        if (Script)
+        {
+            Script.TitleLabel.text = _giftKeyMode ? "输入礼包码" : "输入名字";
+            Script.NameInput.text = string.Empty;
+            Script.BtnCloseListener.gameObject.SetActive(!_isForce);
+        }
+    }
+
     public static void ActiveFrame(bool giftKeyMode, bool isForce)
     {
         var frame = App.UI.GetFrame(FrameID.PLAYER_NAME_FRAME) as PlayerNameFrame;

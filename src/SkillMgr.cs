@@ -194,6 +194,8 @@ class SkillMgr
 
     public void Clear()
     {
+        // Staged skills go too: their owners are destroyed with the wave.
+        m_SkillAddLaterList.Clear();
         m_SkillTmpTriggerList.Clear();
         m_unitSkillDic.Clear();
     }

@@ -21,6 +21,8 @@ class StateMgr
         Register(new HallState());
         Register(new BattleState());
         Register(new BattlePreLoadState());
+        RPCHandlers.Register();
+        HallRPCHandlers.Register();
     }
 
     public void DeInit()

@@ -153,6 +153,11 @@ class SysConf
         get { return confMap.ContainsKey("FORCE_TUTORIAL") ? bool.Parse(confMap["FORCE_TUTORIAL"]) : false; }
     }
 
+    public static string LOGIN_URL
+    {
+        get { return confMap.ContainsKey("LOGIN_URL") ? confMap["LOGIN_URL"] : "http://login.game.example/gm/Plat/Hdong"; }
+    }
+
     public static string CRASHREPORT_URL
     {
         get 

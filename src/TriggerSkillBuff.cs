@@ -18,21 +18,18 @@ class TriggerSkillBuff : SkillBuff {
 	}
 	
 	/// <summary>
-	/// Every target gets one OnHurt per entry in buffIds, and each OnHurt attaches all buffs, so
-	/// the buffs repeat buffIds.Length times. Replay check uses App.Playback rather than the
-	/// battle.
+	/// Every target gets one OnHurt, which attaches all buffs. Replay check uses App.Playback
+	/// rather than the battle.
 	/// </summary>
 	protected override void CreateBuff() {
 		if( App.Playback.GetMode() == PlayBackMgr.Mode.Replay ) {
 			return ;
 		}
-		for( int buffIdx  = 0; buffIdx < m_ImpSkillCnf.buffIds.Length; ++buffIdx ) {//targets total buff sum
-			for( int targetIdx = 0; targetIdx < m_SkillTargets.Count; ++targetIdx ) {//一个目标附加所有buff
-				if( !CheckTriggerCond( m_SkillTargets[ targetIdx ] ) ) {
-					return ;
-				}
-				OnHurt( m_SkillTargets[ targetIdx ], m_SkillTriggerPos );
+		for( int targetIdx = 0; targetIdx < m_SkillTargets.Count; ++targetIdx ) {//一个目标附加所有buff
+			if( !CheckTriggerCond( m_SkillTargets[ targetIdx ] ) ) {
+				return ;
 			}
+			OnHurt( m_SkillTargets[ targetIdx ], m_SkillTriggerPos );
 		}
 	}
 }

@@ -55,8 +55,9 @@ class UIMgr
         Regist(new BaseFrame(FrameID.EMAIL_FRAME, "EmailFrame"));
         Regist(new BaseFrame(FrameID.EQUIP_ENHANCE_FRAME, "EquipEnhanceFrame"));
         Regist(new BaseFrame(FrameID.EQUIP_EXIBITION_FRAME, "EquipExibitionFrame"));
-        Regist(new BaseFrame(FrameID.ITEM_BAG_FRAME, "ItemBagFrame"));
-        Regist(new BaseFrame(FrameID.RECHARGE_FRAME, "RechargeFrame"));
+        Regist(new ItemBagFrame());
+        Regist(new RechargeFrame());
+        Regist(new BaseFrame(FrameID.SLOADING_FRAME, "SLoadingFrame"));
         Regist(new BaseFrame(FrameID.SIGN_FRAME, "SignFrame"));
         Regist(new BaseFrame(FrameID.TREASURE_FRAME, "TreasureFrame"));
     }

@@ -69,6 +69,8 @@ class UnitBrain : IUpdate
             BattleApp.aBattle.SomeOneUnitDeadAniCompleted(m_FigureUnit);
         }
         m_FigureUnit.Resume();
+        // Forced, so that a unit killed in the middle of a skill still plays its death and is
+        // counted dead.
         m_FigureUnit.Play("dead", dalmetor.dalmetorAnimator.WrapMode.Once, (a) =>
         {
             // Revivable units skip the death rewards here; they reach DeadAniCompleteCallback only
@@ -78,7 +80,7 @@ class UnitBrain : IUpdate
 
             m_FigureUnit.aTk2dUnitNormalEvent.AnimationCompleted(a);
 
-        }, m_FigureUnit.aTk2dUnitNormalEvent.AnimationEventTriggered);
+        }, m_FigureUnit.aTk2dUnitNormalEvent.AnimationEventTriggered, true);
     }
 
     /// <summary>

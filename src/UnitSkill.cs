@@ -166,10 +166,8 @@ internal class UnitSkill : IUpdate
         }
 
         //通知skill不能触发技能效果
-        if (m_SkillConf.skillTriggerCount != 0)
-        {
-            m_tk2dEvent.ResetTriggerCount();
-        }
+        // Reset for every use: an interrupted use leaves its count behind.
+        m_tk2dEvent.ResetTriggerCount();
 
         OnTriggerSkillAni();
         // Records the value that InitRandomValue set last, so InitRandomValue should run before

@@ -14,6 +14,7 @@ public static class GameStart
         System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         Application.persistentDataPath = persistentPath;
         Directory.CreateDirectory(persistentPath);
+        PlatformSDK.Register();
 
         GameObject ui = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/UIRoot"));
         ui.name = UIMgr.ROOT_NAME;
@@ -50,7 +51,12 @@ public static class GameStart
         switch (parts[0])
         {
             case "wait":
-                Player.RunFrames(arg.Length > 0 ? int.Parse(arg) : 1);
+                // A short pause a frame lets the game server's answers arrive as the frames run.
+                for (int n = arg.Length > 0 ? int.Parse(arg) : 1; n > 0 && !Player.IsQuit; n--)
+                {
+                    Player.Frame();
+                    System.Threading.Thread.Sleep(1);
+                }
                 break;
             case "show":
                 output.Write(UICamera.DumpScreen());

@@ -65,7 +65,8 @@ namespace UnityEngine
 			catch (Exception e) { m_Error = e.InnerException?.Message ?? e.Message; }
 		}
 
-		public bool isDone => m_Task.IsCompleted && Time.frameCount > m_Frame;
+		// a request answers on the next frame: that frame waits for it (10 s at most), so runs repeat
+		public bool isDone => Time.frameCount > m_Frame && (m_Task.IsCompleted || ((IAsyncResult)m_Task).AsyncWaitHandle.WaitOne(10000));
 		public float progress => isDone ? 1 : 0;
 		public string error => isDone ? m_Error : null;
 		public byte[] bytes => isDone && m_Error == null ? m_Bytes : new byte[0];

@@ -45,6 +45,8 @@ static class GameRun
             if (done())
                 return;
             Player.Frame();
+            // Lets the game server's answers arrive between frames.
+            System.Threading.Thread.Sleep(1);
         }
         Assert.True(done(), "condition not reached in " + maxFrames + " frames");
     }

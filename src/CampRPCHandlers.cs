@@ -1,0 +1,44 @@
+using System.Linq;
+using System.Text.Json;
+
+/// <summary>
+/// Answers to the expedition's requests: the camp battle's start, and its end with what the server
+/// keeps (the camp's cleared state, the heroes' camp HP/EP, the award).
+/// </summary>
+static class CampRPCHandlers
+{
+    static readonly JsonSerializerOptions JSON_OPTIONS = new JsonSerializerOptions { IncludeFields = true };
+
+    public static void Register()
+    {
+        App.RPC.RegisterHandler("campBattleStart", OnCampBattleStart);
+        App.RPC.RegisterHandler("campBattleEnd", OnCampBattleEnd);
+    }
+
+    /// <summary>
+    /// [heros, camp]: both teams' figures load, then the battle starts.
+    /// </summary>
+    static void OnCampBattleStart(JsonElement[] args)
+    {
+        HeroWrap[] heros = args[0].Deserialize<HeroWrap[]>(JSON_OPTIONS);
+        CampTeamWrap camp = args[1].Deserialize<CampTeamWrap>(JSON_OPTIONS);
+        PreLoaderMgr.LoadUnit(heros.Select(h => h.hero_id).ToArray(), UnitPropType.Hero, null);
+        PreLoaderMgr.LoadUnit(camp.heros.Select(h => h.hero_id).ToArray(), UnitPropType.Enemy, null);
+        PreLoaderMgr.EnterBattle(() =>
+        {
+            (App.State.SetActive(StateID.BATTLE_STATE) as BattleState).StartBattle(heros, camp);
+        });
+    }
+
+    /// <summary>
+    /// [camp, heros, player]
+    /// </summary>
+    static void OnCampBattleEnd(JsonElement[] args)
+    {
+        foreach (HeroWrap hero in args[1].Deserialize<HeroWrap[]>(JSON_OPTIONS))
+        {
+            App.Prop.ParseHero(hero);
+        }
+        App.Prop.Player.ParseWrap(args[2].Deserialize<PlayerWrap>(JSON_OPTIONS));
+    }
+}
