@@ -58,7 +58,7 @@ class UIMgr
         Regist(new ItemBagFrame());
         Regist(new RechargeFrame());
         Regist(new BaseFrame(FrameID.SLOADING_FRAME, "SLoadingFrame"));
-        Regist(new BaseFrame(FrameID.SIGN_FRAME, "SignFrame"));
+        Regist(new SignFrame());
         Regist(new BaseFrame(FrameID.TREASURE_FRAME, "TreasureFrame"));
     }
 

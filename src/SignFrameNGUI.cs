@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SignFrameNGUI : MonoBehaviour
+{
+    public UIEventListener BtnCloseListener;
+}
