@@ -1,6 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
 /// <summary>
-/// Stage map of the hub: the stages of a chapter (State.Stage) or the stage groups of a mode
-/// (State.StageGroup), opened with a StageInfoData.
+/// Stage map of the hub: the chapter stages the player may enter (State.Stage), or the stage groups
+/// of a mode (State.StageGroup; Caverns of Time: the groups with a daily limit), opened with a
+/// StageInfoData. A stage shown by DisplayStageByStageId offers its fight button, which opens the team.
 /// </summary>
 internal class StageInfoFrame : BaseFrame
 {
@@ -18,9 +22,16 @@ internal class StageInfoFrame : BaseFrame
         StageGroup,
     }
 
+    private List<GameObject> _entries = new List<GameObject>();
+
     public StageInfoFrame() : base(FrameID.STAGE_INFO_FRAME, "StageInfoFrame")
     {
         PointStageId = -1;
+    }
+
+    private StageInfoFrameNGUI Script
+    {
+        get { return FrameObj ? FrameObj.GetComponent<StageInfoFrameNGUI>() : null; }
     }
 
     /// <summary>
@@ -38,6 +49,70 @@ internal class StageInfoFrame : BaseFrame
     /// </summary>
     public bool MoveToLastPage { get; set; }
 
+    #region Frame
+
+    public override void Init()
+    {
+        if (Script)
+        {
+            Script.StageTmpListener.gameObject.SetActive(false);
+            Script.GroupTmpScript.gameObject.SetActive(false);
+            Script.BtnFightListener.onClick = (go) =>
+            {
+                TeamFrame.ActiveFrameByStage(StageId);
+            };
+            Script.BtnCloseListener.onClick = (go) =>
+            {
+                PointStageId = -1;
+                Script.StageObj.SetActive(false);
+            };
+        }
+        base.Init();
+    }
+
+    public override void DeInit()
+    {
+        ClearEntries();
+        base.DeInit();
+    }
+
+    public override void Refresh()
+    {
+        base.Refresh();
+        if (!Script)
+        {
+            return;
+        }
+        // Back from a battle: the list itself, without the stage dialog.
+        if (MoveToLastPage)
+        {
+            PointStageId = -1;
+            MoveToLastPage = false;
+        }
+        ClearEntries();
+        StageInfoData data = GetUIData() as StageInfoData;
+        if (data != null && data.StageState == State.StageGroup)
+        {
+            RefreshGroups(data.StageType);
+        }
+        else
+        {
+            RefreshStages();
+        }
+        Script.StagesGrid.Reposition();
+
+        bool show = PVEConfig.dic.ContainsKey(PointStageId);
+        Script.StageObj.SetActive(show);
+        if (show)
+        {
+            PVEConfig conf = PVEConfig.dic[PointStageId];
+            Script.StageNameLabel.text = conf.name;
+            Script.StageVigorLabel.text = conf.vigorCost.ToString();
+        }
+    }
+
+    #endregion
+
     public void DisplayStageByStageId(int stageId)
     {
         StageId = stageId;
@@ -53,5 +128,76 @@ internal class StageInfoFrame : BaseFrame
         PointStageId = -1;
         MoveToLastPage = false;
         Refresh();
+    }
+
+    /// <summary>
+    /// The stages of the chapters (groups without a daily limit) whose level the player has.
+    /// </summary>
+    private void RefreshStages()
+    {
+        foreach (PVEConfig conf in PVEConfig.arr)
+        {
+            if (!PVEGroupConfig.dic.ContainsKey(conf.pveGroupID) || PVEGroupConfig.dic[conf.pveGroupID].dailyLimit > 0
+                || conf.lvRequred > App.Prop.Player.Level)
+            {
+                continue;
+            }
+            GameObject go = AddEntry(Script.StageTmpListener.gameObject, "Stage" + conf.id);
+            go.GetComponentInChildren<UILabel>().text = conf.name;
+            int stageId = conf.id;
+            go.GetComponent<UIEventListener>().onClick = (g) =>
+            {
+                DisplayStageByStageId(stageId);
+            };
+        }
+    }
+
+    /// <summary>
+    /// Caverns of Time: one PVEHintScript a group with a daily limit, opening its StageHintFrame.
+    /// </summary>
+    private void RefreshGroups(Type type)
+    {
+        if (type != Type.CavernsOfTime)
+        {
+            return;
+        }
+        foreach (PVEGroupConfig conf in PVEGroupConfig.arr)
+        {
+            if (conf.dailyLimit <= 0 || conf.pveIDs.Length == 0)
+            {
+                continue;
+            }
+            PVEHintScript hint = AddEntry(Script.GroupTmpScript.gameObject, "Group" + conf.id).GetComponent<PVEHintScript>();
+            PVEGroupProp prop = App.Prop.GetPVEGroupByID(conf.id);
+            hint.PVEGroupLab.text = conf.routeRes;
+            hint.PVELab.text = PVEConfig.dic.ContainsKey(conf.pveIDs[0]) ? PVEConfig.dic[conf.pveIDs[0]].name : string.Empty;
+            hint.DailyLab.text = (conf.dailyLimit - prop.DailyCount) + "/" + conf.dailyLimit;
+            int groupId = conf.id;
+            hint.Listener.onClick = (g) =>
+            {
+                StageHintFrame.ActiveFrame(groupId);
+            };
+        }
+    }
+
+    private GameObject AddEntry(GameObject tmp, string name)
+    {
+        GameObject go = GameObject.Instantiate(tmp) as GameObject;
+        go.name = name;
+        go.transform.parent = Script.StagesGrid.transform;
+        go.transform.localScale = Vector3.one;
+        go.SetActive(true);
+        _entries.Add(go);
+        return go;
+    }
+
+    private void ClearEntries()
+    {
+        foreach (GameObject go in _entries)
+        {
+            go.SetActive(false);
+            GameObject.Destroy(go);
+        }
+        _entries.Clear();
     }
 }

@@ -1,0 +1,136 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The hall's jobs, clicked as a player does, against the game server stand-in.</summary>
+public class HallTests : IDisposable
+{
+    readonly GameServer.Server _server;
+
+    public HallTests()
+    {
+        PlatformSDK.Account = "player1";
+        PlatformSDK.Token = null;
+        PlatformSDK.PayResult = "cancel";
+        _server = GameServer.Server.Start(0, GameRun.Assets);
+        LoginTests.LoginToHall();
+    }
+
+    public void Dispose()
+    {
+        GameRun.Fresh();
+        _server.Dispose();
+    }
+
+    PlayerWrap ServerPlayer
+    {
+        get { return _server.Accounts["player1"].Player; }
+    }
+
+    static void Shows(string text)
+    {
+        GameRun.Until(() => GameRun.Screen().Contains(text), 300);
+    }
+
+    [Fact]
+    public void BuyingVigorPaysEachTierUntilTheVipLimit()
+    {
+        int gold = App.Prop.Player.Gold;
+        int vigor = App.Prop.Player.Vigor;
+        int limit = App.Prop.Player.VIPConf.vigorCount;
+        for (int bought = 0; bought < limit; bought++)
+        {
+            GameRun.Click("TopPanel/BtnAddVigor");
+            Shows(limit - bought + "/" + limit);
+            GameRun.Click("MsgFrame/Body/BtnYes");
+            GameRun.Until(() => App.Prop.Player.DailyVigor == bought + 1);
+            gold -= PurchaseConfig.dic[bought].energyPrice;
+            vigor += App.Prop.Player.MaxVigor;
+            Assert.Equal(gold, App.Prop.Player.Gold);
+            Assert.Equal(gold, ServerPlayer.gold);
+        }
+        Assert.Contains("Gold label \"" + gold + "\"", GameRun.Screen());
+        Assert.Contains("]" + vigor + "[-]/", GameRun.Screen());
+
+        // No buys left: TextConfig 2012, then the recharge screen.
+        GameRun.Click("TopPanel/BtnAddVigor");
+        Shows(string.Format(TextConfig.dic[2012].value, limit));
+        GameRun.Click("MsgFrame/Body/BtnYes");
+        GameRun.Until(() => App.UI.GetActivedFrame(FrameID.RECHARGE_FRAME) != null, 20);
+    }
+
+    [Fact]
+    public void BuyingCoinsShowsTheRewardAndRefreshesTheHub()
+    {
+        int reward = GoldFingerConfig.dic[1].goldReward + App.Prop.Player.Level * GoldFingerConfig.dic[1].rewardLvEx;
+        int coin = App.Prop.Player.Coin;
+        GameRun.Click("TopPanel/BtnAddCoin");
+        GameRun.Click("MakeCoinFrame/Main/BtnUse");
+        GameRun.Until(() => App.Prop.Player.Coin == coin + reward);
+        Shows("Coin label \"" + (coin + reward) + "\"");
+        Assert.Equal(100 - PurchaseConfig.dic[0].goldFinger, App.Prop.Player.Gold);
+        Assert.Equal(1, ServerPlayer.dailyCoin);
+    }
+
+    [Fact]
+    public void RechargeIsNotPaidByTheBillingStandIn()
+    {
+        int gold = App.Prop.Player.Gold;
+        GameRun.Click("TopPanel/BtnRecharge");
+        GameRun.Click("RechargeFrame/0001");
+        Shows(TextConfig.dic[703].value);
+        Assert.Equal(gold, ServerPlayer.gold);
+        Assert.Null(App.UI.GetActivedFrame(FrameID.SLOADING_FRAME));
+    }
+
+    [Fact]
+    public void AShopGoodIsBoughtThenItsFragmentsAreComposed()
+    {
+        int coin = App.Prop.Player.Coin;
+        GameRun.Click("Components/PanGoblin");
+        GameRun.Click("ShopFrame/Goods/0000");
+        GameRun.Click("BuyHintFrame/Body/BtnBuy");
+        GameRun.Until(() => App.Prop.GetItemByID(4001) != null && App.Prop.GetItemByID(4001).Count == 10);
+        Assert.Equal(coin - 300, App.Prop.Player.Coin);
+        GameRun.Until(() => App.UI.GetActivedFrame(FrameID.BUY_HINT_FRAME) == null, 100);
+
+        GameRun.Click("HallFrame/BtnBack");
+        GameRun.Click("HallFrame/BtnMenu");
+        GameRun.Click("MenuBar/BtnEquip");
+        GameRun.Click("ItemBagFrame/Items/4001");
+        GameRun.Click("ComposeHintFrame/Body/BtnConfrimCompse");
+        GameRun.Until(() => App.Prop.GetItemByID(3001) != null);
+        Assert.Equal(coin - 300 - 500, App.Prop.Player.Coin);
+        Assert.Equal(1, _server.Accounts["player1"].Items[3001]);
+    }
+
+    [Fact]
+    public void ALevelGateRefusesWithItsLevel()
+    {
+        GameRun.Click("Components/PanShop");
+        Shows(TextConfig.dic[2505].value);
+        Assert.Null(App.UI.GetActivedFrame(FrameID.SHOP_FRAME));
+    }
+
+    [Fact]
+    public void PlayerInfoTurnsTheSoundOffAndSavesIt()
+    {
+        GameRun.Click("TopPanel/PlayerInfo/HeadBG");
+        Assert.Contains("LabName label \"player1\"", GameRun.Screen());
+        GameRun.Click("PlayerInfoFrame/Main/BtnSound");
+        Assert.False(App.Prop.Account.SoundOpen);
+        Assert.Contains("声音：关", GameRun.Screen());
+    }
+
+    [Fact]
+    public void TheHeroBagListsTheHeroesAndBackReturnsToTheHub()
+    {
+        GameRun.Click("HallFrame/BtnMenu");
+        GameRun.Click("MenuBar/BtnHero");
+        Assert.NotNull(App.UI.GetActivedFrame(FrameID.HERO_BAG_FRAME));
+        Assert.Contains(HeroConfig.dic[App.Prop.Heros[0].ID].name, GameRun.Screen());
+        GameRun.Click("HallFrame/BtnBack");
+        Assert.Null(App.UI.GetActivedFrame(FrameID.HERO_BAG_FRAME));
+        Assert.Empty(((HallState)App.State.GetState(StateID.HALL_STATE)).UIStack);
+    }
+}
