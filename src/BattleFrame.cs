@@ -33,11 +33,15 @@ internal class BattleFrame : BaseFrame
             {
                 Script.HeroScript[i].IconScript = App.UI.ReplaceHeroIcon(Script.HeroScript[i].IconScript);
                 int idx = i;
+                // As a full-rage enemy casts (BevUnit.UpdateEx): full EP, the battle's check, the
+                // skill, then the rage is spent.
                 Script.HeroListener[i].onClick = (go) =>
                 {
-                    if (idx < _heros.Count && BattleApp.aBattle != null && BattleApp.aBattle.CheckCanTriggerActiveSkill(_heros[idx]))
+                    if (idx < _heros.Count && _heros[idx].CurEP >= UnitProp.MAX_EP && BattleApp.aBattle != null
+                        && BattleApp.aBattle.CheckCanTriggerActiveSkill(_heros[idx]))
                     {
                         BattleApp.aBattle.TriggerActiveSkill(_heros[idx], null);
+                        _heros[idx].CurEP = 0;
                     }
                 };
             }

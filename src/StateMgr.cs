@@ -23,6 +23,7 @@ class StateMgr
         Register(new BattlePreLoadState());
         RPCHandlers.Register();
         HallRPCHandlers.Register();
+        BattleRPCHandlers.Register();
     }
 
     public void DeInit()

@@ -113,6 +113,21 @@ public class HallTests : IDisposable
     }
 
     [Fact]
+    public void AClosedShopRefusesAndTheVigorTooltipShowsWhilePressed()
+    {
+        ((HallFrame)App.UI.GetFrame(FrameID.HALL_FRAME)).OpenShop(ShopProp.ShopType.black);
+        Shows(TextConfig.dic[306].value);
+        Assert.Null(App.UI.GetActivedFrame(FrameID.SHOP_FRAME));
+
+        GameObject vigor = UICamera.FindByPath("TopPanel/VigorBG");
+        UICamera.Press(vigor, true);
+        Shows("0/" + App.Prop.Player.VIPConf.vigorCount);
+        UICamera.Press(vigor, false);
+        Player.Frame();
+        Assert.DoesNotContain("0/" + App.Prop.Player.VIPConf.vigorCount, GameRun.Screen());
+    }
+
+    [Fact]
     public void PlayerInfoTurnsTheSoundOffAndSavesIt()
     {
         GameRun.Click("TopPanel/PlayerInfo/HeadBG");
@@ -120,6 +135,20 @@ public class HallTests : IDisposable
         GameRun.Click("PlayerInfoFrame/Main/BtnSound");
         Assert.False(App.Prop.Account.SoundOpen);
         Assert.Contains("声音：关", GameRun.Screen());
+    }
+
+    [Fact]
+    public void ChangingTheIconSendsTheChosenHerosFace()
+    {
+        string face = App.Prop.Player.Icon;
+        ServerPlayer.icon = "other";
+        App.Prop.Player.Icon = "other";
+        GameRun.Click("TopPanel/PlayerInfo/HeadBG");
+        GameRun.Click("PlayerInfoFrame/Main/BtnChangeIcon");
+        GameRun.Click("SelectHeroFrame/Heros/" + face);
+        GameRun.Until(() => App.Prop.Player.Icon == face);
+        Assert.Equal(face, ServerPlayer.icon);
+        Assert.Null(App.UI.GetActivedFrame(FrameID.SELECT_HERO_FRAME));
     }
 
     [Fact]
