@@ -89,6 +89,8 @@ class PlayBackMgr : IUpdate
             return;
         }
         float battleTime = state.ElapseTime;
+        // Record and replay draw each frame's hits, crits and dodges from the same seed.
+        Random.seed = (int)battleTime + state.CurWave * 100000;
 
         // Recording only advances the clock; entities arrive through Enquene.
         if (m_mode == Mode.Record)
@@ -110,7 +112,7 @@ class PlayBackMgr : IUpdate
             {
                 // Unit entities compare the battle clock directly with Tick, and only play in
                 // their own wave while the battle clock runs.
-                if (!state.PauseTime && battleTime > entity.Tick && state.CurWave == (entity as PlayBackUnitBase).Wave)
+                if (!state.PauseTime && battleTime >= entity.Tick && state.CurWave == (entity as PlayBackUnitBase).Wave)
                 {
                     delay = false;
                 }
@@ -233,7 +235,7 @@ class PlayBackMgr : IUpdate
                 UnitSkill skill = bevUnit.GetSkill(pbSkill.SkillID);
                 // The recorded random value is applied so the skill rolls the same result as in
                 // the recording.
-                skill.InitRandomValue(pbSkill.RandomValue);
+                skill.InitRandomValue(null);
                 skill.TriggerSkillAni();
             }
         }
