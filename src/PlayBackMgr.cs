@@ -235,8 +235,7 @@ class PlayBackMgr : IUpdate
                 UnitSkill skill = bevUnit.GetSkill(pbSkill.SkillID);
                 // The recorded random value is applied so the skill rolls the same result as in
                 // the recording.
-                skill.InitRandomValue(null);
-                skill.TriggerSkillAni();
+                BattleApp.aSkillTime.Cast(skill, pbSkill.RandomValue);
             }
         }
         else if (entity is PlayBackPVPSkill)

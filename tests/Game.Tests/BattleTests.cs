@@ -1,0 +1,149 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+/// <summary>PVE battles entered from the hall's stage map, fought on the stand-ins, ended with the server.</summary>
+public class BattleTests : IDisposable
+{
+    readonly GameServer.Server _server;
+
+    public BattleTests()
+    {
+        PlatformSDK.Account = "player1";
+        PlatformSDK.Token = null;
+        _server = GameServer.Server.Start(0, GameRun.Assets);
+    }
+
+    public void Dispose()
+    {
+        GameRun.Fresh();
+        _server.Dispose();
+    }
+
+    GameServer.Account Account
+    {
+        get { return _server.Accounts["player1"]; }
+    }
+
+    static void EnterStage(int stage, params int[] heroes)
+    {
+        LoginTests.LoginToHall();
+        GameRun.Click("Components/PanBattle");
+        GameRun.Click("StageInfoFrame/Stages/Stage" + stage);
+        GameRun.Click("StageInfoFrame/Stage/BtnFight");
+        foreach (int hero in heroes)
+            GameRun.Click("TeamFrame/Heros/Hero" + hero);
+        GameRun.Click("TeamFrame/BtnStart");
+        GameRun.Until(() => BattleApp.aBattle != null && App.UI.GetActivedFrame(FrameID.BATTLE_FRAME) != null);
+        // The debug panel (LOCAL_TEST) turns auto-cast off; the battle as players get it has it on.
+        DebugBattle.AutoCastSkill = true;
+        DebugBattle.EnemyCanCastSkill = true;
+    }
+
+    class Seen
+    {
+        public int Wave, Buffs, Bullets, TapsSpent;
+        public bool HeroHurt;
+    }
+
+    /// <summary>Runs the battle until it ends, tapping each hero card whose skill is ready.</summary>
+    static Seen Fight(Func<bool> ended, bool tap)
+    {
+        Seen seen = new Seen();
+        BattleState state = (BattleState)App.State.GetState(StateID.BATTLE_STATE);
+        for (int frame = 0; frame < 6000 && !ended(); frame++)
+        {
+            Player.Frame();
+            System.Threading.Thread.Sleep(0);
+            if (BattleApp.aBattle == null)
+                continue;
+            seen.Wave = Math.Max(seen.Wave, state.CurWave);
+            foreach (BevUnit unit in BattleApp.aBattle.aBevUnitList)
+            {
+                if (!unit)
+                    continue;
+                if (unit.aBuffList != null)
+                    seen.Buffs = Math.Max(seen.Buffs, unit.aBuffList.Count);
+                UnitProp prop = unit.aUnitAttribute.aUnitProp;
+                if (prop is HeroProp && prop.CurHP < unit.aUnitAttribute.aMaxHp)
+                    seen.HeroHurt = true;
+            }
+            IList bullets = (IList)typeof(BulletMgr).GetField("m_BulletList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(BattleApp.aBullet);
+            seen.Bullets = Math.Max(seen.Bullets, bullets.Count);
+            for (int i = 0; tap && i < 5; i++)
+            {
+                GameObject ready = UICamera.FindByPath("BattleFrame/Hero" + i + "/SkillReady");
+                if (ready == null)
+                    continue;
+                UnitProp hero = state.GetPlayerHero()[i];
+                GameRun.Click("BattleFrame/Hero" + i);
+                if (hero.CurEP == 0)
+                    seen.TapsSpent++;
+            }
+        }
+        Assert.True(ended(), "the battle did not end");
+        return seen;
+    }
+
+    [Fact]
+    public void AStageIsWonAndTheServerGrantsItsBonus()
+    {
+        EnterStage(1, 0);
+        int coin = App.Prop.Player.Coin;
+        Fight(() => App.UI.GetActivedFrame(FrameID.BATTLE_WIN_FRAME) != null && App.Prop.Player.ExpTotal > 0, true);
+        // PVEConfig's bonus: its EXP count goes to the player, its coins and the monsters' drops on top.
+        Assert.Equal(PVEConfig.dic[1].bonusCounts[0], App.Prop.Player.ExpTotal);
+        Assert.Equal(Account.Player.coin, App.Prop.Player.Coin);
+        Assert.True(App.Prop.Player.Coin >= coin + PVEConfig.dic[1].bonusCounts[1]);
+        Assert.Equal(60 - PVEConfig.dic[1].vigorCost, Account.Player.vigor);
+
+        GameRun.Click("BattleWinFrame/BtnExit");
+        GameRun.Until(() => App.State.ActivedState is HallState);
+        GameRun.Until(() => GameRun.Screen().Contains("Coin label \"" + Account.Player.coin + "\""), 50);
+    }
+
+    [Fact]
+    public void TwoWavesRunWithSkillsBuffsAndBullets()
+    {
+        EnterStage(2, 0, 1);
+        Seen seen = Fight(() => App.UI.GetActivedFrame(FrameID.BATTLE_WIN_FRAME) != null && App.Prop.Player.ExpTotal > 0, true);
+        Assert.Equal(2, seen.Wave);
+        Assert.True(seen.HeroHurt);
+        Assert.True(seen.Buffs > 0);
+        Assert.True(seen.Bullets > 0);
+        // A tap on a ready card casts the active skill, which spends the hero's EP.
+        Assert.True(seen.TapsSpent > 0);
+    }
+
+    [Fact]
+    public void AWeakTeamLosesAndReturnsToTheHall()
+    {
+        EnterStage(2, 0);
+        Fight(() => UICamera.FindByPath("BattleFrame/Lose/BtnLoseExit") != null, false);
+        Assert.Equal(0, App.Prop.Player.ExpTotal);
+        GameRun.Click("BattleFrame/Lose/BtnLoseExit");
+        GameRun.Until(() => App.State.ActivedState is HallState && App.UI.GetActivedFrame(FrameID.HALL_FRAME) != null);
+    }
+
+    [Fact]
+    public void TheCavernsOfTimeRefuseByLevelAndTries()
+    {
+        // An account at level 7, where the caverns open, that has used its one try at group 303 today.
+        GameServer.Account account = GameServer.Account.Create(_server, "player1", 7);
+        account.Player.exp = LevelConfig.dic[7].expRequire;
+        account.Groups.Add(new PVEGroupWrap { groupID = 303, dailyCount = 1, lastTime = GameServer.Server.NowMillis() });
+        _server.Accounts["player1"] = account;
+        LoginTests.LoginToHall();
+
+        GameRun.Click("Components/PanCavernsoOfTime");
+        GameRun.Click("StageInfoFrame/Stages/Group301");
+        GameRun.Click("StageHintFrame/Open/DifficultyItem3");
+        GameRun.Until(() => GameRun.Screen().Contains("10级"), 20);
+        GameRun.Click("StageHintFrame/BtnBack");
+        GameRun.Click("StageInfoFrame/Stages/Group303");
+        GameRun.Click("StageHintFrame/Open/DifficultyItem1");
+        GameRun.Until(() => GameRun.Screen().Contains("次数已用完"), 20);
+        Assert.Null(App.UI.GetActivedFrame(FrameID.TEAM_FRAME));
+    }
+}
