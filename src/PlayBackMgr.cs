@@ -128,8 +128,9 @@ class PlayBackMgr : IUpdate
             else
             {
                 // Non-unit entities, such as battle creation, use this manager's own clock; Tick
-                // is in milliseconds, so 1500 plays after 1.5 s.
-                if (m_elapseTime > entity.Tick / 1000f)
+                // is in milliseconds, so 1500 plays after 1.5 s. The next wave also waits for
+                // the current one to be cleared.
+                if (m_elapseTime > entity.Tick / 1000f && (!(entity is PlayBackNextWave) || state.WaveCleared))
                 {
                     delay = false;
                 }

@@ -22,7 +22,7 @@ class TriggerSkillBuff : SkillBuff {
 	/// rather than the battle.
 	/// </summary>
 	protected override void CreateBuff() {
-		if( BattleApp.aBattle.IsRePlay() ) {
+		if( App.Playback.GetMode() == PlayBackMgr.Mode.Replay ) {
 			return ;
 		}
 		for( int targetIdx = 0; targetIdx < m_SkillTargets.Count; ++targetIdx ) {//一个目标附加所有buff

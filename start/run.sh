@@ -5,8 +5,8 @@
 set -e
 cd "$(dirname "$0")/.."
 ART=${ARTIFACTS:-/tmp/art-run}
-dotnet build start/Start.csproj --artifacts-path "$ART" -nologo -v q >&2
-dotnet build stubs/GameServer/GameServer.csproj --artifacts-path "$ART" -nologo -v q >&2
+dotnet build start/Start.csproj --artifacts-path "$ART" -nologo -v q -clp:ErrorsOnly >&2
+dotnet build stubs/GameServer/GameServer.csproj --artifacts-path "$ART" -nologo -v q -clp:ErrorsOnly >&2
 dotnet "$ART/bin/GameServer/debug/GameServer.dll" >&2 &
 SERVER=$!
 trap 'kill $SERVER 2>/dev/null' EXIT

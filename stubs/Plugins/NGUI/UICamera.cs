@@ -48,7 +48,8 @@ public class UICamera : MonoBehaviour
 
 	#region screen listing
 	/// <summary>One line per active widget or touchable object, in hierarchy order: indented path, then
-	/// label "text", sprite name, texture, input "text", slider value, and [click] for a touchable object.</summary>
+	/// label "text", sprite name (and fill), texture, input "text", slider value, a figure's clip, a floating
+	/// text, and [click] for a touchable object.</summary>
 	public static string DumpScreen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -76,13 +77,23 @@ public class UICamera : MonoBehaviour
 		{
 			if (!w.enabled || w.color.a <= 0f) continue;
 			if (w is UILabel) sb.Append(" label \"").Append(Escape(((UILabel)w).text)).Append('"');
-			else if (w is UISprite) sb.Append(" sprite ").Append(((UISprite)w).spriteName);
+			else if (w is UISprite)
+			{
+				UISprite sprite = (UISprite)w;
+				sb.Append(" sprite ").Append(sprite.spriteName);
+				if (sprite.type == UISprite.Type.Filled) sb.Append(" fill ").Append(sprite.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+			}
 			else if (w is UITexture) sb.Append(" texture");
 		}
 		UIInput input = go.GetComponent<UIInput>();
 		if (input != null) sb.Append(" input \"").Append(Escape(input.text)).Append('"');
 		UISlider slider = go.GetComponent<UISlider>();
 		if (slider != null) sb.Append(" slider ").Append(slider.sliderValue.ToString("0.##", CultureInfo.InvariantCulture));
+		// the battle layer (2D Toolkit): a figure's clip, a floating text
+		tk2dSpriteAnimator animator = go.GetComponent<tk2dSpriteAnimator>();
+		if (animator != null && animator.CurrentClip != null) sb.Append(" anim ").Append(animator.CurrentClip.name);
+		tk2dTextMesh mesh = go.GetComponent<tk2dTextMesh>();
+		if (mesh != null) sb.Append(" text \"").Append(Escape(mesh.text)).Append('"');
 		if (IsTouchable(go)) sb.Append(" [click]");
 		return sb.ToString();
 	}
