@@ -28,7 +28,7 @@ public class BattleTests : IDisposable
 
     static void EnterStage(int stage, params int[] heroes)
     {
-        LoginTests.LoginToHall();
+        GameRun.LoginToHall();
         GameRun.Click("Components/PanBattle");
         GameRun.Click("StageInfoFrame/Stages/Stage" + stage);
         GameRun.Click("StageInfoFrame/Stage/BtnFight");
@@ -134,7 +134,7 @@ public class BattleTests : IDisposable
         account.Player.exp = LevelConfig.dic[7].expRequire;
         account.Groups.Add(new PVEGroupWrap { groupID = 303, dailyCount = 1, lastTime = GameServer.Server.NowMillis() });
         _server.Accounts["player1"] = account;
-        LoginTests.LoginToHall();
+        GameRun.LoginToHall();
 
         GameRun.Click("Components/PanCavernsoOfTime");
         GameRun.Click("StageInfoFrame/Stages/Group301");

@@ -58,6 +58,21 @@ static class GameRun
         Player.RunFrames(5);
     }
 
+    public static bool HallShown()
+    {
+        return App.State.ActivedState is HallState && App.UI.GetActivedFrame(FrameID.HALL_FRAME) != null;
+    }
+
+    public static void LoginToHall()
+    {
+        BootToLogin();
+        Click("LoginFrame/BtnEnter");
+        Until(() => App.PlatMgr.platFuc.isLogined());
+        Click("LoginFrame/BtnEnter");
+        Until(HallShown);
+        Player.RunFrames(3);
+    }
+
     public static string Screen()
     {
         return UICamera.DumpScreen() + GUI.Dump();

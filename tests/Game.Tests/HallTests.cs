@@ -13,7 +13,7 @@ public class HallTests : IDisposable
         PlatformSDK.Token = null;
         PlatformSDK.PayResult = "cancel";
         _server = GameServer.Server.Start(0, GameRun.Assets);
-        LoginTests.LoginToHall();
+        GameRun.LoginToHall();
     }
 
     public void Dispose()

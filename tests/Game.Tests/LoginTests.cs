@@ -20,25 +20,10 @@ public class LoginTests : IDisposable
         _server.Dispose();
     }
 
-    static bool HallShown()
-    {
-        return App.State.ActivedState is HallState && App.UI.GetActivedFrame(FrameID.HALL_FRAME) != null;
-    }
-
-    public static void LoginToHall()
-    {
-        GameRun.BootToLogin();
-        GameRun.Click("LoginFrame/BtnEnter");
-        GameRun.Until(() => App.PlatMgr.platFuc.isLogined());
-        GameRun.Click("LoginFrame/BtnEnter");
-        GameRun.Until(HallShown);
-        Player.RunFrames(3);
-    }
-
     [Fact]
     public void EnterSignsInAndTheHallShowsTheServersPlayer()
     {
-        LoginToHall();
+        GameRun.LoginToHall();
         GameServer.Account account = _server.Accounts["player1"];
         // A new account starts from PlayerInitConfig row 0.
         Assert.Equal(PlayerInitConfig.dic[0].coin, account.Player.coin);
@@ -66,13 +51,13 @@ public class LoginTests : IDisposable
     [Fact]
     public void TheAccountSwitchReturnsToTheLoginScreen()
     {
-        LoginToHall();
+        GameRun.LoginToHall();
         PlatformSDK.SwitchAccount("player2");
         GameRun.Until(() => App.State.ActivedState is LoginState && App.UI.GetActivedFrame(FrameID.LOGIN_FRAME) != null);
         Assert.Empty(App.Prop.Heros);
         GameRun.Until(() => App.PlatMgr.platFuc.isLogined());
         GameRun.Click("LoginFrame/BtnEnter");
-        GameRun.Until(HallShown);
+        GameRun.Until(GameRun.HallShown);
         Player.RunFrames(3);
         Assert.Contains("PlayerName label \"player2\"", GameRun.Screen());
     }
@@ -80,7 +65,7 @@ public class LoginTests : IDisposable
     [Fact]
     public void ADroppedConnectionReconnectsThenAsks()
     {
-        LoginToHall();
+        GameRun.LoginToHall();
         _server.Dispose();
         // The first drop reconnects at once; that fails too, and the second drop asks (TextConfig 2502).
         GameRun.Until(() => GameRun.Screen().Contains(TextConfig.dic[2502].value.Split('\n')[0]), 2000);
@@ -89,7 +74,7 @@ public class LoginTests : IDisposable
             GameRun.Click("MsgFrame/Body/BtnOk");
             GameRun.Until(() => again.Accounts.ContainsKey("player1"));
             GameRun.Until(() => !GameRun.Screen().Contains("MsgFrame"));
-            Assert.True(HallShown());
+            Assert.True(GameRun.HallShown());
         }
     }
 }
