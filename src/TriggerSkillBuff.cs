@@ -18,11 +18,10 @@ class TriggerSkillBuff : SkillBuff {
 	}
 	
 	/// <summary>
-	/// Every target gets one OnHurt, which attaches all buffs. Replay check uses App.Playback
-	/// rather than the battle.
+	/// Every target gets one OnHurt, which attaches all buffs.
 	/// </summary>
 	protected override void CreateBuff() {
-		if( App.Playback.GetMode() == PlayBackMgr.Mode.Replay ) {
+		if( BattleApp.aBattle.IsRePlay() ) {
 			return ;
 		}
 		for( int targetIdx = 0; targetIdx < m_SkillTargets.Count; ++targetIdx ) {//一个目标附加所有buff
