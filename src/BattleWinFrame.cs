@@ -48,9 +48,8 @@ internal class BattleWinFrame : BaseFrame
 
     private void MergeItemGotten()
     {        
-        // Same-ID entries fold into the first one, whose Count is raised in place, so that
-        // ItemProp inside BattleState.ItemsGotten is changed too; calling this twice on the same
-        // list would double its count.
+        // Same-ID entries fold into a copy of the first one, so BattleState.ItemsGotten stays as it
+        // is and a second Refresh gives the same counts.
         Dictionary<int, ItemProp> dic = new Dictionary<int, ItemProp>();
         for (int i = 0; i < BattleState.ItemsGotten.Count; ++i)
         {
@@ -61,7 +60,7 @@ internal class BattleWinFrame : BaseFrame
             }
             else
             {
-                dic.Add(item.ID, item);
+                dic.Add(item.ID, new ItemProp(item.ID, item.Count));
             }
         }
 
