@@ -35,6 +35,7 @@ static class CampRPCHandlers
     /// </summary>
     static void OnCampBattleEnd(JsonElement[] args)
     {
+        App.Prop.ParseCampTeam(args[0].Deserialize<CampTeamWrap>(JSON_OPTIONS));
         foreach (HeroWrap hero in args[1].Deserialize<HeroWrap[]>(JSON_OPTIONS))
         {
             App.Prop.ParseHero(hero);

@@ -13,6 +13,7 @@ class PropMgr
     private Dictionary<int, ItemProp> _items = new Dictionary<int, ItemProp>();
     private Dictionary<ShopProp.ShopType, ShopProp> _shops = new Dictionary<ShopProp.ShopType, ShopProp>();
     private Dictionary<int, PVEGroupProp> _pveGroups = new Dictionary<int, PVEGroupProp>();
+    private List<CampTeamProp> _campTeams = new List<CampTeamProp>();
     private Queue<HeroProp> _newHeros = new Queue<HeroProp>();
     private Dictionary<int, int> _itemMixTargetDic;
     #endregion
@@ -28,6 +29,13 @@ class PropMgr
     public List<HeroProp> Heros
     {
         get { return _heros; }
+    }
+    /// <summary>
+    /// The expedition's camps in the server's order.
+    /// </summary>
+    public List<CampTeamProp> CampTeams
+    {
+        get { return _campTeams; }
     }
     /// <summary>
     /// Fragment item id → the item it combines into, built once from ItemConfig (mixRequreIDs[0] of the target).
@@ -209,6 +217,26 @@ class PropMgr
         }
     }
     #endregion
+    #region camp
+    public CampTeamProp GetCampTeamByID(int campID)
+    {
+        return _campTeams.Find(camp => camp.ID == campID);
+    }
+
+    /// <summary>
+    /// Adds the camp, or refreshes the one with the same id.
+    /// </summary>
+    public void ParseCampTeam(CampTeamWrap wrap)
+    {
+        CampTeamProp camp = GetCampTeamByID(wrap.campID);
+        if (camp == null)
+        {
+            camp = new CampTeamProp();
+            _campTeams.Add(camp);
+        }
+        camp.ParseWrap(wrap);
+    }
+    #endregion
 
     public void Clear()
     {
@@ -217,6 +245,7 @@ class PropMgr
         _items.Clear();
         _shops.Clear();
         _pveGroups.Clear();
+        _campTeams.Clear();
         _newHeros.Clear();
     }
 }

@@ -29,7 +29,8 @@ static class RPCHandlers
     }
 
     /// <summary>
-    /// The account's state: account, player, heroes, item ids and counts, shops, stage groups.
+    /// The account's state: account, player, heroes, item ids and counts, shops, stage groups; the
+    /// camps come last.
     /// </summary>
     static void ParseAccount(JsonElement[] args)
     {
@@ -52,6 +53,10 @@ static class RPCHandlers
         foreach (PVEGroupWrap group in Arg<PVEGroupWrap[]>(args[6]))
         {
             App.Prop.ParsePVEGroup(group);
+        }
+        foreach (CampTeamWrap camp in Arg<CampTeamWrap[]>(args[args.Length - 1]))
+        {
+            App.Prop.ParseCampTeam(camp);
         }
     }
 

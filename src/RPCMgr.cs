@@ -209,6 +209,11 @@ class RPCMgr
             _rpc.Send("pveBattleWin", pveID, winStar);
         }
 
+        public void campBattleStart(int campID, long[] heroUIDs)
+        {
+            _rpc.Send("campBattleStart", campID, heroUIDs);
+        }
+
         public void campBattleEnd(int campID, bool isWin, long[] leftUIDs, double[] leftHPRates, double[] leftEPRates, long[] rightUIDs, double[] rightHPRates, double[] rightEPRates)
         {
             _rpc.Send("campBattleEnd", campID, isWin, leftUIDs, leftHPRates, leftEPRates, rightUIDs, rightHPRates, rightEPRates);

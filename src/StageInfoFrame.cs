@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Stage map of the hub: the chapter stages the player may enter (State.Stage), or the stage groups
-/// of a mode (State.StageGroup; Caverns of Time: the groups with a daily limit), opened with a
-/// StageInfoData. A stage shown by DisplayStageByStageId offers its fight button, which opens the team.
+/// of a mode (State.StageGroup; Caverns of Time: the groups with a daily limit; Expedition: the
+/// camps), opened with a StageInfoData. A stage shown by DisplayStageByStageId offers its fight button, which opens the team.
 /// </summary>
 internal class StageInfoFrame : BaseFrame
 {
@@ -157,6 +157,10 @@ internal class StageInfoFrame : BaseFrame
     /// </summary>
     private void RefreshGroups(Type type)
     {
+        if (type == Type.Expedition)
+        {
+            RefreshCamps();
+        }
         if (type != Type.CavernsOfTime)
         {
             return;
@@ -176,6 +180,34 @@ internal class StageInfoFrame : BaseFrame
             hint.Listener.onClick = (g) =>
             {
                 StageHintFrame.ActiveFrame(groupId);
+            };
+        }
+    }
+
+    /// <summary>
+    /// Expedition: one entry a camp, its name and cleared state. An open camp (the first, or one
+    /// after a cleared camp) shows its preview, a locked one its box.
+    /// </summary>
+    private void RefreshCamps()
+    {
+        List<CampTeamProp> camps = App.Prop.CampTeams;
+        for (int i = 0; i < camps.Count; i++)
+        {
+            CampTeamProp camp = camps[i];
+            GameObject go = AddEntry(Script.StageTmpListener.gameObject, "Camp" + camp.ID);
+            go.GetComponentInChildren<UILabel>().text = camp.Name + (camp.Cleared ? " 已通关" : string.Empty);
+            int index = i;
+            bool open = i == 0 || camps[i - 1].Cleared;
+            go.GetComponent<UIEventListener>().onClick = (g) =>
+            {
+                if (open)
+                {
+                    CampHintFrame.ActiveFrame(camp);
+                }
+                else
+                {
+                    CampHintFrame.ActiveFrame(index, camp);
+                }
             };
         }
     }

@@ -24,6 +24,7 @@ class StateMgr
         RPCHandlers.Register();
         HallRPCHandlers.Register();
         BattleRPCHandlers.Register();
+        CampRPCHandlers.Register();
     }
 
     public void DeInit()

@@ -116,10 +116,17 @@ internal class TeamFrame : BaseFrame
 
     /// <summary>
     /// The stage's map and both teams' figures load, the team leaves the hub stack keeping them
-    /// (ClickBack(true)), then the battle starts.
+    /// (ClickBack(true)), then the battle starts. A camp asks the server, whose answer starts it.
     /// </summary>
     private void StartBattle()
     {
+        if (_campID >= 0 && _selected.Count > 0)
+        {
+            App.RPC.Remote.campBattleStart(_campID, _selected.ConvertAll(hero => hero.UID).ToArray());
+            HallFrame.ClickBack(true);
+            App.UI.Active(FrameID.CONNECTING_FRAME);
+            return;
+        }
         if (_selected.Count == 0 || !PVEConfig.dic.ContainsKey(_pveID))
         {
             return;

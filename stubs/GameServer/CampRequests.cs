@@ -17,11 +17,12 @@ namespace GameServer
 			{
 				int campID = Tables.Int(conf[0]);
 				int[] robots = Tables.Ints(server.Tables.Row("ArenaRobotConfig", 10 + campID)[1]);
+				string[] leader = server.Tables.Row("HeroConfig", Tables.Int(server.Tables.Row("RobotConfig", robots[0])[1]));
 				return new CampTeamWrap
 				{
 					campID = campID,
-					name = server.Tables.Row("HeroConfig", Tables.Int(server.Tables.Row("RobotConfig", robots[0])[1]))[1],
-					icon = "",
+					name = leader[1],
+					icon = server.Tables.Row("FigureUnitConfig", Tables.Int(leader[7]))[3],
 					awardIDs = new[] { 3 },   // PlayerProp.AwardType coins
 					awardCounts = new[] { 100 * campID },
 					heros = robots.Select((robotID, i) => Robot(server, robotID, -(campID * 100 + i + 1))).ToArray(),

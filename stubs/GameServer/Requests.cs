@@ -20,22 +20,24 @@ namespace GameServer
 		// a TextConfig id (int) or a text
 		void Error(object textOrID) => m_Session.Send("error", textOrID);
 
-		// (uid, version, os, isPlat, platName, channel, 5 extras): the account, its state, and whether its first battle is due
+		// (uid, version, os, isPlat, platName, channel, 5 extras): the account, its state, whether its first battle is due, its camps
 		public void playerAuth(JsonElement[] a)
 		{
 			string uid = a[0].GetString();
 			if (string.IsNullOrEmpty(uid)) { Error("no uid"); return; }
 			m_Session.Account = S.FindOrCreate(uid);
-			Answer("playerAuth", A.State().Append(A.FirstBattle).ToArray());
+			Answer("playerAuth", A.State().Append(A.FirstBattle).Append(Camps(S, A).ToArray()).ToArray());
+			// the first battle is played once: the next sign-in goes to the hall
+			A.FirstBattle = false;
 		}
 
-		// (account, isAttach): the session resumes; an account this server has not kept (restarted) starts anew
+		// (account, isAttach): the session resumes (its state and camps); an account this server has not kept (restarted) starts anew
 		public void playerReconnect(JsonElement[] a)
 		{
 			string name = a[0].GetString();
 			if (string.IsNullOrEmpty(name)) { Error("no account"); return; }
 			m_Session.Account = S.FindOrCreate(name);
-			Answer("playerReconnect", A.State());
+			Answer("playerReconnect", A.State().Append(Camps(S, A).ToArray()).ToArray());
 		}
 
 		// the server's UTC milliseconds
