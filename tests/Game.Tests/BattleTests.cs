@@ -131,7 +131,7 @@ public class BattleTests : IDisposable
     {
         // An account at level 7, where the caverns open, that has used its one try at group 303 today.
         GameServer.Account account = GameServer.Account.Create(_server, "player1", 7);
-        account.Player.exp = LevelConfig.dic[7].expRequire;
+        account.Player.exp = GameServer.Tables.Int(_server.Tables.Row("LevelConfig", 7)[1]);
         account.Groups.Add(new PVEGroupWrap { groupID = 303, dailyCount = 1, lastTime = GameServer.Server.NowMillis() });
         _server.Accounts["player1"] = account;
         GameRun.LoginToHall();

@@ -78,6 +78,36 @@ public class OtherBattleTests : IDisposable
         Assert.False(_server.Accounts["player1"].FirstBattle);
     }
 
+    [Fact]
+    public void AWonExpeditionLeavesTheCampCleared()
+    {
+        // An account at level 9, where the expedition opens.
+        GameServer.Account account = GameServer.Account.Create(_server, "player1", 9);
+        account.Player.exp = GameServer.Tables.Int(_server.Tables.Row("LevelConfig", 9)[1]);
+        _server.Accounts["player1"] = account;
+        GameRun.LoginToHall();
+        GameRun.Click("Components/PanHeroTRWF");
+        GameRun.Click("StageInfoFrame/Stages/Camp1");
+        GameRun.Click("CampHintFrame/Open/BtnPlay");
+        GameRun.Click("TeamFrame/Heros/Hero0");
+        GameRun.Click("TeamFrame/Heros/Hero1");
+        GameRun.Click("TeamFrame/BtnStart");
+        GameRun.Until(() => BattleApp.aBattle != null && App.State.ActivedState is BattleState);
+        Assert.Equal(BattleType.CAMP, Battle.BattleType);
+        DebugBattle.AutoCastSkill = true;
+        DebugBattle.EnemyCanCastSkill = true;
+        FightToEnd(Won);
+
+        // campBattleEnd: the server keeps the camp cleared and the heroes' camp HP.
+        CampTeamWrap camp = GameServer.Requests.Camps(_server, account)[0];
+        GameRun.Until(() => camp.cleared && App.Prop.GetCampTeamByID(1).Cleared);
+        Assert.True(account.Heros.All(h => h.campHP < 1 || h.campEP > 0));
+        GameRun.Click("BattleWinFrame/BtnExit");
+        GameRun.Until(() => GameRun.Screen().Contains("StageInfoFrame/Stages/Camp1"));
+        GameRun.Click("StageInfoFrame/Stages/Camp1");
+        Assert.Null(UICamera.FindByPath("CampHintFrame/Open/BtnPlay"));
+    }
+
     [Theory]
     [InlineData(false, true)]
     [InlineData(true, false)]
