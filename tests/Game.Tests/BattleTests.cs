@@ -127,7 +127,7 @@ public class BattleTests : IDisposable
     }
 
     [Fact]
-    public void TheCavernsOfTimeRefuseByLevelAndTries()
+    public void TheCavernsOfTimeRefuseByLevelAndTriesAndLeadToABattle()
     {
         // An account at level 7, where the caverns open, that has used its one try at group 303 today.
         GameServer.Account account = GameServer.Account.Create(_server, "player1", 7);
@@ -145,5 +145,15 @@ public class BattleTests : IDisposable
         GameRun.Click("StageHintFrame/Open/DifficultyItem1");
         GameRun.Until(() => GameRun.Screen().Contains("次数已用完"), 20);
         Assert.Null(App.UI.GetActivedFrame(FrameID.TEAM_FRAME));
+
+        // A difficulty the player may enter shows its stage, whose fight leads to the battle.
+        GameRun.Click("StageHintFrame/BtnBack");
+        GameRun.Click("StageInfoFrame/Stages/Group301");
+        GameRun.Click("StageHintFrame/Open/DifficultyItem1");
+        GameRun.Click("StageInfoFrame/Stage/BtnFight");
+        GameRun.Click("TeamFrame/Heros/Hero0");
+        GameRun.Click("TeamFrame/BtnStart");
+        GameRun.Until(() => BattleApp.aBattle != null && App.State.ActivedState is BattleState);
+        Assert.Equal(301, ((BattleState)App.State.ActivedState).PveID);
     }
 }
