@@ -106,9 +106,14 @@ public class DebugBattle : MonoBehaviour {
 
 		if(GUILayout.Button("Replay"))
 		{
-			// Playback runs only in the battle state; entering it again ends a running battle first.
+			var battleState = App.State.ActivedState as BattleState;
+			if(battleState != null)
+			{
+				// The running battle is reset before the last recorded data is loaded and played
+				// back.
+				battleState.ResetBattle();
+			}
 			Queue<PlayBackEntityBase> replayData = App.Playback.GetLastReplayData();
-			App.State.SetActive(StateID.BATTLE_STATE);
 			App.Playback.InitData(replayData);
 			App.Playback.Play(PlayBackMgr.Mode.Replay);
 		}

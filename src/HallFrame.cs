@@ -855,7 +855,7 @@ internal class HallFrame : BaseFrame
                 int needSecond = (App.Prop.Player.LevelConf.maxVigor - App.Prop.Player.Vigor - 1) * SysTimeConfig.arr[0].vigorTime + App.Prop.Player.RemainVigorSec;
                 int recoverHour = needSecond / 3600;
                 int recoverMin = needSecond / 60 % 60;
-                sb.Append(TextConfig.dic[3182].value).AppendLine(App.Clock.LocalTime.ToString ("HH:mm:ss"));
+                sb.Append(TextConfig.dic[3182].value).AppendLine(App.Clock.LocalTime.ToString ("hh:mm:ss"));
                 sb.Append(TextConfig.dic[3183].value).AppendLine(App.Prop.Player.DailyVigor + "/" + App.Prop.Player.VIPConf.vigorCount);
                 if (App.Prop.Player.Vigor < App.Prop.Player.LevelConf.maxVigor)
                 {

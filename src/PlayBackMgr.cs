@@ -89,8 +89,6 @@ class PlayBackMgr : IUpdate
             return;
         }
         float battleTime = state.ElapseTime;
-        // Record and replay draw each frame's hits, crits and dodges from the same seed.
-        Random.seed = (int)battleTime + state.CurWave * 100000;
 
         // Recording only advances the clock; entities arrive through Enquene.
         if (m_mode == Mode.Record)
@@ -236,7 +234,8 @@ class PlayBackMgr : IUpdate
                 UnitSkill skill = bevUnit.GetSkill(pbSkill.SkillID);
                 // The recorded random value is applied so the skill rolls the same result as in
                 // the recording.
-                BattleApp.aSkillTime.Cast(skill, pbSkill.RandomValue);
+                skill.InitRandomValue(pbSkill.RandomValue);
+                skill.TriggerSkillAni();
             }
         }
         else if (entity is PlayBackPVPSkill)

@@ -15,6 +15,7 @@ namespace GameServer
 		public List<ShopWrap> Shops = new List<ShopWrap>();
 		public List<PVEGroupWrap> Groups = new List<PVEGroupWrap>();
 		public bool FirstBattle;   // the first (demo) battle is still due
+		public DateTime Day;       // the game day the daily counts belong to
 
 		/// <summary>A new account: PlayerInitConfig row 0 (heroIDs, coin, gold, vigor), level 1, the first hero's face as icon.</summary>
 		public static Account Create(Server server, string name, long uid)

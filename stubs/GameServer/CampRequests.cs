@@ -10,21 +10,21 @@ namespace GameServer
 	{
 		static readonly ConditionalWeakTable<Account, List<CampTeamWrap>> s_Camps = new ConditionalWeakTable<Account, List<CampTeamWrap>>();
 
-		/// <summary>An account's camps, one per CampConfig row; camp N's team is the robots of ArenaRobotConfig row 10 + N, at full HP.</summary>
+		/// <summary>An account's camps, one per CampConfig row: its team (an ArenaRobotConfig row of robots, at full HP) and its award, from the row's server columns.</summary>
 		public static List<CampTeamWrap> Camps(Server server, Account account)
 		{
 			return s_Camps.GetValue(account, acc => server.Tables.Rows("CampConfig").Select(conf =>
 			{
 				int campID = Tables.Int(conf[0]);
-				int[] robots = Tables.Ints(server.Tables.Row("ArenaRobotConfig", 10 + campID)[1]);
+				int[] robots = Tables.Ints(server.Tables.Row("ArenaRobotConfig", Tables.Int(conf[2]))[1]);
 				string[] leader = server.Tables.Row("HeroConfig", Tables.Int(server.Tables.Row("RobotConfig", robots[0])[1]));
 				return new CampTeamWrap
 				{
 					campID = campID,
 					name = leader[1],
 					icon = server.Tables.Row("FigureUnitConfig", Tables.Int(leader[7]))[3],
-					awardIDs = new[] { 3 },   // PlayerProp.AwardType coins
-					awardCounts = new[] { 100 * campID },
+					awardIDs = Tables.Ints(conf[3]),
+					awardCounts = Tables.Ints(conf[4]),
 					heros = robots.Select((robotID, i) => Robot(server, robotID, -(campID * 100 + i + 1))).ToArray(),
 				};
 			}).ToList());

@@ -36,6 +36,7 @@ namespace GameServer
 		[NeedAccount]
 		public void buyEnergy(JsonElement[] a)
 		{
+			RollDay();
 			PlayerWrap p = A.Player;
 			int price = Tables.Int(Purchase(p.dailyVigor)[1]);
 			if (p.dailyVigor >= Tables.Int(VIP[1])) { Error(string.Format(Text(2012), p.dailyVigor)); return; }
@@ -55,6 +56,7 @@ namespace GameServer
 		[NeedAccount]
 		public void buyCoin(JsonElement[] a)
 		{
+			RollDay();
 			PlayerWrap p = A.Player;
 			int price = Tables.Int(Purchase(p.dailyCoin)[2]);
 			if (p.dailyCoin >= Tables.Int(VIP[2])) { Error("今日点金次数已用完"); return; }
