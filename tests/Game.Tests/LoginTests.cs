@@ -38,6 +38,15 @@ public class LoginTests : IDisposable
     }
 
     [Fact]
+    public void TheClockTakesTheServersTime()
+    {
+        GameRun.LoginToHall();
+        // Before the sync the clock reads the machine's time as zone time (TIME_ZONE hours off);
+        // the server's UTC milliseconds after sign-in set it.
+        GameRun.Until(() => Math.Abs(App.Clock.LocalUTCMillis - GameServer.Server.NowMillis()) < 2000, 100);
+    }
+
+    [Fact]
     public void ARefusedTokenShowsTheLoginFailure()
     {
         PlatformSDK.Token = "forged";
