@@ -5,8 +5,6 @@ using System.Text.Json;
 /// </summary>
 static class BattleRPCHandlers
 {
-    static readonly JsonSerializerOptions JSON_OPTIONS = new JsonSerializerOptions { IncludeFields = true };
-
     public static void Register()
     {
         App.RPC.RegisterHandler("pveBattleWin", OnPveBattleWin);
@@ -20,11 +18,11 @@ static class BattleRPCHandlers
     static void OnPveBattleWin(JsonElement[] args)
     {
         BattleState state = App.State.GetState(StateID.BATTLE_STATE) as BattleState;
-        PlayerWrap player = args[0].Deserialize<PlayerWrap>(JSON_OPTIONS);
+        PlayerWrap player = args[0].Deserialize<PlayerWrap>(RPCMgr.JSON_OPTIONS);
         state.CoinGotten = player.coin - App.Prop.Player.Coin;
         App.Prop.Player.ParseWrap(player);
-        int[] itemIDs = args[1].Deserialize<int[]>(JSON_OPTIONS);
-        int[] itemCounts = args[2].Deserialize<int[]>(JSON_OPTIONS);
+        int[] itemIDs = args[1].Deserialize<int[]>(RPCMgr.JSON_OPTIONS);
+        int[] itemCounts = args[2].Deserialize<int[]>(RPCMgr.JSON_OPTIONS);
         for (int i = 0; i < itemIDs.Length; i++)
         {
             ItemProp had = App.Prop.GetItemByID(itemIDs[i]);
@@ -33,7 +31,7 @@ static class BattleRPCHandlers
         }
         if (args[3].ValueKind == JsonValueKind.Object)
         {
-            App.Prop.ParsePVEGroup(args[3].Deserialize<PVEGroupWrap>(JSON_OPTIONS));
+            App.Prop.ParsePVEGroup(args[3].Deserialize<PVEGroupWrap>(RPCMgr.JSON_OPTIONS));
         }
         BattleFrame frame = App.UI.GetActivedFrame(FrameID.BATTLE_FRAME) as BattleFrame;
         if (frame != null)

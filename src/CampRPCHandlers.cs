@@ -7,8 +7,6 @@ using System.Text.Json;
 /// </summary>
 static class CampRPCHandlers
 {
-    static readonly JsonSerializerOptions JSON_OPTIONS = new JsonSerializerOptions { IncludeFields = true };
-
     public static void Register()
     {
         App.RPC.RegisterHandler("campBattleStart", OnCampBattleStart);
@@ -20,8 +18,8 @@ static class CampRPCHandlers
     /// </summary>
     static void OnCampBattleStart(JsonElement[] args)
     {
-        HeroWrap[] heros = args[0].Deserialize<HeroWrap[]>(JSON_OPTIONS);
-        CampTeamWrap camp = args[1].Deserialize<CampTeamWrap>(JSON_OPTIONS);
+        HeroWrap[] heros = args[0].Deserialize<HeroWrap[]>(RPCMgr.JSON_OPTIONS);
+        CampTeamWrap camp = args[1].Deserialize<CampTeamWrap>(RPCMgr.JSON_OPTIONS);
         PreLoaderMgr.LoadUnit(heros.Select(h => h.hero_id).ToArray(), UnitPropType.Hero, null);
         PreLoaderMgr.LoadUnit(camp.heros.Select(h => h.hero_id).ToArray(), UnitPropType.Enemy, null);
         PreLoaderMgr.EnterBattle(() =>
@@ -35,11 +33,11 @@ static class CampRPCHandlers
     /// </summary>
     static void OnCampBattleEnd(JsonElement[] args)
     {
-        App.Prop.ParseCampTeam(args[0].Deserialize<CampTeamWrap>(JSON_OPTIONS));
-        foreach (HeroWrap hero in args[1].Deserialize<HeroWrap[]>(JSON_OPTIONS))
+        App.Prop.ParseCampTeam(args[0].Deserialize<CampTeamWrap>(RPCMgr.JSON_OPTIONS));
+        foreach (HeroWrap hero in args[1].Deserialize<HeroWrap[]>(RPCMgr.JSON_OPTIONS))
         {
             App.Prop.ParseHero(hero);
         }
-        App.Prop.Player.ParseWrap(args[2].Deserialize<PlayerWrap>(JSON_OPTIONS));
+        App.Prop.Player.ParseWrap(args[2].Deserialize<PlayerWrap>(RPCMgr.JSON_OPTIONS));
     }
 }

@@ -6,8 +6,6 @@ using System.Text.Json;
 /// </summary>
 static class HallRPCHandlers
 {
-    static readonly JsonSerializerOptions JSON_OPTIONS = new JsonSerializerOptions { IncludeFields = true };
-
     public static void Register()
     {
         App.RPC.RegisterHandler("buyEnergy", OnBuyEnergy);
@@ -40,7 +38,7 @@ static class HallRPCHandlers
     static void OnBuyShopItem(JsonElement[] args)
     {
         ParsePlayer(args[0]);
-        App.Prop.ParseShop(args[1].Deserialize<ShopWrap>(JSON_OPTIONS));
+        App.Prop.ParseShop(args[1].Deserialize<ShopWrap>(RPCMgr.JSON_OPTIONS));
         App.Prop.SetItemCount(args[2].GetInt32(), args[3].GetInt32());
         App.UI.DeActive(FrameID.BUY_HINT_FRAME);
         RefreshActived(FrameID.SHOP_FRAME);
@@ -70,7 +68,7 @@ static class HallRPCHandlers
 
     static void ParsePlayer(JsonElement player)
     {
-        App.Prop.Player.ParseWrap(player.Deserialize<PlayerWrap>(JSON_OPTIONS));
+        App.Prop.Player.ParseWrap(player.Deserialize<PlayerWrap>(RPCMgr.JSON_OPTIONS));
         RefreshActived(FrameID.HALL_FRAME);
     }
 

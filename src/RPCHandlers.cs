@@ -6,8 +6,6 @@ using System.Text.Json;
 /// </summary>
 static class RPCHandlers
 {
-    static readonly JsonSerializerOptions JSON_OPTIONS = new JsonSerializerOptions { IncludeFields = true };
-
     public static void Register()
     {
         App.RPC.RegisterHandler("error", OnError);
@@ -18,7 +16,7 @@ static class RPCHandlers
 
     static T Arg<T>(JsonElement arg)
     {
-        return arg.Deserialize<T>(JSON_OPTIONS);
+        return arg.Deserialize<T>(RPCMgr.JSON_OPTIONS);
     }
 
     static void OnError(JsonElement[] args)

@@ -21,7 +21,10 @@ class RPCMgr
         public string Error;
     }
 
-    static readonly JsonSerializerOptions JSON_OPTIONS = new JsonSerializerOptions { IncludeFields = true };
+    /// <summary>
+    /// Wraps travel as JSON objects with their field names; the answers' handlers read them with this too.
+    /// </summary>
+    public static readonly JsonSerializerOptions JSON_OPTIONS = new JsonSerializerOptions { IncludeFields = true };
 
     public Action OnConnected;
     public Action OnDisConnected;
