@@ -4,23 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>PVE battles entered from the hall's stage map, fought on the stand-ins, ended with the server.</summary>
-public class BattleTests : IDisposable
+public class BattleTests : WithServer
 {
-    readonly GameServer.Server _server;
-
-    public BattleTests()
-    {
-        PlatformSDK.Account = "player1";
-        PlatformSDK.Token = null;
-        _server = GameServer.Server.Start(0, GameRun.Assets);
-    }
-
-    public void Dispose()
-    {
-        GameRun.Fresh();
-        _server.Dispose();
-    }
-
     GameServer.Account Account
     {
         get { return _server.Accounts["player1"]; }

@@ -86,3 +86,23 @@ static class GameRun
         Player.Frame();
     }
 }
+
+/// <summary>A test with the game server stand-in on its own port, and the platform SDK stand-in at its defaults.</summary>
+public abstract class WithServer : IDisposable
+{
+    protected readonly GameServer.Server _server;
+
+    protected WithServer()
+    {
+        PlatformSDK.Account = "player1";
+        PlatformSDK.Token = null;
+        PlatformSDK.PayResult = "cancel";
+        _server = GameServer.Server.Start(0, GameRun.Assets);
+    }
+
+    public void Dispose()
+    {
+        GameRun.Fresh();
+        _server.Dispose();
+    }
+}

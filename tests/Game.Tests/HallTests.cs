@@ -3,23 +3,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The hall's jobs, clicked as a player does, against the game server stand-in.</summary>
-public class HallTests : IDisposable
+public class HallTests : WithServer
 {
-    readonly GameServer.Server _server;
-
     public HallTests()
     {
-        PlatformSDK.Account = "player1";
-        PlatformSDK.Token = null;
-        PlatformSDK.PayResult = "cancel";
-        _server = GameServer.Server.Start(0, GameRun.Assets);
         GameRun.LoginToHall();
-    }
-
-    public void Dispose()
-    {
-        GameRun.Fresh();
-        _server.Dispose();
     }
 
     PlayerWrap ServerPlayer

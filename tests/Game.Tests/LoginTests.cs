@@ -3,23 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Sign-in, the game server and the hall, as a player reaches them from the login screen.</summary>
-public class LoginTests : IDisposable
+public class LoginTests : WithServer
 {
-    readonly GameServer.Server _server;
-
-    public LoginTests()
-    {
-        PlatformSDK.Account = "player1";
-        PlatformSDK.Token = null;
-        _server = GameServer.Server.Start(0, GameRun.Assets);
-    }
-
-    public void Dispose()
-    {
-        GameRun.Fresh();
-        _server.Dispose();
-    }
-
     [Fact]
     public void EnterSignsInAndTheHallShowsTheServersPlayer()
     {

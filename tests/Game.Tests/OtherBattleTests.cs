@@ -5,23 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The first battle, report playback, record and replay, sweep results and the debug panel.</summary>
-public class OtherBattleTests : IDisposable
+public class OtherBattleTests : WithServer
 {
-    readonly GameServer.Server _server;
-
-    public OtherBattleTests()
-    {
-        PlatformSDK.Account = "player1";
-        PlatformSDK.Token = null;
-        _server = GameServer.Server.Start(0, GameRun.Assets);
-    }
-
-    public void Dispose()
-    {
-        GameRun.Fresh();
-        _server.Dispose();
-    }
-
     static BattleState Battle
     {
         get { return (BattleState)App.State.GetState(StateID.BATTLE_STATE); }
