@@ -1,5 +1,5 @@
 // The start: does the engine's part of the boot scene (the objects it would hold), then runs frames
-// driven by typed commands, one a line (wait, show, click, type, gui, quit).
+// driven by typed commands, one a line (wait, show, click, press, release, type, gui, switch, quit).
 using System;
 using System.IO;
 using UnityEngine;
@@ -63,11 +63,20 @@ public static class GameStart
                 output.Write(GUI.Dump());
                 break;
             case "click":
+            case "press":
+            case "release":
                 GameObject target = UICamera.FindByPath(arg);
                 if (target == null)
                     output.WriteLine("no object " + arg);
-                else
+                else if (parts[0] == "click")
                     UICamera.Click(target);
+                else
+                    UICamera.Press(target, parts[0] == "press");
+                Player.Frame();
+                break;
+            case "switch":
+                // The platform's account manager (its toolbar) switches the SDK to another account.
+                PlatformSDK.SwitchAccount(arg);
                 Player.Frame();
                 break;
             case "type":

@@ -1,13 +1,14 @@
 #!/bin/bash
 # Starts the game server stand-in (with the login check) in the background, runs the game reading
 # commands from stdin, and stops the server at the end.
-# Usage: start/run.sh [persistent-dir]     (ARTIFACTS=<dir> to build elsewhere, default /tmp/art-run)
+# Usage: start/run.sh [persistent-dir [server options]]     (ARTIFACTS=<dir> to build elsewhere, default /tmp/art-run)
+# The server options (--first-battle, --level N) go to the game server stand-in.
 set -e
 cd "$(dirname "$0")/.."
 ART=${ARTIFACTS:-/tmp/art-run}
 dotnet build start/Start.csproj --artifacts-path "$ART" -nologo -v q -clp:ErrorsOnly >&2
 dotnet build stubs/GameServer/GameServer.csproj --artifacts-path "$ART" -nologo -v q -clp:ErrorsOnly >&2
-dotnet "$ART/bin/GameServer/debug/GameServer.dll" >&2 &
+dotnet "$ART/bin/GameServer/debug/GameServer.dll" "${@:2}" >&2 &
 SERVER=$!
 trap 'kill $SERVER 2>/dev/null' EXIT
 echo "server stand-in pid $SERVER" >&2

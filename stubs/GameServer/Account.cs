@@ -17,7 +17,7 @@ namespace GameServer
 		public bool FirstBattle;   // the first (demo) battle is still due
 		public DateTime Day;       // the game day the daily counts belong to
 
-		/// <summary>A new account: PlayerInitConfig row 0 (heroIDs, coin, gold, vigor), level 1, the first hero's face as icon.</summary>
+		/// <summary>A new account: PlayerInitConfig row 0 (heroIDs, coin, gold, vigor), the server's start level, the first hero's face as icon.</summary>
 		public static Account Create(Server server, string name, long uid)
 		{
 			string[] init = server.Tables.Row("PlayerInitConfig", 0);
@@ -26,6 +26,7 @@ namespace GameServer
 			account.Player = new PlayerWrap
 			{
 				name = name,
+				exp = Tables.Int(server.Tables.Row("LevelConfig", server.StartLevel)[1]),
 				icon = heroIDs.Length > 0 ? server.Tables.Row("FigureUnitConfig", Tables.Int(server.Tables.Row("HeroConfig", heroIDs[0])[7]))[3] : "",
 				coin = Tables.Int(init[2]),
 				gold = Tables.Int(init[3]),

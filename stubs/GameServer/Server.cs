@@ -22,6 +22,8 @@ namespace GameServer
 		public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
 		// whether a new account must play the first (demo) battle before the hall
 		public bool FirstBattle;
+		// the level a new account starts at (with that level's exp from LevelConfig)
+		public int StartLevel = 1;
 
 		readonly TcpListener m_Listener;
 		readonly List<Session> m_Sessions = new List<Session>();
@@ -91,9 +93,11 @@ namespace GameServer
 
 		static int Main(string[] args)
 		{
-			// [port] [--first-battle]: new accounts play the first (demo) battle before the hall
-			using Server server = Start(args.Length > 0 && args[0] != "--first-battle" ? int.Parse(args[0]) : 0);
+			// [port] [--first-battle] [--level N]: new accounts play the first (demo) battle before the hall, start at level N
+			using Server server = Start(args.Length > 0 && !args[0].StartsWith("--") ? int.Parse(args[0]) : 0);
 			server.FirstBattle = args.Contains("--first-battle");
+			int level = Array.IndexOf(args, "--level");
+			if (level >= 0) server.StartLevel = int.Parse(args[level + 1]);
 			Console.WriteLine("GameServer: 127.0.0.1:" + server.Port + ", login check http://127.0.0.1:" + server.Login.Port + "/");
 			Thread.Sleep(Timeout.Infinite);
 			return 0;
