@@ -1,19 +1,42 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json;
 
 /// <summary>
-/// Answers to the PVE battle's requests: a won stage's bonus, then the result screen.
+/// Answers to the PVE battle's requests: the stage's start with its drops, a won stage's bonus,
+/// then the result screen.
 /// </summary>
 static class BattleRPCHandlers
 {
     public static void Register()
     {
+        App.RPC.RegisterHandler("pveBattleStart", OnPveBattleStart);
         App.RPC.RegisterHandler("pveBattleWin", OnPveBattleWin);
     }
 
     /// <summary>
+    /// [pveID, hero uids, bonus]: the stage's map and both teams' figures load, then the battle
+    /// starts, its monsters carrying the drops the server decided.
+    /// </summary>
+    static void OnPveBattleStart(JsonElement[] args)
+    {
+        int pveID = args[0].GetInt32();
+        long[] uids = args[1].Deserialize<long[]>(RPCMgr.JSON_OPTIONS);
+        BattleBonusWrap bonus = args[2].Deserialize<BattleBonusWrap>(RPCMgr.JSON_OPTIONS);
+        List<HeroProp> heros = uids.Select(uid => App.Prop.GetHeroByUID(uid)).ToList();
+        BattleSceneMgr.LoadBattleMap(PVEConfig.dic[pveID].sceneId, 1);
+        PreLoaderMgr.LoadOwnUnit(uids, null);
+        PreLoaderMgr.LoadEnemyUnit(pveID, 1, null);
+        PreLoaderMgr.EnterBattle(() =>
+        {
+            (App.State.SetActive(StateID.BATTLE_STATE) as BattleState).StartBattle(pveID, heros, bonus);
+        });
+    }
+
+    /// <summary>
     /// [player, item ids, item counts held, stage group or null]: the coins and items got go to the
-    /// battle's result, the player is updated (BattleWinFrame reads its EXP with the bonus in), then
-    /// the result screen opens.
+    /// battle's result (less the drops the dead monsters listed there), the player is updated
+    /// (BattleWinFrame reads its EXP with the bonus in), then the result screen opens.
     /// </summary>
     static void OnPveBattleWin(JsonElement[] args)
     {
@@ -26,7 +49,8 @@ static class BattleRPCHandlers
         for (int i = 0; i < itemIDs.Length; i++)
         {
             ItemProp had = App.Prop.GetItemByID(itemIDs[i]);
-            state.ItemsGotten.Add(new ItemProp(itemIDs[i], itemCounts[i] - (had != null ? had.Count : 0)));
+            int id = itemIDs[i], dropped = state.ItemsGotten.Where(item => item.ID == id).Sum(item => item.Count);
+            state.ItemsGotten.Add(new ItemProp(id, itemCounts[i] - (had != null ? had.Count : 0) - dropped));
             App.Prop.SetItemCount(itemIDs[i], itemCounts[i]);
         }
         if (args[3].ValueKind == JsonValueKind.Object)

@@ -211,8 +211,8 @@ class BattleSceneMgr
         uiSprite.transform.localPosition = pos;
 
 
-        // Only PVE maps scroll in layers; other battle types move just the mid sprite.
-        if (aBattleState.BattleType == BattleType.PVE)
+        // Only stage maps scroll in layers; other battles move just the mid sprite.
+        if (aBattleState.PveConf != null)
         {
             // set scene bg//
             float[] spds = GetPveSceneBgsSpd(aBattleState.PveConf, aBattleState.CurWave - 1);
@@ -396,7 +396,8 @@ class BattleSceneMgr
                 sceneId = 103;
                 break;
             case BattleType.PVE:
-                sceneId = aBattleState.PveConf.sceneId;
+                // The debug panel's hero battle is PVE without a stage; it takes the PVP scene.
+                sceneId = aBattleState.PveConf != null ? aBattleState.PveConf.sceneId : 103;
                 wave = aBattleState.CurWave;
                 break;
             case BattleType.CAMP:

@@ -453,7 +453,11 @@ class BattleState : BaseState
             }
             
             AudioMgr.PlaySE("battle_cheer");
-            App.RPC.Remote.pveBattleWin(_pveID, WinStar);
+            // A replay shows the battle again and earns nothing.
+            if (App.Playback.GetMode() != PlayBackMgr.Mode.Replay)
+            {
+                App.RPC.Remote.pveBattleWin(_pveID, WinStar);
+            }
         }
         else if (m_battleType == BattleType.PVP || m_battleType == BattleType.PVP_REPLAY)
         {

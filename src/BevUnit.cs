@@ -298,10 +298,11 @@ internal class BevUnit : SimpleFigureUnit, IUpdate
     public void UpdateEx()
     {
         // Auto cast only applies to right side units at full rage in PVE, camp and demo battles;
-        // rage is reset only when the active skill actually triggers.
+        // rage is reset only when the active skill actually triggers. A replay casts the recorded
+        // skills instead, as SkillCoolingTimeMgr does.
         if (m_UnitAttribute.aUnitProp.CurEP >= UnitProp.MAX_EP
             && m_UnitAttribute.aUnitLOR == UnitLeftOrRight.Right
-            && DebugBattle.EnemyCanCastSkill)
+            && DebugBattle.EnemyCanCastSkill && App.Playback.GetMode() != PlayBackMgr.Mode.Replay)
         {
             if (BattleApp.aBattle.aBattleState.BattleType == BattleType.PVE
             || BattleApp.aBattle.aBattleState.BattleType == BattleType.CAMP

@@ -13,12 +13,14 @@ internal class CallUnitSkill : ImpUnitSkill
 		// pos is local to the owner; it is converted to world space before the call.
 		Vector2 vector = m_UnitSkill.aSkillOwner.aTrans.localToWorldMatrix.MultiplyPoint(pos);
 		UnitAttribute aUnitAttribute = m_UnitSkill.aSkillOwner.aUnitAttribute;
-		// A uid of 0 means none has been assigned yet. Once set, it is reused, so repeated
-		// triggers of this skill refer to the same summoned unit id.
-		if (m_UnitSkill.aCalledUnitUid == 0L)
+		// A uid of 0 means none has been given (a PVP report gives it). Each summon then gets its
+		// own from its summoner's uid and the battle's unit count, the same in a replay, so the
+		// recorded actions find it.
+		long uid = m_UnitSkill.aCalledUnitUid;
+		if (uid == 0L)
 		{
-			m_UnitSkill.aCalledUnitUid = Random.Range(0, 2147483647);
+			uid = m_UnitSkill.aSkillOwner.UID * 1000 - BattleApp.aBattle.aBevUnitList.Count;
 		}
-		BattleApp.aBattle.CallUnit(aUnitAttribute.aUnitProp, m_ImpSkillCnf.callUnitFigureId, aUnitAttribute.aUnitLOR, vector, m_UnitSkill.aCalledUnitUid);
+		BattleApp.aBattle.CallUnit(aUnitAttribute.aUnitProp, m_ImpSkillCnf.callUnitFigureId, aUnitAttribute.aUnitLOR, vector, uid);
 	}
 }

@@ -29,7 +29,8 @@ static class CampRPCHandlers
     }
 
     /// <summary>
-    /// [camp, heros, player]
+    /// [camp, heros, player]: the coins the camp paid go to the battle's result, whose screen, opened
+    /// when the battle was won, shows them.
     /// </summary>
     static void OnCampBattleEnd(JsonElement[] args)
     {
@@ -38,6 +39,13 @@ static class CampRPCHandlers
         {
             App.Prop.ParseHero(hero);
         }
-        App.Prop.Player.ParseWrap(args[2].Deserialize<PlayerWrap>(RPCMgr.JSON_OPTIONS));
+        PlayerWrap player = args[2].Deserialize<PlayerWrap>(RPCMgr.JSON_OPTIONS);
+        (App.State.GetState(StateID.BATTLE_STATE) as BattleState).CoinGotten = player.coin - App.Prop.Player.Coin;
+        App.Prop.Player.ParseWrap(player);
+        BaseFrame win = App.UI.GetActivedFrame(FrameID.BATTLE_WIN_FRAME);
+        if (win != null)
+        {
+            win.Refresh();
+        }
     }
 }

@@ -88,7 +88,7 @@ public class DebugBattle : MonoBehaviour {
 				defenceFormations.Add(new HeroProp(heroid));
 
 				BattleState state = App.State.SetActive(StateID.BATTLE_STATE) as BattleState;
-				state.StartBattle(attackFormations, defenceFormations, "bbg_darkforest_bridge", BattleType.PVP);
+				state.StartBattle(attackFormations, defenceFormations, "bbg_darkforest_bridge", BattleType.PVE);
 			}
 			catch (Exception e)
 			{
@@ -109,9 +109,9 @@ public class DebugBattle : MonoBehaviour {
 			var battleState = App.State.ActivedState as BattleState;
 			if(battleState != null)
 			{
-				// The running battle is reset before the last recorded data is loaded and played
-				// back.
-				battleState.ResetBattle();
+				// The running battle is left, as a state change leaves it, before the last
+				// recorded data is loaded and played back.
+				App.State.SetActive(StateID.BATTLE_STATE);
 			}
 			Queue<PlayBackEntityBase> replayData = App.Playback.GetLastReplayData();
 			App.Playback.InitData(replayData);

@@ -83,11 +83,9 @@ class PlayBackMgr : IUpdate
         }
 
         m_elapseTime += UnityEngine.Time.deltaTime;
-        BattleState state = App.State.ActivedState as BattleState;
-        if (state == null)
-        {
-            return;
-        }
+        // The battle state's clock, active or not: a replay started outside a battle plays its
+        // battle-creation entry, which activates the battle state.
+        BattleState state = App.State.GetState(StateID.BATTLE_STATE) as BattleState;
         float battleTime = state.ElapseTime;
 
         // Recording only advances the clock; entities arrive through Enquene.
@@ -233,9 +231,9 @@ class PlayBackMgr : IUpdate
             {
                 UnitSkill skill = bevUnit.GetSkill(pbSkill.SkillID);
                 // The recorded random value is applied so the skill rolls the same result as in
-                // the recording.
+                // the recording; the skill manager casts it where the battle did.
                 skill.InitRandomValue(pbSkill.RandomValue);
-                skill.TriggerSkillAni();
+                BattleApp.aSkill.AddReplaySkill(skill);
             }
         }
         else if (entity is PlayBackPVPSkill)

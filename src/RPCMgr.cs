@@ -207,6 +207,11 @@ class RPCMgr
             _rpc.Send("playerResetIcon", icon);
         }
 
+        public void pveBattleStart(int pveID, long[] heroUIDs)
+        {
+            _rpc.Send("pveBattleStart", pveID, heroUIDs);
+        }
+
         public void pveBattleWin(int pveID, int winStar)
         {
             _rpc.Send("pveBattleWin", pveID, winStar);

@@ -9,6 +9,7 @@ class SkillMgr
     List<UnitSkill> m_SkillTmpTriggerList;
     List<UnitSkill> m_SkillAddLaterList;
     Dictionary<BevUnit, List<UnitSkill>> m_unitSkillDic;
+    List<UnitSkill> m_ReplaySkillList;
     bool m_Pause;
 
     public SkillMgr()
@@ -21,6 +22,16 @@ class SkillMgr
         m_SkillTmpTriggerList = new List<UnitSkill>();
         m_SkillAddLaterList = new List<UnitSkill>();
         m_unitSkillDic = new Dictionary<BevUnit, List<UnitSkill>>();
+        m_ReplaySkillList = new List<UnitSkill>();
+    }
+
+    /// <summary>
+    /// A replay's recorded cast waits here for Trigger, so it plays at the point of the frame where
+    /// the battle cast it: after bullets and buffs, before units move.
+    /// </summary>
+    public void AddReplaySkill(UnitSkill unitSkill)
+    {
+        m_ReplaySkillList.Add(unitSkill);
     }
 
     /// <summary>
@@ -31,6 +42,7 @@ class SkillMgr
     {
         if (!m_SkillAddLaterList.Contains(unitSkill))
         {
+            DebugBattle.s_addSkillInfos.Add(UnityEngine.Time.time + " uid:" + unitSkill.aSkillOwner.UID + " skill:" + unitSkill.aSkillConf.id + " " + unitSkill.aSkillConf.name);
             m_SkillAddLaterList.Add(unitSkill);
         }
     }
@@ -114,6 +126,11 @@ class SkillMgr
             m_SkillTmpTriggerList.Clear();
         }
 
+        foreach (var skill in m_ReplaySkillList)
+        {
+            skill.TriggerSkillAni();
+        }
+        m_ReplaySkillList.Clear();
 
         //trigger skill immediately
         foreach (var owner in m_unitSkillDic.Keys)
@@ -198,5 +215,6 @@ class SkillMgr
         m_SkillAddLaterList.Clear();
         m_SkillTmpTriggerList.Clear();
         m_unitSkillDic.Clear();
+        m_ReplaySkillList.Clear();
     }
 }

@@ -115,8 +115,8 @@ internal class TeamFrame : BaseFrame
     #endregion
 
     /// <summary>
-    /// The stage's map and both teams' figures load, the team leaves the hub stack keeping them
-    /// (ClickBack(true)), then the battle starts. A camp asks the server, whose answer starts it.
+    /// The team asks the server and leaves the hub stack (ClickBack(true)); the answer loads the
+    /// figures and starts the battle, a camp's with its team, a stage's with its monsters' drops.
     /// </summary>
     private void StartBattle()
     {
@@ -137,21 +137,8 @@ internal class TeamFrame : BaseFrame
             App.UI.ErrorMsg("体力不足");
             return;
         }
-        int pveID = _pveID;
-        List<HeroProp> heros = new List<HeroProp>(_selected);
-        long[] uids = new long[heros.Count];
-        for (int i = 0; i < heros.Count; ++i)
-        {
-            uids[i] = heros[i].UID;
-        }
+        App.RPC.Remote.pveBattleStart(_pveID, _selected.ConvertAll(hero => hero.UID).ToArray());
         HallFrame.ClickBack(true);
         App.UI.Active(FrameID.CONNECTING_FRAME);
-        BattleSceneMgr.LoadBattleMap(conf.sceneId, 1);
-        PreLoaderMgr.LoadOwnUnit(uids, null);
-        PreLoaderMgr.LoadEnemyUnit(pveID, 1, null);
-        PreLoaderMgr.EnterBattle(() =>
-        {
-            (App.State.SetActive(StateID.BATTLE_STATE) as BattleState).StartBattle(pveID, heros);
-        });
     }
 }

@@ -158,10 +158,12 @@ internal class UnitSkill : IUpdate
             m_SkillOwner.aPlayingSkill.End();
         }
         CalcuAttackTarget();
-        // With no targets the unit goes back to moving, and nothing is recorded for replay.
+        // With no targets the unit goes back to moving; the try is recorded too, since a replay
+        // tries nothing by itself and a summoned unit starts moving only so.
         if (m_SkillTargets.Count == 0)
         {
             m_SkillOwner.aUnitBrain.Move();
+            PushToPlayBack(m_randomValue);
             return;
         }
 
@@ -169,6 +171,7 @@ internal class UnitSkill : IUpdate
         // Reset for every use: an interrupted use leaves its count behind.
         m_tk2dEvent.ResetTriggerCount();
 
+        DebugBattle.s_skillInfos.Add(Time.time + " uid:" + m_SkillOwner.UID + " skill:" + m_SkillConf.id + " " + m_SkillConf.name);
         OnTriggerSkillAni();
         // Records the value that InitRandomValue set last, so InitRandomValue should run before
         // this for the replay to match.
@@ -217,11 +220,11 @@ internal class UnitSkill : IUpdate
 
     /// <summary>
     /// Only record mode enqueues; the entry holds the battle tick and the wave so playback can find
-    /// the same moment.
+    /// the same moment. Born skills are left out: they fire by themselves in a replay too.
     /// </summary>
     protected void PushToPlayBack(float randomValue)
     {
-        if (App.Playback.GetMode() == PlayBackMgr.Mode.Record)
+        if (App.Playback.GetMode() == PlayBackMgr.Mode.Record && m_SkillConf.triggerCondtion != 2)
         {
             var battleState = App.State.ActivedState as BattleState;
             if (battleState != null)

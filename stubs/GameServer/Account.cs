@@ -16,6 +16,8 @@ namespace GameServer
 		public List<PVEGroupWrap> Groups = new List<PVEGroupWrap>();
 		public bool FirstBattle;   // the first (demo) battle is still due
 		public DateTime Day;       // the game day the daily counts belong to
+		public int DropsPVE;       // the stage the last pveBattleStart began, and the drops it decided: its win grants them
+		public BattleBonusWrap Drops;
 
 		/// <summary>A new account: PlayerInitConfig row 0 (heroIDs, coin, gold, vigor), the server's start level, the first hero's face as icon.</summary>
 		public static Account Create(Server server, string name, long uid)

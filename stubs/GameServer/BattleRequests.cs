@@ -1,6 +1,5 @@
-// Stand-in for the game server: the PVE battle's end (a won stage's bonus, its vigor, its group's daily tries and cooldown)
+// Stand-in for the game server: the PVE battle's start (its monsters' drops) and end (a won stage's bonus and drops, its vigor, its group's daily tries and cooldown)
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 
@@ -13,8 +12,40 @@ namespace GameServer
 		// the game day (05:00 to 05:00, UTC+8 as the client's clock) a UTC ms time falls in
 		static DateTime GameDay(long utcMs) => DateTimeOffset.FromUnixTimeMilliseconds(utcMs).UtcDateTime.AddHours(8 - 5).Date;
 
+		// (pveID, heroUIDs): the stage's drops, the items its hint screen shows (PVEConfig's hintItemIDs) one each, dealt over
+		// its monsters in wave order; the account keeps them for the stage's win (a lost stage sends none: they are not granted)
+		[NeedAccount]
+		public void pveBattleStart(JsonElement[] a)
+		{
+			int pveID = a[0].GetInt32();
+			if (!S.Tables.Rows("PVEConfig").Any(r => Tables.Int(r[0]) == pveID)) { Error("no stage " + pveID); return; }
+			string[] pve = S.Tables.Row("PVEConfig", pveID);
+			var monsters = new[] { 1, 2, 3 }.SelectMany(wave => Tables.Ints(pve[wave + 2]).Select((id, i) => new { wave, i })).ToArray();
+			A.DropsPVE = pveID;
+			A.Drops = new BattleBonusWrap
+			{
+				monsterBonus = Tables.Ints(pve[15]).Select((item, i) => new MonsterBonusWrap
+				{
+					waveIdx = monsters[i % monsters.Length].wave,
+					monsterIdx = monsters[i % monsters.Length].i,
+					itemIDs = new[] { item },
+					itemCounts = new[] { 1 },
+				}).ToArray(),
+			};
+			Answer("pveBattleStart", pveID, a[1].Deserialize<long[]>(), A.Drops);
+		}
+
+		// one award by its type (PlayerProp.AwardType), an id above CAMP_SCORE being an item
+		void Pay(int id, int count)
+		{
+			if (id == EXP) A.Player.exp += count;
+			else if (id == COIN) A.Player.coin += count;
+			else if (id == GOLD) A.Player.gold += count;
+			else if (id > CAMP_SCORE) A.Items[id] = (A.Items.TryGetValue(id, out int have) ? have : 0) + count;
+		}
+
 		// (pveID, winStar): a won stage, within its level, its group's open days, tries and cooldown, for its vigor;
-		// grants PVEConfig's bonus (exp, coin, gold, items) and the coins its monsters drop; answers the player,
+		// grants PVEConfig's bonus (exp, coin, gold, items), the coins its monsters drop and the items its start decided; answers the player,
 		// the ids and counts of the items got (the counts now held), and the stage group's record (null for a chapter)
 		[NeedAccount]
 		public void pveBattleWin(JsonElement[] a)
@@ -49,25 +80,22 @@ namespace GameServer
 			p.vigorTime = p.vigor + regained >= max ? now : p.vigorTime + regained * step;
 			p.vigor += regained - cost;
 
-			Dictionary<int, int> items = new Dictionary<int, int>();
 			int[] ids = Tables.Ints(pve[8]), counts = Tables.Ints(pve[9]);
-			for (int i = 0; i < ids.Length; i++)
-			{
-				if (ids[i] == EXP) p.exp += counts[i];
-				else if (ids[i] == COIN) p.coin += counts[i];
-				else if (ids[i] == GOLD) p.gold += counts[i];
-				else if (ids[i] > CAMP_SCORE) items[ids[i]] = (A.Items.TryGetValue(ids[i], out int have) ? have : 0) + counts[i];
-			}
+			for (int i = 0; i < ids.Length; i++) Pay(ids[i], counts[i]);
 			foreach (int wave in new[] { 3, 4, 5 })
 				foreach (int monster in Tables.Ints(pve[wave]))
 					p.coin += Tables.Int(S.Tables.Row("MonsterConfig", monster)[13]);
-			foreach (var item in items) A.Items[item.Key] = item.Value;
+			MonsterBonusWrap[] drops = A.DropsPVE == pveID && A.Drops != null ? A.Drops.monsterBonus : new MonsterBonusWrap[0];
+			foreach (MonsterBonusWrap drop in drops)
+				for (int i = 0; i < drop.itemIDs.Length; i++) Pay(drop.itemIDs[i], drop.itemCounts[i]);
+			A.Drops = null;
+			int[] got = ids.Concat(drops.SelectMany(d => d.itemIDs)).Where(id => id > CAMP_SCORE).Distinct().ToArray();
 			if (record != null)
 			{
 				record.dailyCount++;
 				record.lastTime = now;
 			}
-			Answer("pveBattleWin", p, items.Keys.ToArray(), items.Values.ToArray(), record);
+			Answer("pveBattleWin", p, got, got.Select(id => A.Items[id]).ToArray(), record);
 		}
 	}
 }

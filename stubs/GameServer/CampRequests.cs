@@ -59,7 +59,7 @@ namespace GameServer
 		}
 
 		// (campID, isWin, leftUIDs, leftHPRates, leftEPRates, rightUIDs, rightHPRates, rightEPRates):
-		// keeps both sides' HP/EP rates and a win clears the camp; answers the camp and the account's heroes
+		// keeps both sides' HP/EP rates and a win clears the camp and pays its award (by its type); answers the camp and the account's heroes
 		[NeedAccount]
 		public void campBattleEnd(JsonElement[] a)
 		{
@@ -70,7 +70,7 @@ namespace GameServer
 			if (a[1].GetBoolean() && !camp.cleared)
 			{
 				camp.cleared = true;
-				A.Player.coin += camp.awardCounts[0];
+				Pay(camp.awardIDs[0], camp.awardCounts[0]);
 			}
 			Answer("campBattleEnd", camp, A.Heros.ToArray(), A.Player);
 		}

@@ -196,18 +196,21 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		bool m_Playing;
-		public AudioClip clip;
+		AudioClip m_Clip;
+		// another clip stops the one playing, as in the engine
+		public AudioClip clip { get => m_Clip; set { if (value != m_Clip) m_Playing = false; m_Clip = value; } }
 		public float volume = 1;
 		public float pitch = 1;
-		public bool mute;
 		public bool loop;
 		public bool playOnAwake = true;
 		public bool isPlaying => m_Playing && enabled && gameObject.activeInHierarchy && clip != null;
 		public void Play() => m_Playing = true;
 		public void Stop() => m_Playing = false;
 		public void Pause() => m_Playing = false;
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
+		/// <summary>The one-shots played (clip name, volume scale) since the screen listing took them.</summary>
+		public readonly List<KeyValuePair<string, float>> oneShots = new List<KeyValuePair<string, float>>();
+		public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1);
+		public void PlayOneShot(AudioClip c, float volumeScale) => oneShots.Add(new KeyValuePair<string, float>(c.name, volumeScale));
 	}
 
 	public class AudioListener : Behaviour

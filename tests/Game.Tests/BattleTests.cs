@@ -89,6 +89,24 @@ public class BattleTests : WithServer
     }
 
     [Fact]
+    public void AWonStageGivesItsMonstersDropsALostOneNone()
+    {
+        // The drops are the items the stage's hint screen shows, one each, dealt by the server at the start.
+        EnterStage(2, 0);
+        Fight(() => UICamera.FindByPath("BattleFrame/Lose/BtnLoseExit") != null, false);
+        Assert.Empty(Account.Items);
+
+        int item = PVEConfig.dic[1].hintItemIDs[0];
+        EnterStage(1, 0);
+        Fight(() => App.UI.GetActivedFrame(FrameID.BATTLE_WIN_FRAME) != null && App.Prop.Player.ExpTotal > 0, true);
+        Assert.Contains("BattleFrame/Chest(Clone)/ItemIcon/Count label \"1\"", GameRun.Screen());
+        GameRun.Until(() => GameRun.Screen().Contains("BattleWinFrame/WinItem0/Icon texture " + ItemConfig.dic[item].icon), 100);
+        Assert.DoesNotContain("BattleWinFrame/WinItem1", GameRun.Screen());
+        Assert.Equal(1, Account.Items[item]);
+        Assert.Equal(1, App.Prop.GetItemByID(item).Count);
+    }
+
+    [Fact]
     public void TwoWavesRunWithSkillsBuffsAndBullets()
     {
         EnterStage(2, 0, 1);

@@ -116,13 +116,20 @@ public class HallTests : WithServer
     }
 
     [Fact]
-    public void PlayerInfoTurnsTheSoundOffAndSavesIt()
+    public void PlayerInfoTurnsTheSoundOffAndOn()
     {
         GameRun.Click("TopPanel/PlayerInfo/HeadBG");
         Assert.Contains("LabName label \"player1\"", GameRun.Screen());
         GameRun.Click("PlayerInfoFrame/Main/BtnSound");
         Assert.False(App.Prop.Account.SoundOpen);
         Assert.Contains("声音：关", GameRun.Screen());
+        // Muted, the hall's effects do not play; turned on again, they do.
+        GameRun.Click("Components/PanEquipCompose");
+        Player.RunFrames(5);
+        Assert.Contains("Audio audio muted audio muted\n", GameRun.Screen());
+        GameRun.Click("PlayerInfoFrame/Main/BtnSound");
+        GameRun.Click("HallFrame/BtnBack");
+        GameRun.Until(() => GameRun.Screen().Contains("Audio audio once common_back volume 1\n"), 10);
     }
 
     [Fact]

@@ -83,10 +83,11 @@ public class OtherBattleTests : WithServer
         DebugBattle.EnemyCanCastSkill = true;
         FightToEnd(Won);
 
-        // campBattleEnd: the server keeps the camp cleared and the heroes' camp HP.
+        // campBattleEnd: the server keeps the camp cleared and the heroes' camp HP, and pays the camp's coins, which the result shows.
         CampTeamWrap camp = GameServer.Requests.Camps(_server, account)[0];
         GameRun.Until(() => camp.cleared && App.Prop.GetCampTeamByID(1).Cleared);
         Assert.True(account.Heros.All(h => h.campHP < 1 || h.campEP > 0));
+        Assert.Contains("BattleWinFrame/Coin label \"[19f5ff]+" + camp.awardCounts[0] + "\"", GameRun.Screen());
         GameRun.Click("BattleWinFrame/BtnExit");
         GameRun.Until(() => GameRun.Screen().Contains("StageInfoFrame/Stages/Camp1"));
         GameRun.Click("StageInfoFrame/Stages/Camp1");
@@ -124,7 +125,7 @@ public class OtherBattleTests : WithServer
     }
 
     [Fact]
-    public void TheDebugPanelStartsABattleByTypedIdsAndReplaysItToTheSameEnd()
+    public void TheDebugPanelReplaysATwoWaveBattleToTheSameEndAndGainsNothing()
     {
         GameRun.LoginToHall();
         StringWriter log = new StringWriter();
@@ -146,19 +147,42 @@ public class OtherBattleTests : WithServer
 
         Gui("Enemy cast SKill:");
         Gui("AutoCastSkill:");
-        Gui("PVE ID:=1");
-        Gui("Enter PVE Battle");
+        GameRun.Click("Components/PanBattle");
+        GameRun.Click("StageInfoFrame/Stages/Stage2");
+        GameRun.Click("StageInfoFrame/Stage/BtnFight");
+        GameRun.Click("TeamFrame/Heros/Hero0");
+        GameRun.Click("TeamFrame/Heros/Hero1");
+        GameRun.Click("TeamFrame/BtnStart");
         GameRun.Until(() => BattleApp.aBattle != null && App.State.ActivedState is BattleState);
-        Assert.Equal(1, Battle.PveID);
-        Assert.Equal(1, Battle.Heros[0].ID);
         FightToEnd(() => Won() || Lost());
-        string record = Won() + " " + Units();
+        GameRun.Until(() => App.Prop.Player.ExpTotal > 0);
+        string record = Won() + " " + Battle.CurWave + " " + Units();
+        Assert.StartsWith("True 2 ", record);
+        Func<string> account = () => _server.Accounts["player1"].Player.coin + " " + _server.Accounts["player1"].Player.vigor + " " + App.Prop.Player.Coin + " " + App.Prop.Player.ExpTotal;
+        string before = account();
 
-        Player.RunFrames(30);
-        Gui("Replay");
-        GameRun.Until(() => App.Playback.GetMode() == PlayBackMgr.Mode.Replay && BattleApp.aBattle != null);
-        FightToEnd(() => Won() || Lost());
-        Assert.Equal(record, Won() + " " + Units());
+        // From the result screen, then from the hall, watched without taps: the same end, nothing earned.
+        for (int i = 0; i < 2; i++)
+        {
+            if (i == 1)
+            {
+                GameRun.Click("BattleWinFrame/BtnExit");
+                GameRun.Until(GameRun.HallShown);
+            }
+            Gui("Replay");
+            GameRun.Until(() => App.Playback.GetMode() == PlayBackMgr.Mode.Replay && BattleApp.aBattle != null);
+            GameRun.Until(() => Won() || Lost(), 8000);
+            Assert.Equal(record, Won() + " " + Battle.CurWave + " " + Units());
+            Player.RunFrames(30);
+            Assert.Equal(before, account());
+        }
+
+        // Log Skill and Log add Skill list the skills cast and queued (time, unit, skill), the passive heal too.
+        Console.SetOut(log = new StringWriter());
+        Gui("Log Skill");
+        Gui("Log add Skill");
+        Console.SetOut(console);
+        Assert.Equal(2, log.ToString().Split("Error: ").Count(part => part.Contains(" skill:5 治疗")));
     }
 
     [Fact]

@@ -48,8 +48,8 @@ public class UICamera : MonoBehaviour
 
 	#region screen listing
 	/// <summary>One line per active widget or touchable object, in hierarchy order: indented path, then
-	/// label "text", sprite name (and fill), texture, input "text", slider value, a figure's clip, a floating
-	/// text, and [click] for a touchable object.</summary>
+	/// label "text", sprite name (and fill), texture name, input "text", slider value, a figure's clip, a floating
+	/// text, the sound played, and [click] for a touchable object.</summary>
 	public static string DumpScreen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -81,9 +81,14 @@ public class UICamera : MonoBehaviour
 			{
 				UISprite sprite = (UISprite)w;
 				sb.Append(" sprite ").Append(sprite.spriteName);
-				if (sprite.type == UISprite.Type.Filled) sb.Append(" fill ").Append(sprite.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+				if (sprite.type == UISprite.Type.Filled) sb.Append(" fill ").Append(Number(sprite.fillAmount));
 			}
-			else if (w is UITexture) sb.Append(" texture");
+			else if (w is UITexture)
+			{
+				Texture tex = ((UITexture)w).mainTexture;
+				sb.Append(" texture");
+				if (tex != null) sb.Append(' ').Append(tex.name);
+			}
 		}
 		UIInput input = go.GetComponent<UIInput>();
 		if (input != null) sb.Append(" input \"").Append(Escape(input.text)).Append('"');
@@ -94,8 +99,23 @@ public class UICamera : MonoBehaviour
 		if (animator != null && animator.CurrentClip != null) sb.Append(" anim ").Append(animator.CurrentClip.name);
 		tk2dTextMesh mesh = go.GetComponent<tk2dTextMesh>();
 		if (mesh != null) sb.Append(" text \"").Append(Escape(mesh.text)).Append('"');
+		// sound: a source's clip while it plays (or is muted), then the one-shots played since the last listing
+		foreach (AudioSource a in go.GetComponents<AudioSource>())
+		{
+			StringBuilder played = new StringBuilder();
+			if (a.clip != null && (a.isPlaying || !a.enabled)) played.Append(' ').Append(a.clip.name).Append(" volume ").Append(Number(a.volume));
+			foreach (KeyValuePair<string, float> shot in a.oneShots) played.Append(" once ").Append(shot.Key).Append(" volume ").Append(Number(shot.Value));
+			a.oneShots.Clear();
+			if (!a.enabled) played.Append(" muted");
+			if (played.Length > 0) sb.Append(" audio").Append(played);
+		}
 		if (IsTouchable(go)) sb.Append(" [click]");
 		return sb.ToString();
+	}
+
+	static string Number(float f)
+	{
+		return f.ToString("0.##", CultureInfo.InvariantCulture);
 	}
 
 	static string Escape(string s)
