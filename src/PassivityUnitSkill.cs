@@ -41,7 +41,7 @@ class PassivityUnitSkill : UnitSkill {
 		CalcuAttackTarget();
 		ExecuteImpSkill( Vector2.zero, 0 );	
 		// Listed and recorded as the other casts are, since a replay casts nothing by itself.
-		DebugBattle.s_skillInfos.Add( Time.time + " uid:" + m_SkillOwner.UID + " skill:" + m_SkillConf.id + " " + m_SkillConf.name );
+		DebugBattle.s_skillInfos.Add( LogInfo() );
 		PushToPlayBack( RandomValue );
 		m_TriggerCount++;
 		if( MathUtil.GetVec2( m_SkillConf.triggerCountLimit ).y == 1 ) {

@@ -42,7 +42,7 @@ class SkillMgr
     {
         if (!m_SkillAddLaterList.Contains(unitSkill))
         {
-            DebugBattle.s_addSkillInfos.Add(UnityEngine.Time.time + " uid:" + unitSkill.aSkillOwner.UID + " skill:" + unitSkill.aSkillConf.id + " " + unitSkill.aSkillConf.name);
+            DebugBattle.s_addSkillInfos.Add(unitSkill.LogInfo());
             m_SkillAddLaterList.Add(unitSkill);
         }
     }

@@ -171,7 +171,7 @@ internal class UnitSkill : IUpdate
         // Reset for every use: an interrupted use leaves its count behind.
         m_tk2dEvent.ResetTriggerCount();
 
-        DebugBattle.s_skillInfos.Add(Time.time + " uid:" + m_SkillOwner.UID + " skill:" + m_SkillConf.id + " " + m_SkillConf.name);
+        DebugBattle.s_skillInfos.Add(LogInfo());
         OnTriggerSkillAni();
         // Records the value that InitRandomValue set last, so InitRandomValue should run before
         // this for the replay to match.
@@ -216,6 +216,12 @@ internal class UnitSkill : IUpdate
         {
             m_randomValue = value.Value;
         }
+    }
+
+    /// <summary>The debug panel's skill log line: the time, the owner's uid, the skill.</summary>
+    public string LogInfo()
+    {
+        return Time.time + " uid:" + m_SkillOwner.UID + " skill:" + m_SkillConf.id + " " + m_SkillConf.name;
     }
 
     /// <summary>
