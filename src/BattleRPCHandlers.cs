@@ -16,14 +16,15 @@ static class BattleRPCHandlers
 
     /// <summary>
     /// [pveID, hero uids, bonus]: the stage's map and both teams' figures load, then the battle
-    /// starts, its monsters carrying the drops the server decided.
+    /// starts, its monsters carrying the drops the server decided. The battle spends copies of the
+    /// heroes (full HP, zero EP), not the account's own.
     /// </summary>
     static void OnPveBattleStart(JsonElement[] args)
     {
         int pveID = args[0].GetInt32();
         long[] uids = args[1].Deserialize<long[]>(RPCMgr.JSON_OPTIONS);
         BattleBonusWrap bonus = args[2].Deserialize<BattleBonusWrap>(RPCMgr.JSON_OPTIONS);
-        List<HeroProp> heros = uids.Select(uid => App.Prop.GetHeroByUID(uid)).ToList();
+        List<HeroProp> heros = uids.Select(uid => App.Prop.GetHeroByUID(uid).Clone() as HeroProp).ToList();
         BattleSceneMgr.LoadBattleMap(PVEConfig.dic[pveID].sceneId, 1);
         PreLoaderMgr.LoadOwnUnit(uids, null);
         PreLoaderMgr.LoadEnemyUnit(pveID, 1, null);

@@ -15,6 +15,12 @@ public class BattleTests : WithServer
     {
         GameRun.LoginToHall();
         GameRun.Click("Components/PanBattle");
+        StartStage(stage, heroes);
+    }
+
+    /// <summary>Starts a stage from the open stage map.</summary>
+    static void StartStage(int stage, params int[] heroes)
+    {
         GameRun.Click("StageInfoFrame/Stages/Stage" + stage);
         GameRun.Click("StageInfoFrame/Stage/BtnFight");
         foreach (int hero in heroes)
@@ -95,9 +101,15 @@ public class BattleTests : WithServer
         EnterStage(2, 0);
         Fight(() => UICamera.FindByPath("BattleFrame/Lose/BtnLoseExit") != null, false);
         Assert.Empty(Account.Items);
+        GameRun.Click("BattleFrame/Lose/BtnLoseExit");
+        GameRun.Until(() => UICamera.FindByPath("StageInfoFrame/Stages/Stage1") != null);
 
+        // The next stage, with the team kept picked, starts the hero lost in this one at full HP.
         int item = PVEConfig.dic[1].hintItemIDs[0];
-        EnterStage(1, 0);
+        StartStage(1);
+        GameRun.Until(() => BattleApp.aBattle.aBevUnitList.Exists(unit => unit && unit.aUnitAttribute.aUnitProp is HeroProp), 100);
+        Assert.All(BattleApp.aBattle.aBevUnitList.FindAll(unit => unit && unit.aUnitAttribute.aUnitProp is HeroProp),
+            unit => Assert.Equal(unit.aUnitAttribute.aMaxHp, unit.aUnitAttribute.aUnitProp.CurHP));
         Fight(() => App.UI.GetActivedFrame(FrameID.BATTLE_WIN_FRAME) != null && App.Prop.Player.ExpTotal > 0, true);
         Assert.Contains("BattleFrame/Chest(Clone)/ItemIcon/Count label \"1\"", GameRun.Screen());
         GameRun.Until(() => GameRun.Screen().Contains("BattleWinFrame/WinItem0/Icon texture " + ItemConfig.dic[item].icon), 100);
