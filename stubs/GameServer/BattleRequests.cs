@@ -12,14 +12,22 @@ namespace GameServer
 		// the game day (05:00 to 05:00, UTC+8 as the client's clock) a UTC ms time falls in
 		static DateTime GameDay(long utcMs) => DateTimeOffset.FromUnixTimeMilliseconds(utcMs).UtcDateTime.AddHours(8 - 5).Date;
 
+		// the stage's PVEConfig row, or null once "no stage" is answered
+		string[] Stage(int pveID)
+		{
+			string[] pve = S.Tables.Rows("PVEConfig").FirstOrDefault(r => Tables.Int(r[0]) == pveID);
+			if (pve == null) Error("no stage " + pveID);
+			return pve;
+		}
+
 		// (pveID, heroUIDs): the stage's drops, the items its hint screen shows (PVEConfig's hintItemIDs) one each, dealt over
 		// its monsters in wave order; the account keeps them for the stage's win (a lost stage sends none: they are not granted)
 		[NeedAccount]
 		public void pveBattleStart(JsonElement[] a)
 		{
 			int pveID = a[0].GetInt32();
-			if (!S.Tables.Rows("PVEConfig").Any(r => Tables.Int(r[0]) == pveID)) { Error("no stage " + pveID); return; }
-			string[] pve = S.Tables.Row("PVEConfig", pveID);
+			string[] pve = Stage(pveID);
+			if (pve == null) return;
 			var monsters = new[] { 1, 2, 3 }.SelectMany(wave => Tables.Ints(pve[wave + 2]).Select((id, i) => new { wave, i })).ToArray();
 			A.DropsPVE = pveID;
 			A.Drops = new BattleBonusWrap
@@ -51,8 +59,8 @@ namespace GameServer
 		public void pveBattleWin(JsonElement[] a)
 		{
 			int pveID = a[0].GetInt32();
-			if (!S.Tables.Rows("PVEConfig").Any(r => Tables.Int(r[0]) == pveID)) { Error("no stage " + pveID); return; }
-			string[] pve = S.Tables.Row("PVEConfig", pveID);
+			string[] pve = Stage(pveID);
+			if (pve == null) return;
 			string[] group = S.Tables.Row("PVEGroupConfig", Tables.Int(pve[14]));
 			PlayerWrap p = A.Player;
 			long now = Server.NowMillis();
