@@ -15,21 +15,7 @@ public class BattleTests : WithServer
     {
         GameRun.LoginToHall();
         GameRun.Click("Components/PanBattle");
-        StartStage(stage, heroes);
-    }
-
-    /// <summary>Starts a stage from the open stage map.</summary>
-    static void StartStage(int stage, params int[] heroes)
-    {
-        GameRun.Click("StageInfoFrame/Stages/Stage" + stage);
-        GameRun.Click("StageInfoFrame/Stage/BtnFight");
-        foreach (int hero in heroes)
-            GameRun.Click("TeamFrame/Heros/Hero" + hero);
-        GameRun.Click("TeamFrame/BtnStart");
-        GameRun.Until(() => BattleApp.aBattle != null && App.UI.GetActivedFrame(FrameID.BATTLE_FRAME) != null);
-        // The debug panel (LOCAL_TEST) turns auto-cast off; the battle as players get it has it on.
-        DebugBattle.AutoCastSkill = true;
-        DebugBattle.EnemyCanCastSkill = true;
+        GameRun.StartStage(stage, heroes);
     }
 
     class Seen
@@ -106,7 +92,7 @@ public class BattleTests : WithServer
 
         // The next stage, with the team kept picked, starts the hero lost in this one at full HP.
         int item = PVEConfig.dic[1].hintItemIDs[0];
-        StartStage(1);
+        GameRun.StartStage(1);
         GameRun.Until(() => BattleApp.aBattle.aBevUnitList.Exists(unit => unit && unit.aUnitAttribute.aUnitProp is HeroProp), 100);
         Assert.All(BattleApp.aBattle.aBevUnitList.FindAll(unit => unit && unit.aUnitAttribute.aUnitProp is HeroProp),
             unit => Assert.Equal(unit.aUnitAttribute.aMaxHp, unit.aUnitAttribute.aUnitProp.CurHP));

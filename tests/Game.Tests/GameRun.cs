@@ -73,6 +73,20 @@ static class GameRun
         Player.RunFrames(3);
     }
 
+    /// <summary>Starts a stage from the open stage map with the heroes clicked on the team screen.</summary>
+    public static void StartStage(int stage, params int[] heroes)
+    {
+        Click("StageInfoFrame/Stages/Stage" + stage);
+        Click("StageInfoFrame/Stage/BtnFight");
+        foreach (int hero in heroes)
+            Click("TeamFrame/Heros/Hero" + hero);
+        Click("TeamFrame/BtnStart");
+        Until(() => BattleApp.aBattle != null && App.UI.GetActivedFrame(FrameID.BATTLE_FRAME) != null);
+        // The debug panel (LOCAL_TEST) turns auto-cast off; the battle as players get it has it on.
+        DebugBattle.AutoCastSkill = true;
+        DebugBattle.EnemyCanCastSkill = true;
+    }
+
     public static string Screen()
     {
         return UICamera.DumpScreen() + GUI.Dump();

@@ -148,12 +148,7 @@ public class OtherBattleTests : WithServer
         Gui("Enemy cast SKill:");
         Gui("AutoCastSkill:");
         GameRun.Click("Components/PanBattle");
-        GameRun.Click("StageInfoFrame/Stages/Stage2");
-        GameRun.Click("StageInfoFrame/Stage/BtnFight");
-        GameRun.Click("TeamFrame/Heros/Hero0");
-        GameRun.Click("TeamFrame/Heros/Hero1");
-        GameRun.Click("TeamFrame/BtnStart");
-        GameRun.Until(() => BattleApp.aBattle != null && App.State.ActivedState is BattleState);
+        GameRun.StartStage(2, 0, 1);
         FightToEnd(() => Won() || Lost());
         GameRun.Until(() => App.Prop.Player.ExpTotal > 0);
         string record = Won() + " " + Battle.CurWave + " " + Units();
