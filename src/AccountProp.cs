@@ -109,7 +109,8 @@ internal class AccountProp
 		Debug.LogError("save account="+Name);
 		PlayerPrefs.SetString("account", Name);
 		PlayerPrefs.SetString("attach_account", AttachName);
-		PlayerPrefs.SetString("password", Password);
+		// The password stays in memory only; a copy saved in plain text before is removed.
+		PlayerPrefs.DeleteKey("password");
 		if (ServerInfo != null)
 		{
 			PlayerPrefs.SetString("serverInfo", ServerInfo.ToString());

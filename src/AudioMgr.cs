@@ -123,9 +123,8 @@ internal class AudioMgr
 			if (!m_se.enabled) return;
 			if (sound != null)
 			{
-				// A zero volume scale is treated as full volume, so effects cannot be muted this
-				// way.
-				if (Math.Abs(volumeScale) < float.Epsilon) volumeScale = 1;
+				// A zero volume scale plays nothing, so effects can be muted.
+				if (Math.Abs(volumeScale) < float.Epsilon) return;
 				m_se.PlayOneShot(sound, volumeScale);
 			}
         });
@@ -152,9 +151,8 @@ internal class AudioMgr
             m_bgm.enabled = !flag;
             if (!m_bgm.isPlaying)
             {
-                // Resumes at the source's current volume, which may be 0 if it was paused
-                // mid-fade.
-                FadeinPlayBGM(m_bgm.clip, m_bgmFadeinTime, m_bgm.volume);
+                // Fades back in to the music volume, even if it was paused mid-fade.
+                FadeinPlayBGM(m_bgm.clip, m_bgmFadeinTime, m_bgmVolume);
             }
         }
         else

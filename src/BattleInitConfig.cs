@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Battle-wide settings; the single row has id 0.
@@ -88,10 +89,10 @@ public class BattleInitConfig
 				data.id = Convert.ToInt32(strs[0] == string.Empty ? "0" : strs[0].Trim());
 				data.maxEP = Convert.ToInt32(strs[1] == string.Empty ? "0" : strs[1].Trim());
 				data.pubCD = Convert.ToInt32(strs[2] == string.Empty ? "0" : strs[2].Trim());
-				data.moveSpd = Convert.ToSingle(strs[3] == string.Empty ? "0" : strs[3].Trim());
-				data.stopCamPos = Convert.ToSingle(strs[4] == string.Empty ? "0" : strs[4].Trim());
-				data.moveCamPos = Convert.ToSingle(strs[5] == string.Empty ? "0" : strs[5].Trim());
-				data.fadeOutPos = Convert.ToSingle(strs[6] == string.Empty ? "0" : strs[6].Trim());
+				data.moveSpd = Convert.ToSingle(strs[3] == string.Empty ? "0" : strs[3].Trim(), CultureInfo.InvariantCulture);
+				data.stopCamPos = Convert.ToSingle(strs[4] == string.Empty ? "0" : strs[4].Trim(), CultureInfo.InvariantCulture);
+				data.moveCamPos = Convert.ToSingle(strs[5] == string.Empty ? "0" : strs[5].Trim(), CultureInfo.InvariantCulture);
+				data.fadeOutPos = Convert.ToSingle(strs[6] == string.Empty ? "0" : strs[6].Trim(), CultureInfo.InvariantCulture);
 				if (strs[7] == string.Empty)
 					subStrs = new string[0];
 				else
@@ -103,7 +104,7 @@ public class BattleInitConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.offsetX[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.offsetX[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[8] == string.Empty)
 					subStrs = new string[0];
@@ -116,11 +117,11 @@ public class BattleInitConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.offsetY[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.offsetY[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
-				data.beatEP = Convert.ToDouble(strs[9] == string.Empty ? "0" : strs[9].Trim());
-				data.killEP = Convert.ToDouble(strs[10] == string.Empty ? "0" : strs[10].Trim());
-				data.attEP = Convert.ToDouble(strs[11] == string.Empty ? "0" : strs[11].Trim());
+				data.beatEP = Convert.ToDouble(strs[9] == string.Empty ? "0" : strs[9].Trim(), CultureInfo.InvariantCulture);
+				data.killEP = Convert.ToDouble(strs[10] == string.Empty ? "0" : strs[10].Trim(), CultureInfo.InvariantCulture);
+				data.attEP = Convert.ToDouble(strs[11] == string.Empty ? "0" : strs[11].Trim(), CultureInfo.InvariantCulture);
 				if (strs[12] == string.Empty)
 					subStrs = new string[0];
 				else

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Battle map layers per wave, keyed by scene id.
@@ -178,7 +179,7 @@ public class BattleSceneConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.sceneBgs1MoveSpd[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.sceneBgs1MoveSpd[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[9] == string.Empty)
 					subStrs = new string[0];
@@ -191,7 +192,7 @@ public class BattleSceneConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.sceneBgs2MoveSpd[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.sceneBgs2MoveSpd[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[10] == string.Empty)
 					subStrs = new string[0];
@@ -204,9 +205,9 @@ public class BattleSceneConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.sceneBgs3MoveSpd[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.sceneBgs3MoveSpd[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
-				data.battleCenterOffset = Convert.ToSingle(strs[11] == string.Empty ? "0" : strs[11].Trim());
+				data.battleCenterOffset = Convert.ToSingle(strs[11] == string.Empty ? "0" : strs[11].Trim(), CultureInfo.InvariantCulture);
 				dic.Add(data.id, data);
 				arr.Add(data);
 			}

@@ -133,7 +133,7 @@ class BattleSceneMgr
         m_BattleSceneTexFgs[3].transform.localPosition = Vector3.zero;
         // The scale, not the sprite size, sets the mask extent after MakePixelPerfect, and it must
         // cover the widest scene width (1400).
-        m_BattleSceneTexFgs[3].transform.localScale = new Vector3(1236, 740, 1f);
+        m_BattleSceneTexFgs[3].transform.localScale = new Vector3(1400, 740, 1f);
         m_BattleSceneTexFgs[3].gameObject.SetActive(true);
 
     }

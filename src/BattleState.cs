@@ -307,11 +307,12 @@ class BattleState : BaseState
         }
 
         // While the end-of-battle tutorial runs, timers and death checks stop; the saved result is
-        // applied only once the tutorial reports it is finished.
+        // applied once, when the tutorial reports it is finished.
         if (m_status == Status.BattleEndTutorial)
         {
             if (Singleton<TutorialManager>.Get().IsTutorialFinishOp(m_battleEndTutorial))
             {
+                m_status = Status.ShowResult;
                 if (m_result == BattleResult.Win)
                 {
                     Win();  
@@ -1036,6 +1037,7 @@ class BattleState : BaseState
         _curWave = 1;
         _waveCleared = false;
         WinStar = 0;
+        _bossProp = null;
     }
 
     public void EndBattle()

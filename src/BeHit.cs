@@ -19,13 +19,7 @@ class BeHit
 
 	public BeHit(BevUnit target, BeHitConfig hitConf)
 	{
-        // With a null target the loader is never created, so Init and Pause do nothing and the
-        // effect stays inert.
-        if (target == null)
-        {
-            Logger.LogError("target is null");
-            return;
-        }
+        // With a null target the effect is shown at the world position Init is given.
         m_HitEvent = new tk2dBeHitNormalEvent(this);
 		
         m_TargetUnit = target;
@@ -158,7 +152,7 @@ class BeHit
         NGUITools.SetLayer(entity, layer);
         Vector3 pos = entity.transform.position;
         // Depth comes from the layer and the unit's Y, so effects sort with the units.
-        pos.z = LayerMgr.GetLayer(layer, m_TargetUnit.aY);
+        pos.z = LayerMgr.GetLayer(layer, m_TargetUnit != null ? m_TargetUnit.aY : m_TargetWorldPos.y);
         entity.transform.position = pos;
     }
 #endregion

@@ -166,7 +166,8 @@ class Buff : IUpdate
 
     /// <summary>
     /// Only expired (tagged) buffs can be removed. Funcs are uninitialised before unlinking from
-    /// the manager and the units.
+    /// the manager and the units, and dropped after it, since unlinking resumes the movement they
+    /// stopped.
     /// </summary>
     public void Remove()
     {
@@ -182,10 +183,10 @@ class Buff : IUpdate
                 item.UnInit();
             }
         }
-        m_BuffFuncs = null;
 
         BattleApp.aBuff.RemoveBuff(this);
         RemoveBuffFromBevUnit();
+        m_BuffFuncs = null;
     }
     #endregion
 

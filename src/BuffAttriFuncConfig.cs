@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// The stat a buff changes: base value plus growth per skill level.
@@ -69,8 +70,8 @@ public class BuffAttriFuncConfig
 				BuffAttriFuncConfig data = new BuffAttriFuncConfig();
 				data.id = Convert.ToInt32(strs[0] == string.Empty ? "0" : strs[0].Trim());
 				data.propType = Convert.ToInt32(strs[1] == string.Empty ? "0" : strs[1].Trim());
-				data.propBaseValue = Convert.ToSingle(strs[2] == string.Empty ? "0" : strs[2].Trim());
-				data.propGrownValue = Convert.ToSingle(strs[3] == string.Empty ? "0" : strs[3].Trim());
+				data.propBaseValue = Convert.ToSingle(strs[2] == string.Empty ? "0" : strs[2].Trim(), CultureInfo.InvariantCulture);
+				data.propGrownValue = Convert.ToSingle(strs[3] == string.Empty ? "0" : strs[3].Trim(), CultureInfo.InvariantCulture);
 				dic.Add(data.id, data);
 				arr.Add(data);
 			}

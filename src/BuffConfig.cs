@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// A buff: lifetime, ticks, effects and stacking.
@@ -100,8 +101,8 @@ public class BuffConfig
 					
 					data.buffStateFuncIds[i] = Convert.ToInt32(subStrs[i].Trim());
 				}
-				data.timeLength = Convert.ToDouble(strs[5] == string.Empty ? "0" : strs[5].Trim());
-				data.triggerSpace = Convert.ToDouble(strs[6] == string.Empty ? "0" : strs[6].Trim());
+				data.timeLength = Convert.ToDouble(strs[5] == string.Empty ? "0" : strs[5].Trim(), CultureInfo.InvariantCulture);
+				data.triggerSpace = Convert.ToDouble(strs[6] == string.Empty ? "0" : strs[6].Trim(), CultureInfo.InvariantCulture);
 				data.triggerInInit = (strs[7] == string.Empty ? 0 : strs[7].Trim() == "1" ? 1 : 0) != 0;
 				data.beHitId = Convert.ToInt32(strs[8] == string.Empty ? "0" : strs[8].Trim());
 				if (strs[9] == string.Empty)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// A state a buff puts its target in (what it may do, look and scale).
@@ -83,7 +84,7 @@ public class BuffStateFuncConfig
 				data.useMagicSkill = (strs[6] == string.Empty ? 0 : strs[6].Trim() == "1" ? 1 : 0) != 0;
 				data.usePhysicSkill = (strs[7] == string.Empty ? 0 : strs[7].Trim() == "1" ? 1 : 0) != 0;
 				data.stateAniName = strs[8];
-				data.scale = Convert.ToDouble(strs[9] == string.Empty ? "0" : strs[9].Trim());
+				data.scale = Convert.ToDouble(strs[9] == string.Empty ? "0" : strs[9].Trim(), CultureInfo.InvariantCulture);
 				if (strs[10] == string.Empty)
 					subStrs = new string[0];
 				else
@@ -95,7 +96,7 @@ public class BuffStateFuncConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.color[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.color[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				dic.Add(data.id, data);
 				arr.Add(data);

@@ -44,8 +44,8 @@ class BulletMgr
 
     public void Trigger()
     {
-        // Index loop, because a bullet's update may remove it from this list.
-        for (int i = 0; i < m_BulletList.Count; ++i)
+        // Backwards, because a bullet's update may remove it from this list.
+        for (int i = m_BulletList.Count - 1; i >= 0; --i)
         {
             m_BulletList[i].UpdateEx();
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// A scripted battle between two robot teams, with its tutorials and EP gifts.
@@ -126,7 +127,7 @@ public class DemoBattleConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.epAddTicks[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.epAddTicks[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				data.scene = strs[8];
 				dic.Add(data.id, data);

@@ -70,7 +70,7 @@ class Effect : IUpdate
 		m_EffectPos = new Vector3[(int)(pos.Length / 2)];
 		foreach (float f in pos)
 		{
-			if (i % 2 == 0)
+			if (i % 2 == 0 && i + 1 < pos.Length)
 			{
 				Vector2 v2 = MathUtil.GetVec2(pos, i);
 				m_EffectPos[i/2] = v2;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Equipment stats and enchant levels, keyed by item id.
@@ -93,7 +94,7 @@ public class EquipConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.propValues[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.propValues[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[3] == string.Empty)
 					subStrs = new string[0];
@@ -106,7 +107,7 @@ public class EquipConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.enchantValues[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.enchantValues[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[4] == string.Empty)
 					subStrs = new string[0];

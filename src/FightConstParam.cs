@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// A battle formula constant.
@@ -71,7 +72,7 @@ public class FightConstParam
 
 				FightConstParam data = new FightConstParam();
 				data.id = Convert.ToInt32(strs[0] == string.Empty ? "0" : strs[0].Trim());
-				data.constparameter = Convert.ToDouble(strs[1] == string.Empty ? "0" : strs[1].Trim());
+				data.constparameter = Convert.ToDouble(strs[1] == string.Empty ? "0" : strs[1].Trim(), CultureInfo.InvariantCulture);
 				dic.Add(data.id, data);
 				arr.Add(data);
 			}

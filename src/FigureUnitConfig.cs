@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// One row of the figure unit table, with its columns in the order of the fields below. Rows are
@@ -109,8 +110,8 @@ public class FigureUnitConfig
 				data.icon = strs[3];
 				data.unitCollectionName = strs[4];
 				data.resType = Convert.ToInt32(strs[5] == string.Empty ? "0" : strs[5].Trim());
-				data.uiScale = Convert.ToDouble(strs[6] == string.Empty ? "0" : strs[6].Trim());
-				data.battleScale = Convert.ToDouble(strs[7] == string.Empty ? "0" : strs[7].Trim());
+				data.uiScale = Convert.ToDouble(strs[6] == string.Empty ? "0" : strs[6].Trim(), CultureInfo.InvariantCulture);
+				data.battleScale = Convert.ToDouble(strs[7] == string.Empty ? "0" : strs[7].Trim(), CultureInfo.InvariantCulture);
 				// An empty list column gives a zero-length array, never null.
 				if (strs[8] == string.Empty)
 					subStrs = new string[0];
@@ -127,7 +128,7 @@ public class FigureUnitConfig
 					
 					data.skillIds[i] = Convert.ToInt32(subStrs[i].Trim());
 				}
-				data.moveSpeed = Convert.ToDouble(strs[9] == string.Empty ? "0" : strs[9].Trim());
+				data.moveSpeed = Convert.ToDouble(strs[9] == string.Empty ? "0" : strs[9].Trim(), CultureInfo.InvariantCulture);
 				if (strs[10] == string.Empty)
 					subStrs = new string[0];
 				else
@@ -152,7 +153,7 @@ public class FigureUnitConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.topAnchor[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.topAnchor[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[12] == string.Empty)
 					subStrs = new string[0];
@@ -165,7 +166,7 @@ public class FigureUnitConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.topLeftAnchor[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.topLeftAnchor[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[13] == string.Empty)
 					subStrs = new string[0];
@@ -178,7 +179,7 @@ public class FigureUnitConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.topRightAnchor[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.topRightAnchor[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[14] == string.Empty)
 					subStrs = new string[0];
@@ -191,7 +192,7 @@ public class FigureUnitConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.leftAnchor[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.leftAnchor[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[15] == string.Empty)
 					subStrs = new string[0];
@@ -204,7 +205,7 @@ public class FigureUnitConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.rightAnchor[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.rightAnchor[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[16] == string.Empty)
 					subStrs = new string[0];
@@ -217,7 +218,7 @@ public class FigureUnitConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.midAnchor[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.midAnchor[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[17] == string.Empty)
 					subStrs = new string[0];

@@ -21,6 +21,11 @@ public class Fps : MonoBehaviour
 		}
 
 		long span = System.DateTime.Now.Ticks - m_lastTick;
+		// A frame within one clock tick of the last keeps the previous reading.
+		if (span == 0)
+		{
+			return;
+		}
 		// Ticks are 100 ns, so 10,000,000 make one second. Example: a 16.7 ms frame is 167,000
 		// ticks, which gives 59. The integer division truncates.
 		fps = 10000000 / span;

@@ -19,9 +19,8 @@ public class Helper : MonoBehaviour
             bat = go.AddComponent<BattleApp>();
         }
 
-        // Only two slots exist, so the battle UI camera at index 2 would be out of range if
-        // "GameObject" is found.
-        bat.Cameras = new tk2dCamera [2];
+        // A third slot is made for the battle UI camera when its "GameObject" is in the scene.
+        bat.Cameras = new tk2dCamera [GameObject.Find("GameObject") != null ? 3 : 2];
 
         //2D
         go = GameObject.Find("tk2dCamera");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// One hero grade row. Entries of propIDs and propValues pair up by index only if the file gives
@@ -95,15 +96,15 @@ public class HeroGradeConfig
 				else
 					subStrs = strs[3].Split(new char[]{','});
 
-				// Convert.ToSingle(string) follows the current culture's decimal separator. An
-				// empty entry stays 0.
+				// Read with the invariant decimal point, whatever the device's culture. An empty
+				// entry stays 0.
 				data.propValues = new float[subStrs.Length];
 				for (int i = 0; i < subStrs.Length; i++)
 				{
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.propValues[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.propValues[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[4] == string.Empty)
 					subStrs = new string[0];

@@ -429,15 +429,18 @@ class HeroProp : UnitProp
         EquipConfig conf = EquipConfig.dic[equipID];
         int totalExp = _equipDic[equipID];
         int lv = 0;
-        // Thresholds are taken in order and spent from the remaining exp. A threshold that cannot
-        // be met is skipped without stopping the loop, so later, smaller thresholds can still
-        // count. For example, exp 25 with [10, 20, 5] gives level 2 (10 and 5).
+        // Thresholds are taken in order and spent from the remaining exp; the first one that cannot
+        // be met ends the count. For example, exp 25 with [10, 20, 5] gives level 1.
         for (int i = 0; i < conf.enchantExps.Length; i++)
         {
             if (totalExp >= conf.enchantExps[i])
             {
                 lv++;
                 totalExp -= conf.enchantExps[i];
+            }
+            else
+            {
+                break;
             }
         }
 

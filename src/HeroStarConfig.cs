@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// One hero star row. propIDs and propGrows are separate lists whose lengths come from the file
@@ -103,7 +104,7 @@ public class HeroStarConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.propGrows[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.propGrows[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				// Empty numeric columns parse as 0.
 				data.upgradeItemID = Convert.ToInt32(strs[4] == string.Empty ? "0" : strs[4].Trim());

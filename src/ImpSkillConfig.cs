@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// One effect of a skill: its kind, targets, hits, bullets, buffs and formula.
@@ -135,14 +136,14 @@ public class ImpSkillConfig
 					
 					data.buffIds[i] = Convert.ToInt32(subStrs[i].Trim());
 				}
-				data.buffHitRate = Convert.ToDouble(strs[12] == string.Empty ? "0" : strs[12].Trim());
+				data.buffHitRate = Convert.ToDouble(strs[12] == string.Empty ? "0" : strs[12].Trim(), CultureInfo.InvariantCulture);
 				data.skillAddHp = (strs[13] == string.Empty ? 0 : strs[13].Trim() == "1" ? 1 : 0) != 0;
-				data.skillConst = Convert.ToDouble(strs[14] == string.Empty ? "0" : strs[14].Trim());
-				data.skillBaseHurt = Convert.ToDouble(strs[15] == string.Empty ? "0" : strs[15].Trim());
-				data.skillPerValue = Convert.ToDouble(strs[16] == string.Empty ? "0" : strs[16].Trim());
-				data.skillVam = Convert.ToDouble(strs[17] == string.Empty ? "0" : strs[17].Trim());
-				data.skillEPRet = Convert.ToDouble(strs[18] == string.Empty ? "0" : strs[18].Trim());
-				data.targetEPRet = Convert.ToDouble(strs[19] == string.Empty ? "0" : strs[19].Trim());
+				data.skillConst = Convert.ToDouble(strs[14] == string.Empty ? "0" : strs[14].Trim(), CultureInfo.InvariantCulture);
+				data.skillBaseHurt = Convert.ToDouble(strs[15] == string.Empty ? "0" : strs[15].Trim(), CultureInfo.InvariantCulture);
+				data.skillPerValue = Convert.ToDouble(strs[16] == string.Empty ? "0" : strs[16].Trim(), CultureInfo.InvariantCulture);
+				data.skillVam = Convert.ToDouble(strs[17] == string.Empty ? "0" : strs[17].Trim(), CultureInfo.InvariantCulture);
+				data.skillEPRet = Convert.ToDouble(strs[18] == string.Empty ? "0" : strs[18].Trim(), CultureInfo.InvariantCulture);
+				data.targetEPRet = Convert.ToDouble(strs[19] == string.Empty ? "0" : strs[19].Trim(), CultureInfo.InvariantCulture);
 				data.callUnitFigureId = Convert.ToInt32(strs[20] == string.Empty ? "0" : strs[20].Trim());
 				data.exceptTargets = (strs[21] == string.Empty ? 0 : strs[21].Trim() == "1" ? 1 : 0) != 0;
 				data.canBreak = (strs[22] == string.Empty ? 0 : strs[22].Trim() == "1" ? 1 : 0) != 0;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// An HP condition an effect needs before it fires.
@@ -75,7 +76,7 @@ public class ImpSkillTriggerCondtionConfig
 				ImpSkillTriggerCondtionConfig data = new ImpSkillTriggerCondtionConfig();
 				data.id = Convert.ToInt32(strs[0] == string.Empty ? "0" : strs[0].Trim());
 				data.hpOperator = (CondOp)Convert.ToInt32(strs[1] == string.Empty ? "0" : strs[1].Trim());
-				data.hpValue = Convert.ToDouble(strs[2] == string.Empty ? "0" : strs[2].Trim());
+				data.hpValue = Convert.ToDouble(strs[2] == string.Empty ? "0" : strs[2].Trim(), CultureInfo.InvariantCulture);
 				dic.Add(data.id, data);
 				arr.Add(data);
 			}

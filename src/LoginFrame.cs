@@ -37,7 +37,8 @@ class LoginFrame : BaseFrame
     };
     private bool m_bShowLoadingBar = true;
     /// <summary>
-    /// Null whenever the frame object is not loaded, so every use below is guarded by a null check.
+    /// Null whenever the frame object is not loaded, so every use below is guarded by a null check,
+    /// the announcement's load callback too.
     /// </summary>
     private LoginFrameNGUI Script { get { return FrameObj ? FrameObj.GetComponent<LoginFrameNGUI>() : null; } }
 
@@ -115,6 +116,11 @@ class LoginFrame : BaseFrame
     {
         Logger.LogError("announce=" + text);
         announcement = text;
+        // The frame may have been released while the text loaded; the next Active loads it again.
+        if (Script == null)
+        {
+            return;
+        }
 		
         Script.LabAnnounceLabel.text = text;
         // The announcement is shown only when the choose button is visible, matching the

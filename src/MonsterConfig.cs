@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// A monster: figure, skills, stats, and the coin it drops.
@@ -142,9 +143,9 @@ public class MonsterConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.propValues[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.propValues[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
-				data.initialEp = Convert.ToDouble(strs[16] == string.Empty ? "0" : strs[16].Trim());
+				data.initialEp = Convert.ToDouble(strs[16] == string.Empty ? "0" : strs[16].Trim(), CultureInfo.InvariantCulture);
 				dic.Add(data.id, data);
 				arr.Add(data);
 			}

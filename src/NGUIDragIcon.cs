@@ -223,9 +223,9 @@ class NGUIDragIcon : MonoBehaviour
 			if (r != 0){
 				line = m_IconList.Count + MaxRow;
 			}
-			// Camera Y for the last page. Example: 20 items, MaxRow 6 gives 4 rows (rounded up),
-			// so (4 - 3) * 200 * -1 = -200.
-			target.y = ((line / MaxRow) - MaxLine) * CellHeight * -1;
+			// Camera Y for the last page, from the camera's first Y. Example: 20 items, MaxRow 6
+			// gives 4 rows (rounded up), so (4 - 3) * 200 * -1 = -200 below it.
+			target.y = m_OriginalCamY + ((line / MaxRow) - MaxLine) * CellHeight * -1;
 		}
 		else if (i == 1)
 		{

@@ -218,7 +218,8 @@ public class NGUIList : MonoBehaviour
             }
         }
 
-        if (Page_Number != null)
+        // Show-all mode (CountPerPage 0) has no pages to count.
+        if (Page_Number != null && CountPerPage != 0)
         {
             // 当前为第几页(1开始)
             int CurrentPage = m_curDataIndex / CountPerPage + 1;
@@ -261,7 +262,7 @@ public class NGUIList : MonoBehaviour
             }
         }
 
-        if (Button_PageNext)
+        if (Button_PageNext && CountPerPage != 0)
         {
             // Page count rounded up: 25 items at 10 per page gives 3.
             int pageNum = m_dataList.Count / CountPerPage;

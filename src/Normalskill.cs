@@ -20,8 +20,8 @@ class NormalSkill : ImpUnitSkill {
 	
 	/// <summary>
 	/// With targetsToBeHits, each target gets one hit effect, cycling through beHitIds. Otherwise
-	/// each beHitId creates one hit, cycling through targets. In both modes a failed trigger
-	/// condition stops all remaining hits.
+	/// each beHitId creates one hit, cycling through targets. In both modes a target that fails the
+	/// trigger condition gets no hit, and a hit id of type 0 shows no effect but still hurts.
 	/// </summary>
 	void CreateBeHit() {
 		if( m_ImpSkillCnf.targetsToBeHits ) {
@@ -32,7 +32,9 @@ class NormalSkill : ImpUnitSkill {
 					beHitIdx = 0;
 				}
 				if( !CheckTriggerCond( m_SkillTargets[ targetIdx ] ) ) {//检测特殊面前条件
-					return ;
+					++targetIdx;
+					++beHitIdx;
+					continue ;
 				}
 				OtherUtil.CheckCollectionContain( BeHitConfig.dic, m_ImpSkillCnf.beHitIds[ beHitIdx ] );
 				BeHit beHit = Factory.CreateBeHit( m_SkillTargets[ targetIdx ],
@@ -41,9 +43,11 @@ class NormalSkill : ImpUnitSkill {
 				if( beHit == null ) {
 					Debug.LogError( "the hit is null BeHitConfig id:" + m_ImpSkillCnf.beHitIds[ beHitIdx ] );
 				}
-				BattleApp.aBeHit.AddHit( beHit );
-				// Init runs before OnHurt so the effect exists when damage is applied.
-				beHit.Init();//BeHurt is done
+				else {
+					BattleApp.aBeHit.AddHit( beHit );
+					// Init runs before OnHurt so the effect exists when damage is applied.
+					beHit.Init();//BeHurt is done
+				}
 				OnHurt( m_SkillTargets[ targetIdx ] );
 				++targetIdx;
 				++beHitIdx;
@@ -60,7 +64,9 @@ class NormalSkill : ImpUnitSkill {
 					targetIdx = 0;
 				}
 				if( !CheckTriggerCond( m_SkillTargets[ targetIdx ] ) ) {
-					return ;
+					++beHitIdx;
+					++targetIdx;
+					continue ;
 				}
 				OtherUtil.CheckCollectionContain( BeHitConfig.dic, m_ImpSkillCnf.beHitIds[ beHitIdx ] );
 				BeHit beHit = Factory.CreateBeHit( m_SkillTargets[ targetIdx ],
@@ -69,8 +75,10 @@ class NormalSkill : ImpUnitSkill {
 				if( beHit == null ) {
 					Debug.LogError( "the hit is null BeHitConfig id:" + m_ImpSkillCnf.beHitIds[ beHitIdx ] );
 				}
-				BattleApp.aBeHit.AddHit( beHit );
-				beHit.Init();//BeHurt is done
+				else {
+					BattleApp.aBeHit.AddHit( beHit );
+					beHit.Init();//BeHurt is done
+				}
 				OnHurt( m_SkillTargets[ targetIdx ] );
 				++beHitIdx;
 				++targetIdx;

@@ -33,8 +33,7 @@ class PathBullet : BaseBullet
 	/// <value>A current tra.</value>
 	public Trajectory aCurTra
 	{
-		// Only the current slot is filled. CreateTrajectory rebuilds the array for each stage, so
-		// earlier entries are always null.
+		// The slots of earlier stages keep their trajectories until Destroy releases them.
 		get { return m_Trajectorys[m_CurTraIdx]; }
 	}
 
@@ -74,8 +73,8 @@ class PathBullet : BaseBullet
 	
 	public override void Destroy()
 	{
-		// Base teardown runs first, then the trajectory. Slots other than the current one are
-		// null, so they are skipped.
+		// Base teardown runs first, then the trajectories of every stage reached. Slots of stages
+		// not reached are null, so they are skipped.
 		base.Destroy();
 		
 		if (m_Trajectorys != null)
@@ -119,7 +118,8 @@ class PathBullet : BaseBullet
 		m_CurTraIdx++;
 		TrajectoryConfig tcon = TrajectoryConfig.dic[m_BulletConf.trajectoryIds[m_CurTraIdx]];
 		Vector2 pos = MathUtil.GetVec2(tcon.targetPosOffset);
-		// The new stage starts and ends at the point where the previous stage stopped.
+		// The new stage starts where the previous stage stopped; InstallBullet adds the stage's
+		// targetPosOffset (mirrored for the facing) to its end point.
 		CreateTrajectory(beginPos, beginPos);
 	}
 	
@@ -154,9 +154,11 @@ class PathBullet : BaseBullet
 	/// <param name="beginPos">Begin position.</param>
 	private void CreateTrajectory(Vector2 targetPos, Vector2 beginPos)
 	{
-		// This replaces the whole array, so trajectory objects from earlier stages are dropped
-		// without DeInit.
-		m_Trajectorys = new Trajectory[m_BulletConf.trajectoryIds.Length];
+		// The array is made for the first stage; later stages keep the earlier ones for Destroy.
+		if (m_Trajectorys == null)
+		{
+			m_Trajectorys = new Trajectory[m_BulletConf.trajectoryIds.Length];
+		}
 		// Only the last stage is given the unit to lock onto. Earlier stages fly to a position
 		// only.
 		BevUnit target = IsLastTrajectory() == true ? m_UnitTarget : null;

@@ -119,6 +119,7 @@ class PlayBackMgr : IUpdate
                 {
                     m_entityQuene.Dequeue();
                     m_lastReplayQuene.Enqueue(entity);
+                    continue;
                 }
             }
             else

@@ -94,8 +94,7 @@ class PreLoaderMgr
         {
             figures[i] = HeroConfig.dic[heroIds[i]].figureID;
         }
-        // No callback is passed here, so completion shows only through aLoaded or EnterBattle.
-        ReqFigure(figures, unitType, null);
+        ReqFigure(figures, unitType, loadedCallback);
     }
 
     public void LoadScene(int sceneId, Action loadedCallback)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// A unit stat: its name and its weight in combat power.
@@ -68,7 +69,7 @@ public class PropTypes
 				PropTypes data = new PropTypes();
 				data.id = Convert.ToInt32(strs[0] == string.Empty ? "0" : strs[0].Trim());
 				data.desc = strs[1];
-				data.combatParam = Convert.ToDouble(strs[2] == string.Empty ? "0" : strs[2].Trim());
+				data.combatParam = Convert.ToDouble(strs[2] == string.Empty ? "0" : strs[2].Trim(), CultureInfo.InvariantCulture);
 				dic.Add(data.id, data);
 				arr.Add(data);
 			}

@@ -329,10 +329,10 @@ internal class ResCollection
 				{
 					Logger.LogWarning("the item is null");
 				}
-				else
+				// A pending FX slot holds the shared placeholder, which the other collections
+				// still use; it is left alone.
+				else if (gameObject != m_TmpObj)
 				{
-					// Only the array is cleared; the placeholder may still sit in a pending FX
-					// slot and would be destroyed here as well.
 					UnityEngine.Object.Destroy(gameObject);
 				}
 			}

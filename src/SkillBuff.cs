@@ -15,8 +15,8 @@ class SkillBuff : ImpUnitSkill {
 	}
 
 	/// <summary>
-	/// The target's own position is passed as the trigger position for its buffs. A failed trigger
-	/// condition stops the rest of the targets.
+	/// The target's own position is passed as the trigger position for its buffs. A target that
+	/// fails the trigger condition is skipped.
 	/// </summary>
 	protected virtual void CreateBuff() {
 		if( BattleApp.aBattle.IsRePlay() ) {
@@ -24,7 +24,7 @@ class SkillBuff : ImpUnitSkill {
 		}
 		for( int targetIdx  = 0; targetIdx < m_SkillTargets.Count; ++targetIdx ) {//一个目标附加所有buff
 			if( !CheckTriggerCond( m_SkillTargets[ targetIdx ] ) ) {//检测特殊面前条件
-				return ;
+				continue ;
 			}
 			OnHurt( m_SkillTargets[ targetIdx ], m_SkillTargets[ targetIdx ].aPostion );
 			

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// A unit skill: kind, targets, effects, animation, sounds and cooldown.
@@ -118,11 +119,11 @@ public class SkillConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.triggerCountLimit[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.triggerCountLimit[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				data.skillTriggerCount = Convert.ToInt32(strs[9] == string.Empty ? "0" : strs[9].Trim());
-				data.cdTimeLength = Convert.ToSingle(strs[10] == string.Empty ? "0" : strs[10].Trim());
-				data.initCD = Convert.ToSingle(strs[11] == string.Empty ? "0" : strs[11].Trim());
+				data.cdTimeLength = Convert.ToSingle(strs[10] == string.Empty ? "0" : strs[10].Trim(), CultureInfo.InvariantCulture);
+				data.initCD = Convert.ToSingle(strs[11] == string.Empty ? "0" : strs[11].Trim(), CultureInfo.InvariantCulture);
 				data.priority = Convert.ToInt32(strs[12] == string.Empty ? "0" : strs[12].Trim());
 				data.skillAniName = strs[13];
 				data.skillLoopAniName = strs[14];
@@ -153,7 +154,7 @@ public class SkillConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.effectPos[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.effectPos[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[20] == string.Empty)
 					subStrs = new string[0];
@@ -166,7 +167,7 @@ public class SkillConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.effectDelayTime[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.effectDelayTime[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[21] == string.Empty)
 					subStrs = new string[0];
@@ -179,7 +180,7 @@ public class SkillConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.effectDestroyTimeLength[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.effectDestroyTimeLength[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				data.lvHeroLimit = Convert.ToInt32(strs[22] == string.Empty ? "0" : strs[22].Trim());
 				data.noUpgrade = (strs[23] == string.Empty ? 0 : strs[23].Trim() == "1" ? 1 : 0) != 0;

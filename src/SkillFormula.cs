@@ -67,6 +67,7 @@ class SkillFormula  {
 			
 			double crtValue = GetProp( unit, ( UnitProp.PropDef )( isMagSkill ? UnitProp.PropDef.CRT_MAG : UnitProp.PropDef.CRT_PHY ) );
 			bool isCrt = ( UnityEngine.Random.Range( 0.0f, 1.0f ) < ( crtValue / ( crtValue + GetConst( isMagSkill ? 5 : 3 ) ) ) );
+			crt = isCrt;
 			double atkValue = GetProp( unit, ( UnitProp.PropDef )( isMagSkill ? UnitProp.PropDef.ATK_MAG : UnitProp.PropDef.ATK_PHY ) );
 			double defValue = GetProp( target, ( UnitProp.PropDef )( isMagSkill ? UnitProp.PropDef.DEF_MAG : UnitProp.PropDef.DEF_PHY ) );
 			double negValue = GetProp( unit, ( UnitProp.PropDef )( isMagSkill ? UnitProp.PropDef.NEG_MAG : UnitProp.PropDef.NEG_PHY ) );

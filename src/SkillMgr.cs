@@ -64,11 +64,10 @@ class SkillMgr
             skillList = m_unitSkillDic[skill.aSkillOwner];
 
             BattleState curBattleState = App.State.ActivedState as BattleState;
-            // This return stops the whole batch and leaves the staging list uncleared, so the
-            // remaining skills are retried on the next Trigger.
+            // A skill still queued in its owner's list is not added twice.
             if (skillList.Contains(skill))
             {
-                return;
+                continue;
             }
             skill.InitRandomValue(null);
             skillList.Add(skill);

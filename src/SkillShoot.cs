@@ -17,8 +17,8 @@ class SkillShoot : ImpUnitSkill {
 	
 	/// <summary>
 	/// With targetsToBullets, each target gets one bullet, cycling through bulletIds. Otherwise
-	/// each bulletId fires one bullet, cycling through targets. A null bullet or a failed condition
-	/// stops all remaining bullets.
+	/// each bulletId fires one bullet, cycling through targets. A target that fails the trigger
+	/// condition gets no bullet; a null bullet stops all remaining bullets.
 	/// </summary>
 	void CreateBullet( Vector2 offsetPos ) {
 		if( m_SkillTargets.Count == 0 ) {
@@ -35,7 +35,9 @@ class SkillShoot : ImpUnitSkill {
 					bulletIndex = 0;
 				}
 				if( !CheckTriggerCond( m_SkillTargets[ targetIdx ] ) ) {//检测特殊面前条件
-					return ;
+					++targetIdx;
+					++bulletIndex;
+					continue ;
 				}
 				OtherUtil.CheckCollectionContain( BulletConfig.dic, m_ImpSkillCnf.bulletIds[ bulletIndex ] );
 				BaseBullet bullet = CreateBulletPos( m_SkillTargets[ targetIdx ],
@@ -64,7 +66,9 @@ class SkillShoot : ImpUnitSkill {
 					targetIdx = 0;
 				}
 				if( !CheckTriggerCond( m_SkillTargets[ targetIdx ] ) ) {//检测特殊面前条件
-					return ;
+					++targetIdx;
+					++bulletIndex;
+					continue ;
 				}
 				OtherUtil.CheckCollectionContain( BulletConfig.dic, m_ImpSkillCnf.bulletIds[ bulletIndex ] );
 				BaseBullet bullet = CreateBulletPos( m_SkillTargets[ targetIdx ],

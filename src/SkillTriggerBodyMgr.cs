@@ -42,15 +42,19 @@ class SkillTriggerBodyMgr : IUpdate
 
     public void Pause()
     {
-        m_Pause = false;
+        m_Pause = true;
     }
     public void Resume()
     {
-        m_Pause = true;
+        m_Pause = false;
     }
 
     public void UpdateEx()
     {
+        if (m_Pause)
+        {
+            return;
+        }
         if (m_TriggerRemoveTmpList.Count != 0)
         {
             foreach (var item in m_TriggerRemoveTmpList)

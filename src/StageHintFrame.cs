@@ -273,6 +273,10 @@ internal class StageHintFrame : BaseFrame {
             }
             index++;
         }
+        // Icons pooled for an earlier group with more rewards are hidden too.
+        for (int i = index; i < awardsList.Count; i++) {
+            awardsList[i].SetActive(false);
+        }
         Script.AwardGridGrid.Reposition();
     }
 

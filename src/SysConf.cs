@@ -171,7 +171,7 @@ class SysConf
         get 
         {
             // REMOTE_RES_URL is prefixed even to the default, which is itself a full URL. SaveConf
-            // writes this combined value back under UPGRADE_URL.
+            // writes back only the part after the prefix.
             return REMOTE_RES_URL + (confMap.ContainsKey("UPGRADE_URL") ? confMap["UPGRADE_URL"] : "http://www.game-server.example:8080/lol/upgrade/");
         }
     }
@@ -336,7 +336,7 @@ class SysConf
                 sw.WriteLine(GetEncodingString("CRASHREPORT_URL", CRASHREPORT_URL.ToString()));
                 sw.WriteLine(GetEncodingString("LOCAL_TEST", LOCAL_TEST.ToString()));
                 sw.WriteLine(GetEncodingString("FORCE_TUTORIAL", FORCE_TUTORIAL.ToString()));
-                sw.WriteLine(GetEncodingString("UPGRADE_URL", UPGRADE_URL));
+                sw.WriteLine(GetEncodingString("UPGRADE_URL", UPGRADE_URL.Substring(REMOTE_RES_URL.Length)));
                 sw.WriteLine(GetEncodingString("USE_UPGRADE", USE_UPGRADE.ToString()));
                 sw.Flush();
                 sw.Close();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// How targets are picked: side, range, priority and area.
@@ -73,9 +74,9 @@ public class TargetSelectorConfig
 				data.id = Convert.ToInt32(strs[0] == string.Empty ? "0" : strs[0].Trim());
 				data.attackTargetType = Convert.ToInt32(strs[1] == string.Empty ? "0" : strs[1].Trim());
 				data.targetSelectPriority = Convert.ToInt32(strs[2] == string.Empty ? "0" : strs[2].Trim());
-				data.attackDis = Convert.ToSingle(strs[3] == string.Empty ? "0" : strs[3].Trim());
+				data.attackDis = Convert.ToSingle(strs[3] == string.Empty ? "0" : strs[3].Trim(), CultureInfo.InvariantCulture);
 				data.AOEType = Convert.ToInt32(strs[4] == string.Empty ? "0" : strs[4].Trim());
-				data.AOERange = Convert.ToSingle(strs[5] == string.Empty ? "0" : strs[5].Trim());
+				data.AOERange = Convert.ToSingle(strs[5] == string.Empty ? "0" : strs[5].Trim(), CultureInfo.InvariantCulture);
 				data.AOEMaxCount = Convert.ToInt32(strs[6] == string.Empty ? "0" : strs[6].Trim());
 				dic.Add(data.id, data);
 				arr.Add(data);

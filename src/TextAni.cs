@@ -26,9 +26,8 @@ public class TextAni : MonoBehaviour
 
         if (m_AddTime < 0.2f)
         {
-            // Scale reaches only about two thirds of Scale by 0.2 seconds (0.2 / 0.3), then snaps
-            // to full.
-            transform.localScale = Scale * m_AddTime / 0.3f;
+            // Scale grows to full over the first 0.2 seconds.
+            transform.localScale = Scale * m_AddTime / 0.2f;
             Vector3 position = transform.localPosition;
             position.y += Time.deltaTime * 500f;
             position.z += Time.deltaTime * 10f;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// A bullet trajectory: kind, speed, acceleration, delay and offsets.
@@ -74,9 +75,9 @@ public class TrajectoryConfig
 				TrajectoryConfig data = new TrajectoryConfig();
 				data.id = Convert.ToInt32(strs[0] == string.Empty ? "0" : strs[0].Trim());
 				data.trajectoryTypeId = Convert.ToInt32(strs[1] == string.Empty ? "0" : strs[1].Trim());
-				data.trajectorySpeed = Convert.ToSingle(strs[2] == string.Empty ? "0" : strs[2].Trim());
-				data.acc = Convert.ToSingle(strs[3] == string.Empty ? "0" : strs[3].Trim());
-				data.delayTime = Convert.ToDouble(strs[4] == string.Empty ? "0" : strs[4].Trim());
+				data.trajectorySpeed = Convert.ToSingle(strs[2] == string.Empty ? "0" : strs[2].Trim(), CultureInfo.InvariantCulture);
+				data.acc = Convert.ToSingle(strs[3] == string.Empty ? "0" : strs[3].Trim(), CultureInfo.InvariantCulture);
+				data.delayTime = Convert.ToDouble(strs[4] == string.Empty ? "0" : strs[4].Trim(), CultureInfo.InvariantCulture);
 				data.rotation = (strs[5] == string.Empty ? 0 : strs[5].Trim() == "1" ? 1 : 0) != 0;
 				if (strs[6] == string.Empty)
 					subStrs = new string[0];
@@ -89,7 +90,7 @@ public class TrajectoryConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.targetPosOffset[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.targetPosOffset[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				if (strs[7] == string.Empty)
 					subStrs = new string[0];
@@ -102,7 +103,7 @@ public class TrajectoryConfig
 					if (subStrs[i] == string.Empty)
 						continue;
 					
-					data.beginPosOffset[i] = Convert.ToSingle(subStrs[i].Trim());
+					data.beginPosOffset[i] = Convert.ToSingle(subStrs[i].Trim(), CultureInfo.InvariantCulture);
 				}
 				data.useTargetPos = Convert.ToInt32(strs[8] == string.Empty ? "0" : strs[8].Trim());
 				dic.Add(data.id, data);

@@ -18,7 +18,7 @@ class TriggerSkillBuff : SkillBuff {
 	}
 	
 	/// <summary>
-	/// Every target gets one OnHurt, which attaches all buffs.
+	/// Every target that meets the trigger condition gets one OnHurt, which attaches all buffs.
 	/// </summary>
 	protected override void CreateBuff() {
 		if( BattleApp.aBattle.IsRePlay() ) {
@@ -26,7 +26,7 @@ class TriggerSkillBuff : SkillBuff {
 		}
 		for( int targetIdx = 0; targetIdx < m_SkillTargets.Count; ++targetIdx ) {//一个目标附加所有buff
 			if( !CheckTriggerCond( m_SkillTargets[ targetIdx ] ) ) {
-				return ;
+				continue ;
 			}
 			OnHurt( m_SkillTargets[ targetIdx ], m_SkillTriggerPos );
 		}

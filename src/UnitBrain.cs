@@ -183,10 +183,14 @@ class UnitBrain : IUpdate
         BevUnit attacker = BattleApp.aBattle.GetBevUnitByUID(data.srcUID);
         BevUnit beAttacker = BattleApp.aBattle.GetBevUnitByUID(data.UID);
         // A missing target means it was already removed, so the attacker's skill is sent a
-        // synthetic "dead" animation event for that UID instead.
+        // synthetic "dead" animation event for that UID instead, when that skill is found.
         if (beAttacker == null)//被打死者被删除
         {
-            ImpUnitSkill attackerImpSkill = GetUnitImpSkillIns(attacker, data);
+            ImpUnitSkill attackerImpSkill = attacker == null ? null : GetUnitImpSkillIns(attacker, data);
+            if (attackerImpSkill == null)
+            {
+                return;
+            }
             string value = "dead(0" + ", " + 0 + "," + attackerImpSkill.aUnitSkill.aSkillConf.id + ")";
             attackerImpSkill.aUnitSkill.aCalledUnitUid = data.UID;
             attackerImpSkill.aUnitSkill.aSkillOwner.aTk2dUnitNormalEvent.AnimationEventTriggered("dead", value, true);
@@ -222,7 +226,7 @@ class UnitBrain : IUpdate
         // down, play the hit animation.
         if (data.srcBuffID == 0)
         {
-            BattleApp.aBattle.atk2dBattleFrame.ShowLifeBar(beAttacker, (float)beAttacker.aUnitAttribute.aUnitProp.CurHP + (float)result);
+            BattleApp.aBattle.atk2dBattleFrame.ShowLifeBar(beAttacker, (float)beAttacker.aUnitAttribute.aUnitProp.CurHP - (float)result);
         }
 
         if (beAttacker.aUnitAttribute.aUnitProp.CurHP == 0)

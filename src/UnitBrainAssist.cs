@@ -348,10 +348,13 @@ class UnitBrainAssist
     //得到主动技能
     public static UnitSkill GetSkill(SkillType skillType, BevUnit unit)
     {
-        // Returns the first skill whatever skillType is, or null when the unit has none.
+        // Returns the first skill of skillType, or null when the unit has none.
         foreach (UnitSkill skill in unit.aSkills)
         {
-            return skill;
+            if (skill.aSkillConf.skillType == (int)skillType)
+            {
+                return skill;
+            }
         }
         return null;
     }

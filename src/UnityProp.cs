@@ -147,8 +147,8 @@ abstract class UnitProp
 
 	/// <summary>
 	/// Resets the icon to a plain portrait: the HP/EP bars, death mark, hint and selection are
-	/// hidden. A null prop or an ID of 0 or below hides the portrait, stars, border and background
-	/// and shows no level.
+	/// hidden. A hero shows its level; a null prop or an ID of 0 or below hides the portrait, stars,
+	/// border and background and shows no level.
 	/// </summary>
 	public static void RefreshUI(HeroIconScript iconScript, UnitProp prop, bool gray)
 	{
@@ -172,6 +172,7 @@ abstract class UnitProp
 				NGUITools.SetActive(iconScript.Stars[i].gameObject, i < prop.Star);
 			}
 			iconScript.StarGrid.repositionNow = true;
+			ShowLv(iconScript, true);
 			iconScript.Level.text = "[b4dcf0]" + prop.Level.ToString();
 			// At or above the player's hero level cap, the number is replaced by "Max".
 			if (prop.Level >= App.Prop.Player.HeroMaxLv){
@@ -211,6 +212,7 @@ abstract class UnitProp
 				NGUITools.SetActive(iconScript.Stars[i].gameObject, i < prop.Star);
 			}
 			iconScript.StarGrid.repositionNow = true;
+			ShowLv(iconScript, true);
 			iconScript.Level.text = prop.Level.ToString();
 			iconScript.Bord.spriteName = GRADE_BORDS[System.Math.Max(0, prop.Grade - 1)];
 			bool hp = prop.CampHP > 0;

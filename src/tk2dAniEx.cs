@@ -131,6 +131,8 @@ internal class tk2dAniEx : Entity
     {
         m_Animator = tk2dUtil.CreateTk2dAnimator(collectName, 12);
         m_Sprite = m_Animator.GetComponent<tk2dSprite>();
+        // The animator's object lives under the entity, so destroying the entity destroys it.
+        m_Animator.transform.parent = aTrans;
         aParent = BattleApp.aBattleApp.transform;
         aLocalScale = Vector3.one;
 
@@ -161,5 +163,6 @@ internal class tk2dAniEx : Entity
 
     public void Destroy()
     {
+        Object.Destroy(gameObject);
     }
 }

@@ -18,6 +18,11 @@ public class tk2dDynamicBatchTool : MonoBehaviour
 
     private void LateUpdate()
     {
+        // Rebuilt every frame, after the sprites have moved.
+        foreach (KeyValuePair<int, GameObject> kv in m_batchObjDic)
+        {
+            UpdateBatchObject(kv.Value, m_spriteDic[kv.Key]);
+        }
     }
 
     /// <summary>

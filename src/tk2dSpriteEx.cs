@@ -8,6 +8,8 @@ internal class tk2dSpriteEx : Entity
     public void Load(string collectName, string spriteName, System.Action callback)
     {
         m_Sprite = tk2dUtil.CreateTk2dSprite(collectName, 12);
+        // The sprite's object lives under the entity, so destroying the entity destroys it.
+        m_Sprite.transform.parent = aTrans;
         aParent = BattleApp.aBattleApp.transform;
         aLocalScale = Vector3.one;
 

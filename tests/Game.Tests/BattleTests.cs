@@ -20,14 +20,17 @@ public class BattleTests : WithServer
 
     class Seen
     {
-        public int Wave, Buffs, Bullets, TapsSpent;
+        public int Wave, Buffs, Bullets, TapsSpent, StopsEnded, LeftStanding;
         public bool HeroHurt;
     }
+
+    static readonly System.Reflection.FieldInfo MovePaused = typeof(UnitMove).GetField("m_Pause", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 
     /// <summary>Runs the battle until it ends, tapping each hero card whose skill is ready.</summary>
     static Seen Fight(Func<bool> ended, bool tap)
     {
         Seen seen = new Seen();
+        System.Collections.Generic.HashSet<BevUnit> stopped = new System.Collections.Generic.HashSet<BevUnit>();
         BattleState state = (BattleState)App.State.GetState(StateID.BATTLE_STATE);
         for (int frame = 0; frame < 6000 && !ended(); frame++)
         {
@@ -42,6 +45,15 @@ public class BattleTests : WithServer
                     continue;
                 if (unit.aBuffList != null)
                     seen.Buffs = Math.Max(seen.Buffs, unit.aBuffList.Count);
+                // A unit whose movement stop has ended walks again, unless it is fighting.
+                if (unit.aBuffList != null && unit.aBuffList.Exists(b => b.aBuffFuncs != null && Array.Exists(b.aBuffFuncs, f => !f.aBuffStateFuncConf.canMove)))
+                    stopped.Add(unit);
+                else if (stopped.Remove(unit))
+                {
+                    seen.StopsEnded++;
+                    if ((bool)MovePaused.GetValue(unit.aUnitMove) && unit.GetComponentInChildren<tk2dSpriteAnimator>(true).CurrentClip.name == "idle")
+                        seen.LeftStanding++;
+                }
                 UnitProp prop = unit.aUnitAttribute.aUnitProp;
                 if (prop is HeroProp && prop.CurHP < unit.aUnitAttribute.aMaxHp)
                     seen.HeroHurt = true;
@@ -105,13 +117,38 @@ public class BattleTests : WithServer
     }
 
     [Fact]
+    public void AnEndOfBattleTutorialPutsOffTheWinOnce()
+    {
+        GameRun.LoginToHall();
+        PVEConfig.dic[1].endBattleTutorialID = 901;
+        GameRun.Click("Components/PanBattle");
+        GameRun.StartStage(1, 0);
+        Fight(() => App.UI.GetActivedFrame(FrameID.BATTLE_WIN_FRAME) != null && App.Prop.Player.ExpTotal > 0, true);
+        Player.RunFrames(100);
+        // One pveBattleWin: the stage's vigor is spent and its EXP paid once.
+        Assert.Equal(60 - PVEConfig.dic[1].vigorCost, Account.Player.vigor);
+        Assert.Equal(PVEConfig.dic[1].bonusCounts[0], App.Prop.Player.ExpTotal);
+    }
+
+    [Fact]
     public void TwoWavesRunWithSkillsBuffsAndBullets()
     {
         EnterStage(2, 0, 1);
+        // Music turned off and on during its fade-in comes back at the music volume.
+        GameRun.Until(() => GameRun.Screen().Contains("audio bgm_battle volume"), 100);
+        App.Prop.Account.SoundOpen = false;
+        Player.Frame();
+        App.Prop.Account.SoundOpen = true;
+        GameRun.Until(() => GameRun.Screen().Contains("audio bgm_battle volume " + App.Prop.Account.BGMVolume), 300);
+        // The fade mask covers the big map's width.
+        UISprite mask = Array.Find(App.UI.Root.BattleScene.GetComponentsInChildren<UISprite>(true), s => s.spriteName == "blank");
+        Assert.True(mask.transform.localScale.x >= BattleApp.aScene.GetSceneWidth());
         Seen seen = Fight(() => App.UI.GetActivedFrame(FrameID.BATTLE_WIN_FRAME) != null && App.Prop.Player.ExpTotal > 0, true);
         Assert.Equal(2, seen.Wave);
         Assert.True(seen.HeroHurt);
         Assert.True(seen.Buffs > 0);
+        Assert.True(seen.StopsEnded > 0);
+        Assert.Equal(0, seen.LeftStanding);
         Assert.True(seen.Bullets > 0);
         // A tap on a ready card casts the active skill, which spends the hero's EP.
         Assert.True(seen.TapsSpent > 0);

@@ -54,6 +54,8 @@ public class DataTests
         string skipped = "1002,B,d,i,c,1,1,1,,1,,,,,,,,,0,0,,s,v,0,1";
         File.WriteAllText(Path.Combine(conf, "FigureUnitConfig.dk"), row + "\n\n" + skipped + "\n");
         File.WriteAllText(Path.Combine(conf, "TextConfig.dk"), "5,a\\u2cb,0\n6,x,1\n");
+        // Numbers are read with the tables' '.' whatever the device's culture.
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
         LoadSettings();
         int before = ConfFact.LoadedCount;
         FigureUnitConfig.Load();
@@ -63,6 +65,7 @@ public class DataTests
         FigureUnitConfig f = Assert.Single(FigureUnitConfig.arr);
         Assert.Equal(1001, f.id);
         Assert.Equal(new[] { 4, 0, 6 }, f.skillIds);
+        Assert.Equal(1.5, f.uiScale);
         Assert.Equal(0.0, f.battleScale);
         Assert.Empty(f.unitSize);
         Assert.True(f.canRevive);

@@ -114,9 +114,11 @@ public class OtherBattleTests : WithServer
                 leftTeam = new BattleReportTeam { heros = new[] { mine } },
                 rightTeam = new BattleReportTeam { heros = new[] { enemy } },
             },
-            // Three hits at their timestamps, the last one kills.
+            // Three hits at their timestamps, the last one kills; before them, an effect on a unit no
+            // longer on the field from a skill its source does not have, which is passed over.
             reportSkills = Enumerable.Range(0, 3).Select(hit => new BattleReportSkill { timestamp = 1000 + hit * 1500, uid = winner.uid, skillID = skill, targetUIDs = new[] { loser.uid } }).ToArray(),
-            reportEffect = Enumerable.Range(0, 3).Select(hit => new BattleReportEffect { timestamp = 1500 + hit * 1500, uid = loser.uid, srcUID = winner.uid, srcSkillImplID = SkillConfig.dic[skill].impSkillIds[0], curHP = 100 * (2 - hit), curEP = 10, srcCurHP = 300, srcCurEP = 10 }).ToArray(),
+            reportEffect = Enumerable.Range(0, 3).Select(hit => new BattleReportEffect { timestamp = 1500 + hit * 1500, uid = loser.uid, srcUID = winner.uid, srcSkillImplID = SkillConfig.dic[skill].impSkillIds[0], curHP = 100 * (2 - hit), curEP = 10, srcCurHP = 300, srcCurEP = 10 })
+                .Prepend(new BattleReportEffect { timestamp = 800, uid = 12345, srcUID = winner.uid, srcSkillImplID = ImpSkillConfig.dic.Keys.Max() + 1 }).ToArray(),
         };
         (App.State.SetActive(StateID.BATTLE_STATE) as BattleState).StartBattle(report, isReplay);
         FightToEnd(() => Won() || Lost());
