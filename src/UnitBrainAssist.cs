@@ -348,7 +348,7 @@ class UnitBrainAssist
     //得到主动技能
     public static UnitSkill GetSkill(SkillType skillType, BevUnit unit)
     {
-        // Returns the first skill of skillType, or null when the unit has none.
+        // Returns the first skill of skillType, or null when the unit has none of that type.
         foreach (UnitSkill skill in unit.aSkills)
         {
             if (skill.aSkillConf.skillType == (int)skillType)
