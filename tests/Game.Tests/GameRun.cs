@@ -31,10 +31,11 @@ static class GameRun
         System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
     }
 
-    public static void Boot()
+    /// <summary>Boots with the persistent data in folder, a new one if none is given.</summary>
+    public static void Boot(string folder = null)
     {
         Fresh();
-        GameStart.Boot(NewFolder());
+        GameStart.Boot(folder ?? NewFolder());
     }
 
     /// <summary>Runs frames until the condition holds; fails after maxFrames.</summary>
@@ -51,9 +52,9 @@ static class GameRun
         Assert.True(done(), "condition not reached in " + maxFrames + " frames");
     }
 
-    public static void BootToLogin()
+    public static void BootToLogin(string folder = null)
     {
-        Boot();
+        Boot(folder);
         Until(() => App.State.ActivedState is LoginState && App.UI.GetActivedFrame(FrameID.LOGIN_FRAME) != null);
         Player.RunFrames(5);
     }
@@ -63,9 +64,9 @@ static class GameRun
         return App.State.ActivedState is HallState && App.UI.GetActivedFrame(FrameID.HALL_FRAME) != null;
     }
 
-    public static void LoginToHall()
+    public static void LoginToHall(string folder = null)
     {
-        BootToLogin();
+        BootToLogin(folder);
         Click("LoginFrame/BtnEnter");
         Until(() => App.PlatMgr.platFuc.isLogined());
         Click("LoginFrame/BtnEnter");

@@ -26,15 +26,9 @@ public class LoginTests : WithServer
     public void TheSavedSettingsLoadAtBootAndNoPasswordIsKeptInThem()
     {
         // Settings an earlier session saved: effects at volume 0, and a password in plain text.
-        GameRun.Fresh();
         string folder = GameRun.NewFolder();
         System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "PlayerPrefs.txt"), "f\tSEVolume\t0\ns\tpassword\tsecret\n");
-        GameStart.Boot(folder);
-        GameRun.Until(() => App.State.ActivedState is LoginState && App.UI.GetActivedFrame(FrameID.LOGIN_FRAME) != null);
-        GameRun.Click("LoginFrame/BtnEnter");
-        GameRun.Until(() => App.PlatMgr.platFuc.isLogined());
-        GameRun.Click("LoginFrame/BtnEnter");
-        GameRun.Until(GameRun.HallShown);
+        GameRun.LoginToHall(folder);
 
         Assert.Equal("player1", PlayerPrefs.GetString("account"));
         Assert.DoesNotContain("secret", System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "PlayerPrefs.txt")));
