@@ -284,7 +284,7 @@ class BattleMgr : IUpdate
             unit.aUnitAttribute.aUnitType = UnitType.Call;
         }
 
-        unit.aUnitAttribute.aLifeState = UnitLiftState.Living;
+        unit.aUnitAttribute.aLifeState = UnitLifeState.Living;
         return unit;
 	}
 
@@ -439,7 +439,7 @@ class BattleMgr : IUpdate
         foreach (var v in m_BevUnitList)
         {
             //死亡的unit不进行update
-            if (v.aUnitAttribute.aLifeState == UnitLiftState.Living)
+            if (v.aUnitAttribute.aLifeState == UnitLifeState.Living)
             {
                 v.UpdateEx();
             }
@@ -517,7 +517,7 @@ class BattleMgr : IUpdate
             {
                 continue;
             }
-            if (unit.aUnitAttribute.aLifeState != UnitLiftState.Living)
+            if (unit.aUnitAttribute.aLifeState != UnitLifeState.Living)
             {
                 continue;
             }
@@ -565,7 +565,7 @@ class BattleMgr : IUpdate
 
     public void SomeOneUnitDeadAniCompleted(BevUnit unit)
     {
-		unit.aUnitAttribute.aLifeState = UnitLiftState.Dead;
+		unit.aUnitAttribute.aLifeState = UnitLifeState.Dead;
         if (unit.aUnitAttribute.aCanCallUnit)
         {
             unit.aUnitAttribute.aCanCallUnit = false;
@@ -590,7 +590,7 @@ class BattleMgr : IUpdate
         {
             foreach (var v in m_BevUnitList)
             {
-                if (v.aUnitAttribute.aLifeState != UnitLiftState.Living)
+                if (v.aUnitAttribute.aLifeState != UnitLifeState.Living)
                 {
                     continue;
                 }

@@ -274,7 +274,7 @@ internal class BevUnit : SimpleFigureUnit, IUpdate
         if (this.IsPlaying("win"))
             return false;
         if (m_UnitAttribute != null 
-            && m_UnitAttribute.aLifeState == UnitLiftState.Dead)
+            && m_UnitAttribute.aLifeState == UnitLifeState.Dead)
             return false;
         if (m_status == BevUnit.Status.Normal)
             return true;
@@ -724,7 +724,7 @@ internal class BevUnit : SimpleFigureUnit, IUpdate
     /// </summary>
     public override void Pause()
     {
-        if (m_UnitAttribute.aLifeState == UnitLiftState.Dead)
+        if (m_UnitAttribute.aLifeState == UnitLifeState.Dead)
         {
             return;
         }
@@ -737,7 +737,7 @@ internal class BevUnit : SimpleFigureUnit, IUpdate
     }
     public override void Resume()
     {
-        if (m_UnitAttribute.aLifeState == UnitLiftState.Dead)
+        if (m_UnitAttribute.aLifeState == UnitLifeState.Dead)
         {
             return;
         }
@@ -754,7 +754,7 @@ internal class BevUnit : SimpleFigureUnit, IUpdate
     /// </summary>
     public bool GetDeadState()
     {
-        if (m_UnitAttribute.aLifeState == UnitLiftState.EdgeDead || m_UnitAttribute.aLifeState == UnitLiftState.Dead)
+        if (m_UnitAttribute.aLifeState == UnitLifeState.EdgeDead || m_UnitAttribute.aLifeState == UnitLifeState.Dead)
         {
             return true;
         }

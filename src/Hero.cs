@@ -37,7 +37,7 @@ public enum UnitLeftOrRight
 /// <summary>
 /// 单位生存状态
 /// </summary>
-public enum UnitLiftState
+public enum UnitLifeState
 {
 	//存活的
 	Living = 0,

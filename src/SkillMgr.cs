@@ -134,7 +134,7 @@ class SkillMgr
         //trigger skill immediately
         foreach (var owner in m_unitSkillDic.Keys)
         {
-            if (owner.aUnitAttribute.aLifeState == UnitLiftState.Living)
+            if (owner.aUnitAttribute.aLifeState == UnitLifeState.Living)
             {
                 var skillList = m_unitSkillDic[owner];
                 if (skillList.Count == 0)

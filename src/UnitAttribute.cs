@@ -10,7 +10,7 @@ class UnitAttribute
     private UnitLeftOrRight m_Lor;
     private int m_Hp = 200;
     private int m_Attack = 10;
-    private UnitLiftState m_LifeState;
+    private UnitLifeState m_LifeState;
     public UnitAttribute(BevUnit figureUnit , UnitProp heroProp, UnitLeftOrRight lor)
     {
         m_FigureUnit = figureUnit;
@@ -22,7 +22,7 @@ class UnitAttribute
         m_PubCd = BattleInitConfig.dic[0].pubCD;
     }
     #region base
-    public UnitLiftState aLifeState
+    public UnitLifeState aLifeState
     {
         get
         {

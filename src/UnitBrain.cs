@@ -107,7 +107,7 @@ class UnitBrain : IUpdate
     /// </summary>
     public void Dead(bool forceExe)
     {
-        m_FigureUnit.aUnitAttribute.aLifeState = UnitLiftState.EdgeDead;
+        m_FigureUnit.aUnitAttribute.aLifeState = UnitLifeState.EdgeDead;
         if (m_FigureUnit.aFigureUnitCnf.canRevive && !forceExe)
             return;
         // Only a full death reports to the battle, zeroes EP, attaches UnitDeadScript and clears
@@ -255,7 +255,7 @@ class UnitBrain : IUpdate
                 //治疗最小为1
                 result = Math.Max(1, result);
                 // Any heal sets the unit back to Living, which undoes an EdgeDead state.
-                beAttacker.aUnitAttribute.aLifeState = UnitLiftState.Living;
+                beAttacker.aUnitAttribute.aLifeState = UnitLifeState.Living;
             }
 
             // CurHP was already set from the record, so ChangeHp here only displays. In replay it
@@ -368,7 +368,7 @@ class UnitBrain : IUpdate
     public void Win()
     {
         // Only living units play the looping win animation.
-        if (m_FigureUnit.aUnitAttribute.aLifeState == UnitLiftState.Living)
+        if (m_FigureUnit.aUnitAttribute.aLifeState == UnitLifeState.Living)
         {
             m_FigureUnit.Play("win", dalmetor.dalmetorAnimator.WrapMode.Loop);
         }

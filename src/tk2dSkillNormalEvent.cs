@@ -58,7 +58,7 @@ internal class tk2dSkillNormalEvent : ITk2dAniCallback
             m_UnitSkill.End();
 
             //need to back on idle state
-            if (m_UnitSkill.aSkillOwner.aUnitAttribute.aLifeState == UnitLiftState.Living)
+            if (m_UnitSkill.aSkillOwner.aUnitAttribute.aLifeState == UnitLifeState.Living)
             {
                 m_UnitSkill.aSkillOwner.Play("idle");
             }
@@ -129,7 +129,7 @@ internal class tk2dSkillNormalEvent : ITk2dAniCallback
                 }
                 // Life state is set before the skill executes so the revived unit counts as living
                 // for it.
-                m_UnitSkill.aSkillOwner.aUnitAttribute.aLifeState = UnitLiftState.Living;
+                m_UnitSkill.aSkillOwner.aUnitAttribute.aLifeState = UnitLifeState.Living;
                 m_UnitSkill.ExecuteImpSkill(position, m_TriggeredCount);
                 m_TriggeredCount++;
                 break;
