@@ -1,7 +1,3 @@
-/// <summary>
-/// Handler signature used to deliver game hints.
-/// </summary>
-public delegate void OnReceiveHint(GameHint hint);
 public enum TimerType
 {
     /// <summary>
