@@ -257,7 +257,6 @@ class HeroProp : UnitProp
                 if (_equipDic.ContainsKey(equipID))
                 {
                     EquipConfig equipConf = EquipConfig.dic[equipID];
-                    int equipExp = _equipDic[equipID];
                     int equipLv = GetEquipLv(equipID);
                     for (int j = 0; j < equipConf.propIDs.Length; j++)
                     {
@@ -532,7 +531,7 @@ class HeroProp : UnitProp
 
         // Fraction of the way through the current level. For example, requirements 100 and 300
         // with exp 150 give 0.25.
-        return (float)((float)(totalExp - curHlvConf.expRequire) / (float)(nextHlvConf.expRequire - curHlvConf.expRequire));
+        return (float)(totalExp - curHlvConf.expRequire) / (float)(nextHlvConf.expRequire - curHlvConf.expRequire);
     }
 
     public static int CalcExpToLvUP(int totalExp)

@@ -220,11 +220,8 @@ abstract class UnitProp
 			NGUITools.SetActive(iconScript.EpBar.gameObject, hp);
 			NGUITools.SetActive(iconScript.Death, !hp);
 			if (hp){
-				HeroProp heroProp = prop as HeroProp;
-				if (heroProp != null) {
-					iconScript.HpBar.sliderValue = (float)heroProp.CampHPRate;
-					iconScript.EpBar.sliderValue = (float)heroProp.CampEPRate;
-				}
+				iconScript.HpBar.sliderValue = (float)prop.CampHPRate;
+				iconScript.EpBar.sliderValue = (float)prop.CampEPRate;
 			}
 			bool gray = !hp;
 			if (!string.IsNullOrEmpty(prop.Icon)){
