@@ -38,7 +38,7 @@ class SysConf
 
     public static string VERSION
     {
-		get { return confMap.ContainsKey("VERSION") ? confMap["VERSION"] : "0.0.0"; }
+		get { return confMap.ContainsKey("VERSION") ? confMap["VERSION"] : SysDef.DEFAULT_VERSION; }
     }
 
     public static string PLATFORM
@@ -162,7 +162,7 @@ class SysConf
     {
         get 
 		{
-            return confMap.ContainsKey("CRASHREPORT_URL") ? confMap["CRASHREPORT_URL"] : "http://www.game-server.example:8080/lol/crashlog/update.php";
+            return confMap.ContainsKey("CRASHREPORT_URL") ? confMap["CRASHREPORT_URL"] : SysDef.DEFAULT_CRASHREPORT_URL;
         }
     }
 
@@ -172,7 +172,7 @@ class SysConf
         {
             // REMOTE_RES_URL is prefixed even to the default, which is itself a full URL. SaveConf
             // writes back only the part after the prefix.
-            return REMOTE_RES_URL + (confMap.ContainsKey("UPGRADE_URL") ? confMap["UPGRADE_URL"] : "http://www.game-server.example:8080/lol/upgrade/");
+            return REMOTE_RES_URL + (confMap.ContainsKey("UPGRADE_URL") ? confMap["UPGRADE_URL"] : SysDef.DEFAULT_UPGRADE_URL);
         }
     }
 
