@@ -152,7 +152,6 @@ class MonsterProp : UnitProp
                 frame.RefreshCoinGotten();
                 if (_itemsOnDead != null && _itemsOnDead.Count >0 )
                 {
-                    Vector3 pos = tk2dPos;
                     Vector3 viewPos = BattleApp.aCam.GetMainCamera().WorldToScreenPoint(tk2dPos);
                     // Maps screen pixels to a fixed 1136×640 layout with its origin at the centre.
                     // For example, the centre of any screen gives (0, 0).
@@ -160,8 +159,7 @@ class MonsterProp : UnitProp
                     viewPos.y *= 640f / Screen.height;
                     viewPos.x -= 568f;
                     viewPos.y -= 320f;
-                    pos = viewPos;
-                    frame.ShowChest(_itemsOnDead, pos);
+                    frame.ShowChest(_itemsOnDead, viewPos);
                 }
             }
             
