@@ -173,7 +173,7 @@ internal class AudioMgr
         GameObject _AudioMgr = new GameObject("Audio");
         GameObject.DontDestroyOnLoad(_AudioMgr);
         m_tweenScript = _AudioMgr.AddComponent<itweenCompleteScript>();
-        AudioListener _AudioListener = _AudioMgr.AddComponent<AudioListener>();
+        _AudioMgr.AddComponent<AudioListener>();
         if (m_bgm == null)
         {
             m_bgm = _AudioMgr.AddComponent<AudioSource>();
