@@ -80,13 +80,13 @@ public static class GameStart
                 Player.Frame();
                 break;
             case "type":
-                string[] pt = arg.Split(new[] { ' ' }, 2);
-                GameObject field = UICamera.FindByPath(pt[0]);
+                string[] pathAndText = arg.Split(new[] { ' ' }, 2);
+                GameObject field = UICamera.FindByPath(pathAndText[0]);
                 UIInput input = field != null ? field.GetComponent<UIInput>() : null;
                 if (input == null)
-                    output.WriteLine("no input " + pt[0]);
+                    output.WriteLine("no input " + pathAndText[0]);
                 else
-                    input.text = pt.Length > 1 ? pt[1] : string.Empty;
+                    input.text = pathAndText.Length > 1 ? pathAndText[1] : string.Empty;
                 Player.Frame();
                 break;
             case "gui":
