@@ -36,8 +36,8 @@ public static class GameStart
     static tk2dCamera MakeCamera(string name)
     {
         tk2dCamera c = new GameObject(name).AddComponent<tk2dCamera>();
-        c.nativeResolutionWidth = 1136;
-        c.nativeResolutionHeight = 640;
+        c.nativeResolutionWidth = BattleSysConf.ScreenWidth;
+        c.nativeResolutionHeight = BattleSysConf.ScreenHeight;
         return c;
     }
 
