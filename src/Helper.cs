@@ -1,176 +1,67 @@
 using UnityEngine;
-
-public class FxAni : MonoBehaviour
+public class Helper : MonoBehaviour
 {
-    public string[] StrMsgs;
-    public float[]  Times;
-    bool[] Triggered;
-    public System.Action<string>  EventCallback;
-    float m_SinceActiveTimes;
-    bool m_Pause;
+    public static void AttachHelp()
+    {
+        AttachCamera();
+    }
+
+
+    static void AttachCamera()
+    {
+        GameObject go = GameObject.Find("tk2dObj");
+        go.transform.position = new Vector3(0,0,0);
+        // Reuses a BattleApp already on tk2dObj or adds one. This throws if no tk2dObj exists in
+        // the scene.
+        BattleApp bat = go.GetComponent<BattleApp>();
+        if (bat == null)
+        {	
+            bat = go.AddComponent<BattleApp>();
+        }
+
+        // A third slot is made for the battle UI camera when its "GameObject" is in the scene.
+        bat.Cameras = new tk2dCamera [GameObject.Find("GameObject") != null ? 3 : 2];
+
+        //2D
+        go = GameObject.Find("tk2dCamera");
+        InitCamera(go, 0, bat);
+
+        //skill
+        go = GameObject.Find("tk2dCamera_Main_Skill");
+        InitCamera(go, 1, bat);
+
+        //battle ui
+        go = GameObject.Find("GameObject");
+        InitCamera(go, 2, bat);
+    }
 
 
     /// <summary>
-    /// Forwards a message to EventCallback; does nothing when no callback is set.
+    /// Cameras whose object is not found are skipped and their slot stays null.
     /// </summary>
-    void  Trigger(string str)
+    static void InitCamera(GameObject go, int idx, BattleApp battle)
     {
-        if (EventCallback != null)
+        if (go != null)
         {
-            EventCallback(str);
-        }
-    }
-
-	void Start ()
-    {
-        // The clock restarts at zero in Start, so every Times entry counts from when this
-        // component first runs.
-        m_SinceActiveTimes = 0;
-        if (StrMsgs != null)
-        {
-            // One flag per message, so each message fires at most once per component lifetime.
-            Triggered = new bool [StrMsgs.Length];
-        }
-    }
-
-
-    void Update()
-    {
-        if (EventCallback == null)
-        {
-            return;
-        }
-
-        if (m_Pause)
-        {
-            return;
-        }
-
-        // Update assumes StrMsgs is set whenever Times is set, because Triggered is only created
-        // when StrMsgs was non-null at Start.
-        if (Times == null)
-        {
-            return;
-        }
-
-        // Time stops advancing while paused or while no callback is set, so pausing shifts all
-        // later triggers by the paused span.
-        m_SinceActiveTimes += Time.deltaTime;
-        for (int i = 0; i < StrMsgs.Length; i ++)
-        {
-            if (Triggered[i])
+            tk2dCamera c = go.GetComponent<tk2dCamera>(); 
+            if (c == null)
             {
-                continue;
+                c = go.AddComponent<tk2dCamera>();
             }
-            // A message with no matching Times entry never fires. Several messages can fire in one
-            // frame if their times have all passed.
-            if (Times.Length > i && Times[i] <= m_SinceActiveTimes)
-            {
-                Trigger(StrMsgs[i]);
-                Triggered[i] = true;
-            }
+
+            battle.Cameras[idx] = c;
+
+            // Native layout is 1136x640, matching the 1136 used by BattleCamMgr.GetCameraScale.
+            c.nativeResolutionWidth = 1136;
+            c.nativeResolutionHeight = 640;
+            c.resolutionOverride = new tk2dCameraResolutionOverride [1];
+            c.resolutionOverride[0] = new tk2dCameraResolutionOverride ();
+            c.resolutionOverride[0].name = go.name;
+
+            // An override of -1 by -1 stands in for any resolution, so this single entry applies
+            // on every screen.
+            c.resolutionOverride[0].width = -1;
+            c.resolutionOverride[0].height = -1;           
         }
-    }
-
-
-    public void Pause()
-    {
-        m_Pause = true;
-    }
-
-
-    public void Resume()
-    {
-        m_Pause = false;
-    }
-}
-
-class FxAniEvent
-{
-    public void Trigger(string str)
-    {
-
-    }
-}
-
-
-public class Ignore : MonoBehaviour
-{
-	// Use this for initialization
-	void Start ()
-    {
-	}
-	
-	// Update is called once per frame
-	void Update ()
-    {
-	
-	}
-}
-
-
-public class TextureAnimation : MonoBehaviour
-{
-	
-	public int uvAnimationTileX = 8; //Here you can place the number of columns of your sheet. 
-	public int uvAnimationTileY = 5; //Here you can place the number of rows of your sheet.
-	public float framesPerSecond = 10f;
-
-    System.Random rand = new System.Random();
-    public bool isRandom;
-    private bool pause;
-    int lastTime = 0;
-
-	void Update()
-	{
-        if (pause)
-        {
-            return;
-        }
-
-        // Frame number since the game started, e.g. Time.time 2.34 s at 10 fps rounds to 23.
-        int time = Mathf.RoundToInt(Time.time * framesPerSecond);
-
-		// Only touch the material when the frame number changes, not on every render frame.
-		if (time == lastTime)
-		{
-			return;
-		}
-		lastTime = time;
-
-		//Calculate index
-        int index = isRandom ? rand.Next() : lastTime;
-        // Wraps into the sheet, e.g. 8x5 = 40 tiles, so frame 43 shows tile 3.
-        index %= (uvAnimationTileX * uvAnimationTileY);
-
-		//Size of every tile
-		Vector2 size = new Vector2(1.0f / uvAnimationTileX, 1.0f / uvAnimationTileY);
-		
-		//split into horizontal and vertical index
-		int uIndex = index % uvAnimationTileX;
-		// Row counted from the top of the sheet; the offset below flips it because v starts at the
-		// bottom.
-		int vIndex = index / uvAnimationTileX;
-		
-		//build offset
-		//v coordinate is the bottom of the image in opengl so we need to invert.
-		Vector2 offset = new Vector2(uIndex * size.x, (1.0f - size.y) - vIndex * size.y);
-
-		// Accessing renderer.material gives this object its own material instance, so other
-		// objects sharing the sheet are not changed.
-		renderer.material.SetTextureOffset("_MainTex", offset);
-        renderer.material.SetTextureScale("_MainTex", size);
-    }
-
-
-    public void Pause()
-    {
-        pause = true;
-    }
-
-
-    public void Resume()
-    {
-        pause = false;
     }
 }
