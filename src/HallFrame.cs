@@ -74,12 +74,12 @@ internal class HallFrame : BaseFrame
             var boxCldr = Script.MenuMaskObj.GetComponentsInChildren<BoxCollider>(true)[0];
             if (boxCldr)
             {
-                var trrgtListener = boxCldr.gameObject.GetComponent<UIEventListener>();
-                if (!trrgtListener)
+                var maskListener = boxCldr.gameObject.GetComponent<UIEventListener>();
+                if (!maskListener)
                 {
-                    trrgtListener = boxCldr.gameObject.AddComponent<UIEventListener>();
+                    maskListener = boxCldr.gameObject.AddComponent<UIEventListener>();
                 }
-                trrgtListener.onClick = (go1) => {
+                maskListener.onClick = (go1) => {
                     ShowMenu(false);
                 };
             }
