@@ -130,9 +130,7 @@ internal class ResCollection
 
 	public void Init(int resId)
 	{
-		int[] array = new int[1];
-		array[0] = resId;
-		Init(array);
+		Init(new int[] { resId });
 	}
 
 	private void Init(ResAniConfig resConf, int idx)
@@ -268,8 +266,7 @@ internal class ResCollection
 			return Vector3.zero;
 		}
 		Vector3 result = Vector3.zero;
-		int[] resIds = m_ResIds;
-		foreach (int key in resIds)
+		foreach (int key in m_ResIds)
 		{
 			SkillResType skillResType = (SkillResType)ResAniConfig.dic[key].aniResType;
 			switch (skillResType)
@@ -292,8 +289,7 @@ internal class ResCollection
 	{
 		if (m_Tk2dAniExs != null)
 		{
-			dalmetorAnimator[] tk2dAniExs = m_Tk2dAniExs;
-			foreach (dalmetorAnimator animator in tk2dAniExs)
+			foreach (dalmetorAnimator animator in m_Tk2dAniExs)
 			{
 				if (!animator)
 				{
@@ -307,8 +303,7 @@ internal class ResCollection
 		}
 		if (m_Tk2dSpriteExs != null)
 		{
-			dalmetorSprite[] tk2dSpriteExs = m_Tk2dSpriteExs;
-			foreach (dalmetorSprite obj in tk2dSpriteExs)
+			foreach (dalmetorSprite obj in m_Tk2dSpriteExs)
 			{
 				if (!obj)
 				{
@@ -322,8 +317,7 @@ internal class ResCollection
 		}
 		if (m_FxAnis != null)
 		{
-			GameObject[] fxAnis = m_FxAnis;
-			foreach (GameObject gameObject in fxAnis)
+			foreach (GameObject gameObject in m_FxAnis)
 			{
 				if (!gameObject)
 				{
@@ -346,8 +340,7 @@ internal class ResCollection
 	{
 		if (m_Tk2dAniExs != null)
 		{
-			dalmetorAnimator[] tk2dAniExs = m_Tk2dAniExs;
-			foreach (dalmetorAnimator animator in tk2dAniExs)
+			foreach (dalmetorAnimator animator in m_Tk2dAniExs)
 			{
 				if (!(animator == null))
 				{
@@ -359,16 +352,14 @@ internal class ResCollection
 		{
 			return;
 		}
-		GameObject[] fxAnis = m_FxAnis;
-		foreach (GameObject gameObject in fxAnis)
+		foreach (GameObject gameObject in m_FxAnis)
 		{
 			if (!(gameObject == null))
 			{
-				Animation[] componentsInChildren = gameObject.GetComponentsInChildren<Animation>(true);
-				if (componentsInChildren != null)
+				Animation[] animations = gameObject.GetComponentsInChildren<Animation>(true);
+				if (animations != null)
 				{
-					Animation[] array = componentsInChildren;
-					foreach (Animation animation in array)
+					foreach (Animation animation in animations)
 					{
 						if (animation == null || animation.clip == null || animation[animation.clip.name] == null)
 						{
@@ -378,18 +369,16 @@ internal class ResCollection
 						animation[animation.clip.name].speed = 0f;
 					}
 				}
-				FxAni[] componentsInChildren2 = gameObject.GetComponentsInChildren<FxAni>(true);
-				if (componentsInChildren2 != null)
+				FxAni[] fxAnis = gameObject.GetComponentsInChildren<FxAni>(true);
+				if (fxAnis != null)
 				{
-					FxAni[] array2 = componentsInChildren2;
-					foreach (FxAni fxAni in array2)
+					foreach (FxAni fxAni in fxAnis)
 					{
 						fxAni.Pause();
 					}
 				}
-				ParticleSystem[] componentsInChildren3 = gameObject.GetComponentsInChildren<ParticleSystem>(true);
-				ParticleSystem[] array3 = componentsInChildren3;
-				foreach (ParticleSystem particleSystem in array3)
+				ParticleSystem[] particleSystems = gameObject.GetComponentsInChildren<ParticleSystem>(true);
+				foreach (ParticleSystem particleSystem in particleSystems)
 				{
 					// Particle systems carrying an Ignore component keep running through a pause.
 					if (!particleSystem.GetComponent<Ignore>())
@@ -405,8 +394,7 @@ internal class ResCollection
 	{
 		if (m_Tk2dAniExs != null)
 		{
-			dalmetorAnimator[] tk2dAniExs = m_Tk2dAniExs;
-			foreach (dalmetorAnimator animator in tk2dAniExs)
+			foreach (dalmetorAnimator animator in m_Tk2dAniExs)
 			{
 				animator.Resume();
 			}
@@ -415,16 +403,14 @@ internal class ResCollection
 		{
 			return;
 		}
-		GameObject[] fxAnis = m_FxAnis;
-		foreach (GameObject gameObject in fxAnis)
+		foreach (GameObject gameObject in m_FxAnis)
 		{
 			if (!(gameObject == null))
 			{
-				Animation[] componentsInChildren = gameObject.GetComponentsInChildren<Animation>(true);
-				if (componentsInChildren != null)
+				Animation[] animations = gameObject.GetComponentsInChildren<Animation>(true);
+				if (animations != null)
 				{
-					Animation[] array = componentsInChildren;
-					foreach (Animation animation in array)
+					foreach (Animation animation in animations)
 					{
 						if (animation == null || animation.clip == null || animation[animation.clip.name] == null)
 						{
@@ -433,18 +419,16 @@ internal class ResCollection
 						animation[animation.clip.name].speed = 1f;
 					}
 				}
-				FxAni[] componentsInChildren2 = gameObject.GetComponentsInChildren<FxAni>(true);
-				if (componentsInChildren2 != null)
+				FxAni[] fxAnis = gameObject.GetComponentsInChildren<FxAni>(true);
+				if (fxAnis != null)
 				{
-					FxAni[] array2 = componentsInChildren2;
-					foreach (FxAni fxAni in array2)
+					foreach (FxAni fxAni in fxAnis)
 					{
 						fxAni.Resume();
 					}
 				}
-				ParticleSystem[] componentsInChildren3 = gameObject.GetComponentsInChildren<ParticleSystem>(true);
-				ParticleSystem[] array3 = componentsInChildren3;
-				foreach (ParticleSystem particleSystem in array3)
+				ParticleSystem[] particleSystems = gameObject.GetComponentsInChildren<ParticleSystem>(true);
+				foreach (ParticleSystem particleSystem in particleSystems)
 				{
 					if (!particleSystem.GetComponent<Ignore>())
 					{
