@@ -142,7 +142,7 @@ internal class ResCollection
 			{
 				// Fills the first empty slot, so entries of one type land in slots in resIds
 				// order.
-				if (!(m_Tk2dSpriteExs[j] != null))
+				if (m_Tk2dSpriteExs[j] == null)
 				{
 					m_Tk2dSpriteExs[j] = dalmetorFactory.Get().CreateSprite<dalmetorSprite>(resConf.aniResName, 14, LibraryType.TK2D);
 					dalmetorSprite spriteHandle = m_Tk2dSpriteExs[j];
@@ -176,7 +176,7 @@ internal class ResCollection
 		case SkillResType.Tk2dAni:
 			for (int i = 0; i < m_Tk2dAniExs.Length; i++)
 			{
-				if (!(m_Tk2dAniExs[i] != null))
+				if (m_Tk2dAniExs[i] == null)
 				{
 					m_Tk2dAniExs[i] = dalmetorFactory.Get().CreateAnimator<dalmetorAnimator>(resConf.aniResName + ":" + resConf.aniName, 14, LibraryType.TK2D);
 					dalmetorAnimator aniHandle = m_Tk2dAniExs[i];
@@ -208,7 +208,7 @@ internal class ResCollection
 		case SkillResType.FxAni:
 			for (int i = 0; i < m_FxAnis.Length; i++)
 			{
-				if (!(m_FxAnis[i] != null))
+				if (m_FxAnis[i] == null)
 				{
 					// Marks the slot as taken while the asynchronous FX request is pending, so the
 					// next FX entry picks the next slot.
@@ -342,7 +342,7 @@ internal class ResCollection
 		{
 			foreach (dalmetorAnimator animator in m_Tk2dAniExs)
 			{
-				if (!(animator == null))
+				if (animator != null)
 				{
 					animator.Pause();
 				}
@@ -354,7 +354,7 @@ internal class ResCollection
 		}
 		foreach (GameObject gameObject in m_FxAnis)
 		{
-			if (!(gameObject == null))
+			if (gameObject != null)
 			{
 				Animation[] animations = gameObject.GetComponentsInChildren<Animation>(true);
 				if (animations != null)
@@ -405,7 +405,7 @@ internal class ResCollection
 		}
 		foreach (GameObject gameObject in m_FxAnis)
 		{
-			if (!(gameObject == null))
+			if (gameObject != null)
 			{
 				Animation[] animations = gameObject.GetComponentsInChildren<Animation>(true);
 				if (animations != null)

@@ -346,7 +346,7 @@ public class ResManager
 
 	private static void RegisterAnimation(string bundleName, tk2dSpriteAnimation anim)
 	{
-		if (!(anim == null) && !m_animResDic.ContainsKey(bundleName))
+		if (anim != null && !m_animResDic.ContainsKey(bundleName))
 		{
 			UnityFramework.Resource.UFResource.AddResourceObjRef(anim.gameObject);
 			m_animResDic.Add(bundleName, anim);
