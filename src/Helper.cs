@@ -52,8 +52,8 @@ public class Helper : MonoBehaviour
             battle.Cameras[idx] = c;
 
             // Native layout is 1136x640, matching the 1136 used by BattleCamMgr.GetCameraScale.
-            c.nativeResolutionWidth = 1136;
-            c.nativeResolutionHeight = 640;
+            c.nativeResolutionWidth = BattleSysConf.ScreenWidth;
+            c.nativeResolutionHeight = BattleSysConf.ScreenHeight;
             c.resolutionOverride = new tk2dCameraResolutionOverride [1];
             c.resolutionOverride[0] = new tk2dCameraResolutionOverride ();
             c.resolutionOverride[0].name = go.name;

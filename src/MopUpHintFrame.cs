@@ -106,11 +106,11 @@ class MopUpHintFrame : BaseFrame
 
             // Type 3 is shown as coins and type 1 as experience; other bonus types are not
             // displayed.
-            if(_mopupData.Wraps[index].bonusTypes[i] == 3)
+            if(_mopupData.Wraps[index].bonusTypes[i] == (int)PlayerProp.AwardType.COIN)
             {
                 Script.CoinLabel.text = _mopupData.Wraps[index].bonusCounts[i].ToString();
             }
-            else if(_mopupData.Wraps[index].bonusTypes[i] == 1)
+            else if(_mopupData.Wraps[index].bonusTypes[i] == (int)PlayerProp.AwardType.EXP)
             {
                 // 修改从服务器获取exp
                 Script.ExpLabel.text = _mopupData.Wraps[index].bonusCounts[i].ToString();
@@ -214,11 +214,11 @@ class MopUpHintFrame : BaseFrame
         {
             if (i >= _mopupData.Wraps[index].bonusCounts.Length) continue;
 
-            if (_mopupData.Wraps[index].bonusTypes[i] == 3)
+            if (_mopupData.Wraps[index].bonusTypes[i] == (int)PlayerProp.AwardType.COIN)
             {
                 item.MultiCoinLabel.text = _mopupData.Wraps[index].bonusCounts[i].ToString();
             }
-            else if (_mopupData.Wraps[index].bonusTypes[i] == 1)
+            else if (_mopupData.Wraps[index].bonusTypes[i] == (int)PlayerProp.AwardType.EXP)
             {
                 // 修改从服务器获取exp
                 item.MultiExpLabel.text = _mopupData.Wraps[index].bonusCounts[i].ToString();                
