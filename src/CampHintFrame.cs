@@ -60,7 +60,7 @@ internal class CampHintFrame : BaseFrame
         }
         else
         {
-            RefreshUpOpen();
+            RefreshUnOpen();
         }
 
         // Refresh dereferences Script here without a null check, so it assumes the frame object
@@ -161,7 +161,7 @@ internal class CampHintFrame : BaseFrame
         }
     }
 
-    private void RefreshUpOpen()
+    private void RefreshUnOpen()
     {
         int award = _campTeamProp.AwardCounts[0];
         Script.GoldLabel.text = award.ToString();

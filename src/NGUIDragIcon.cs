@@ -392,7 +392,7 @@ class NGUIDragIcon : MonoBehaviour
 	void Start()
 	{
 		if (!Test) return;
-		RefreshIconCallback = func;
+		RefreshIconCallback = RefreshTestIcon;
 		m_IconList = new List<object>();
 		for (var i = 0; i < 500; i++)
 		{
@@ -402,7 +402,7 @@ class NGUIDragIcon : MonoBehaviour
 		Init(ItemICon);
 		Refresh(m_IconList);
 	}
-	void func(object obj, GameObject Obj, int index)
+	void RefreshTestIcon(object obj, GameObject Obj, int index)
 	{
 	}
 	GameObject Instance()
