@@ -673,7 +673,7 @@ internal class HallFrame : BaseFrame
             {
                 App.UI.DeActiveAll(data.ID, FrameID.HALL_FRAME);
             }
-            BaseFrame frame = App.UI.GetFrame(data.ID) as BaseFrame;
+            BaseFrame frame = App.UI.GetFrame(data.ID);
             // GetFrame is expected to return a frame for every id passed in here.
             if (!frame.Actived)
             {
@@ -773,7 +773,7 @@ internal class HallFrame : BaseFrame
             if (hallState.UIStack.Count > 0)
             {
                 UIData data = hallState.UIStack[hallState.UIStack.Count - 1];
-                BaseFrame frame = App.UI.GetActivedFrame(data.ID) as BaseFrame;
+                BaseFrame frame = App.UI.GetActivedFrame(data.ID);
                 // The top entry is popped only when the frame agrees in OnBack. Otherwise it stays
                 // on the stack.
                 if (frame != null && frame.OnBack())

@@ -365,7 +365,7 @@ class NGUIDragIcon : MonoBehaviour
 			m_ObjList[i].SetActive(true);
 			Vector3 p = Vector3.zero;
 			p.x = ((m_IconListHeadIdx + i) % MaxRow) * CellWidth;
-			p.y = ((int)((m_IconListHeadIdx + i) / MaxRow) * CellHeight) * -1;
+			p.y = (((m_IconListHeadIdx + i) / MaxRow) * CellHeight) * -1;
 			m_ObjList[i].transform.localPosition = p;
 			if (m_IconList.Count > m_IconListHeadIdx + i)
 			{
