@@ -246,8 +246,7 @@ class NGUIDragIcon : MonoBehaviour
 		float range = GetCamAdjustPos(1).y - GetCamAdjustPos(0).y;
 		// Maps the camera Y onto 0 to 1 between the top and bottom stops; a list that fits on one
 		// page gives 0.
-		float num = range == 0 ? 0 : ((UICam.transform.localPosition.y - GetCamAdjustPos(0).y) / (GetCamAdjustPos(1).y - GetCamAdjustPos(0).y));
-		ScrollBar.scrollValue = num;
+		ScrollBar.scrollValue = range == 0 ? 0 : ((UICam.transform.localPosition.y - GetCamAdjustPos(0).y) / (GetCamAdjustPos(1).y - GetCamAdjustPos(0).y));
 	}
 	
 	/// <summary>

@@ -268,8 +268,7 @@ internal class ResCollection
 		Vector3 result = Vector3.zero;
 		foreach (int key in m_ResIds)
 		{
-			SkillResType skillResType = (SkillResType)ResAniConfig.dic[key].aniResType;
-			switch (skillResType)
+			switch ((SkillResType)ResAniConfig.dic[key].aniResType)
 			{
 			case SkillResType.FxAni:
 				result = m_FxAnis[0].transform.position;
