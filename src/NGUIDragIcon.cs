@@ -246,8 +246,7 @@ class NGUIDragIcon : MonoBehaviour
 		float range = GetCamAdjustPos(1).y - GetCamAdjustPos(0).y;
 		// Maps the camera Y onto 0 to 1 between the top and bottom stops; a list that fits on one
 		// page gives 0.
-		float num = range == 0 ? 0 : ((UICam.transform.localPosition.y - GetCamAdjustPos(0).y) / (GetCamAdjustPos(1).y - GetCamAdjustPos(0).y));
-		ScrollBar.scrollValue = num;
+		ScrollBar.scrollValue = range == 0 ? 0 : ((UICam.transform.localPosition.y - GetCamAdjustPos(0).y) / (GetCamAdjustPos(1).y - GetCamAdjustPos(0).y));
 	}
 	
 	/// <summary>
@@ -365,7 +364,7 @@ class NGUIDragIcon : MonoBehaviour
 			m_ObjList[i].SetActive(true);
 			Vector3 p = Vector3.zero;
 			p.x = ((m_IconListHeadIdx + i) % MaxRow) * CellWidth;
-			p.y = ((int)((m_IconListHeadIdx + i) / MaxRow) * CellHeight) * -1;
+			p.y = (((m_IconListHeadIdx + i) / MaxRow) * CellHeight) * -1;
 			m_ObjList[i].transform.localPosition = p;
 			if (m_IconList.Count > m_IconListHeadIdx + i)
 			{
@@ -392,7 +391,7 @@ class NGUIDragIcon : MonoBehaviour
 	void Start()
 	{
 		if (!Test) return;
-		RefreshIconCallback = func;
+		RefreshIconCallback = RefreshTestIcon;
 		m_IconList = new List<object>();
 		for (var i = 0; i < 500; i++)
 		{
@@ -402,7 +401,7 @@ class NGUIDragIcon : MonoBehaviour
 		Init(ItemICon);
 		Refresh(m_IconList);
 	}
-	void func(object obj, GameObject Obj, int index)
+	void RefreshTestIcon(object obj, GameObject Obj, int index)
 	{
 	}
 	GameObject Instance()
