@@ -162,10 +162,6 @@ class BattleApp : MonoBehaviour
 
     void DropFrame()
     {
-        for (int i =0; i <60; i ++)
-        {
-            Debug.Log("tttttttttttttttt");
-        }
     }
 
     /// <summary>
