@@ -16,7 +16,7 @@ class Buff : IUpdate
     protected ImpUnitSkill m_ImpUnitSkill;
     protected BuffDisplay m_SkillBuffDisplay;
     protected BuffStateFunction[] m_BuffFuncs = null;
-    protected bool m_Tag = false;
+    protected bool m_Expired = false;
     protected BuffAttriFuncConfig m_BuffAttriFuncConf;
     protected bool m_bLockTargetList = false;
 
@@ -126,9 +126,9 @@ class Buff : IUpdate
 
     public virtual void UpdateEx()
     {
-        // m_Tag marks an expired buff. After that it is removed directly or by the display's end
+        // m_Expired marks an expired buff. After that it is removed directly or by the display's end
         // callback, and stops ticking.
-        if (m_Tag)
+        if (m_Expired)
         {
             return;
         }
@@ -137,7 +137,7 @@ class Buff : IUpdate
 
         if (m_SinceBeginTime > m_BuffConf.timeLength)
         {
-            m_Tag = true;
+            m_Expired = true;
             if (m_SkillBuffDisplay != null)
             {
                 m_SkillBuffDisplay.BuffEnd();
@@ -165,13 +165,13 @@ class Buff : IUpdate
     }
 
     /// <summary>
-    /// Only expired (tagged) buffs can be removed. Funcs are uninitialised before unlinking from
+    /// Only expired buffs can be removed. Funcs are uninitialised before unlinking from
     /// the manager and the units, and dropped after it, since unlinking resumes the movement they
     /// stopped.
     /// </summary>
     public void Remove()
     {
-        if (!m_Tag)
+        if (!m_Expired)
         {
             return;
         }
