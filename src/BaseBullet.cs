@@ -13,7 +13,7 @@ internal class BaseBullet : IUpdate
 
     protected ImpUnitSkill m_ImpUnitSkill;
 
-    protected ImpUnitSkill m_UnUnitSkill;
+    protected ImpUnitSkill m_BulletImpSkill;
 
     protected BevUnit m_UnitTarget;
 	
@@ -121,11 +121,11 @@ internal class BaseBullet : IUpdate
                 {
                     except = m_ImpUnitSkill.aSkillTargets;
                 }
-                m_UnUnitSkill = Factory.CreateImpSkill(m_ImpUnitSkill.aUnitSkill, ImpSkillConfig.dic[id], m_BulletEntity.aPostion, targets, except);
+                m_BulletImpSkill = Factory.CreateImpSkill(m_ImpUnitSkill.aUnitSkill, ImpSkillConfig.dic[id], m_BulletEntity.aPostion, targets, except);
                 Vector2 pos = m_BulletEntity.aPostion - m_ImpUnitSkill.aUnitSkill.aSkillOwner.aPostion;
                 pos /= Math.Abs(m_ImpUnitSkill.aUnitSkill.aSkillOwner.aLocalScaleX);
                 pos.x = -Math.Abs(pos.x);
-                m_UnUnitSkill.Execute(pos);				
+                m_BulletImpSkill.Execute(pos);				
             }            
 		}
 
@@ -168,7 +168,7 @@ internal class BaseBullet : IUpdate
        
         m_BulletLoader = null;
         m_ImpUnitSkill = null;
-        m_UnUnitSkill = null;
+        m_BulletImpSkill = null;
         m_UnitTarget = null;
         m_BulletEntity = null;
 
