@@ -268,9 +268,9 @@ class PlayBackMgr : IUpdate
         }
         else if (entity is PlayBackMove)
         {
-            PlayBackMove pbChangeState = entity as PlayBackMove;
-            BevUnit bevUnit = BattleApp.aBattle.GetBevUnitByUID(pbChangeState.UID);
-            BevUnit targetUnit = BattleApp.aBattle.GetBevUnitByUID(pbChangeState.TargetUID);
+            PlayBackMove pbMove = entity as PlayBackMove;
+            BevUnit bevUnit = BattleApp.aBattle.GetBevUnitByUID(pbMove.UID);
+            BevUnit targetUnit = BattleApp.aBattle.GetBevUnitByUID(pbMove.TargetUID);
             if (bevUnit != null)
             {
                 bevUnit.aUnitBrain.Move(targetUnit);
