@@ -316,7 +316,7 @@ class BattleSceneMgr
     /// </summary>
     public void FadeInScene()
     {
-        bool fadeOutScene = false;
+        bool fadeInScene = false;
         float sceneAlpha = m_SceneAlpha;
         sceneAlpha += Time.deltaTime * 0.8f;
         if (sceneAlpha > 1)
@@ -325,10 +325,10 @@ class BattleSceneMgr
         }
         else
         {
-            fadeOutScene = true;
+            fadeInScene = true;
         }
         SetMaskAlpha(1 - sceneAlpha);
-        m_FadeInScene = fadeOutScene;
+        m_FadeInScene = fadeInScene;
         m_SceneAlpha = sceneAlpha;
     }
 
