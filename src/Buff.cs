@@ -424,10 +424,9 @@ class Buff : IUpdate
         {
             foreach (var item in m_UnitTargets)
             {
-                // This holds a skill level despite the name. The factor uses the same formula as
-                // GetBuffValue.
-                int skillId = m_ImpUnitSkill.aUnitSkill.aSkillOwner.aUnitAttribute.aUnitProp.GetSkillLv(m_ImpUnitSkill.aUnitSkill.aSkillConf.id);
-                item.aUnitAttribute.aAccFactor = (float)m_BuffAttriFuncConf.propBaseValue + (skillId - 1) * (float)m_BuffAttriFuncConf.propGrownValue;
+                // The factor uses the same formula as GetBuffValue.
+                int skillLv = m_ImpUnitSkill.aUnitSkill.aSkillOwner.aUnitAttribute.aUnitProp.GetSkillLv(m_ImpUnitSkill.aUnitSkill.aSkillConf.id);
+                item.aUnitAttribute.aAccFactor = (float)m_BuffAttriFuncConf.propBaseValue + (skillLv - 1) * (float)m_BuffAttriFuncConf.propGrownValue;
             }
         }
     }
