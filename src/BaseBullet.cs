@@ -215,8 +215,8 @@ internal class BaseBullet : IUpdate
 
         // Facing left turns the effect 180 degrees about y; resources without rotationZ180 are
         // mirrored by negative x scale instead.
-        float sign = ((int)(m_ImpUnitSkill.aUnitSkill.aSkillOwner.aUnitAttribute.aUnitOrientation) 
-			              == (int)UnitLeftOrRight.Left) ? 180f : 0;
+        float sign = (m_ImpUnitSkill.aUnitSkill.aSkillOwner.aUnitAttribute.aUnitOrientation 
+			              == UnitLeftOrRight.Left) ? 180f : 0;
         if (sign == 180f && !ResAniConfig.dic[m_BulletConf.resAniId].rotationZ180)
         {
             sign = 0;
@@ -243,8 +243,8 @@ internal class BaseBullet : IUpdate
         SetLayer();
 
         // tk2d entities are always mirrored by scale, never rotated.
-        float sign = ((int)(m_ImpUnitSkill.aUnitSkill.aSkillOwner.aUnitAttribute.aUnitOrientation)
-                          == (int)UnitLeftOrRight.Left) ? -1 : 1;
+        float sign = (m_ImpUnitSkill.aUnitSkill.aSkillOwner.aUnitAttribute.aUnitOrientation
+                          == UnitLeftOrRight.Left) ? -1 : 1;
         entity.aLocalScale = new Vector3(entity.aLocalScaleX * sign, entity.aLocalScaleY, 1);
     }
 
@@ -296,8 +296,8 @@ internal class BaseBullet : IUpdate
         Transform tempObj = m_BulletAttachLoader.aFxAnis[idx].transform;
         SetScale(tempObj, m_BulletConf.bulletAttachResAniIds[confIdx]);
 
-        float sign = ((int)(m_ImpUnitSkill.aUnitSkill.aSkillOwner.aUnitAttribute.aUnitOrientation)
-                == (int)UnitLeftOrRight.Left) ? -1 : 1;
+        float sign = (m_ImpUnitSkill.aUnitSkill.aSkillOwner.aUnitAttribute.aUnitOrientation
+                == UnitLeftOrRight.Left) ? -1 : 1;
         // Attached effects with rotationZ180 turn instead of mirroring when facing left.
         if (ResAniConfig.dic[m_BulletConf.bulletAttachResAniIds[confIdx]].rotationZ180 && sign == -1)
         {

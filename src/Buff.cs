@@ -426,7 +426,7 @@ class Buff : IUpdate
             {
                 // The factor uses the same formula as GetBuffValue.
                 int skillLv = m_ImpUnitSkill.aUnitSkill.aSkillOwner.aUnitAttribute.aUnitProp.GetSkillLv(m_ImpUnitSkill.aUnitSkill.aSkillConf.id);
-                item.aUnitAttribute.aAccFactor = (float)m_BuffAttriFuncConf.propBaseValue + (skillLv - 1) * (float)m_BuffAttriFuncConf.propGrownValue;
+                item.aUnitAttribute.aAccFactor = m_BuffAttriFuncConf.propBaseValue + (skillLv - 1) * m_BuffAttriFuncConf.propGrownValue;
             }
         }
     }

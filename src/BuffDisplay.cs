@@ -158,7 +158,7 @@ internal class BuffDisplay
         }
 
         // Turned (or mirrored, below) only for a target facing left, as bullets and effects do.
-        var rot = ((int)m_SkillBuff.aTargetUnits[0].aUnitAttribute.aUnitOrientation == (int)UnitLeftOrRight.Left) ? 180 : 0;
+        var rot = (m_SkillBuff.aTargetUnits[0].aUnitAttribute.aUnitOrientation == UnitLeftOrRight.Left) ? 180 : 0;
         // Resources that cannot be turned 180 degrees are mirrored through a negative x scale
         // instead.
         if (rot == 180 && !ResAniConfig.dic[m_SkillBuff.aBuffConf.resAniIds[confIdx]].rotationZ180)

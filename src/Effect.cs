@@ -67,7 +67,7 @@ class Effect : IUpdate
 		int i = 0;
 		// The positions come as flat x,y pairs. For example, 5 floats give 2 positions and the
 		// last float is ignored.
-		m_EffectPos = new Vector3[(int)(pos.Length / 2)];
+		m_EffectPos = new Vector3[pos.Length / 2];
 		foreach (float f in pos)
 		{
 			if (i % 2 == 0 && i + 1 < pos.Length)

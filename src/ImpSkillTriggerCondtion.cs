@@ -14,12 +14,12 @@ internal class ImpSkillTriggerCondtion
 			// HP fraction, for example CurHP 30 with MaxHp 120 gives 0.25. With
 			// SmallerAndEqualThan and hpValue 0.25 this triggers; with LargeThan and the same
 			// value it does not.
-			double num = (double)target.aUnitAttribute.aUnitProp.CurHP / target.aUnitAttribute.aMaxHp;
-			if (m_TriggerCondConf.hpOperator == ImpSkillTriggerCondtionConfig.CondOp.LargeThan && num > (double)m_TriggerCondConf.hpValue)
+			double num = target.aUnitAttribute.aUnitProp.CurHP / target.aUnitAttribute.aMaxHp;
+			if (m_TriggerCondConf.hpOperator == ImpSkillTriggerCondtionConfig.CondOp.LargeThan && num > m_TriggerCondConf.hpValue)
 			{
 				return true;
 			}
-			if (m_TriggerCondConf.hpOperator == ImpSkillTriggerCondtionConfig.CondOp.SmallerAndEqualThan && (double)m_TriggerCondConf.hpValue >= num)
+			if (m_TriggerCondConf.hpOperator == ImpSkillTriggerCondtionConfig.CondOp.SmallerAndEqualThan && m_TriggerCondConf.hpValue >= num)
 			{
 				return true;
 			}
