@@ -37,7 +37,6 @@ class ShootBuff : Buff
         if (BulletConfig.dic.ContainsKey(m_BuffConf.bulletId))
         {
 		
-            ImpUnitSkill impUnitSkill = m_ImpUnitSkill;
         
             int imsTargetIndex = 0;
             // Only one bullet per target: if a bullet already holds this unit, Init returns early
@@ -56,7 +55,7 @@ class ShootBuff : Buff
                             m_UnitTargets[imsTargetIndex].aPostion,
                             m_UnitTargets[imsTargetIndex].aPostion,
                             BulletConfig.dic[m_BuffConf.bulletId],
-                            impUnitSkill,m_UnitTargets[imsTargetIndex]);
+                            m_ImpUnitSkill,m_UnitTargets[imsTargetIndex]);
 
             if (bullet == null)
             {

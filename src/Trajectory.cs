@@ -193,12 +193,11 @@ internal class Trajectory:IUpdate
             temp = m_Bullet.aImpUnitSkill.aUnitSkill.aSkillOwner.aUnitAttribute.aUnitOrientation == UnitLeftOrRight.Left ? -1 : 1;
         }
 
-        float lastBulletOffsetX = temp;
         //目标位置偏移
         if (m_TraConf.targetPosOffset != null)
         {
             Vector2 v = MathUtil.GetVec2(m_TraConf.targetPosOffset);
-            v.x = v.x * lastBulletOffsetX;
+            v.x = v.x * temp;
             targetPos = targetPos + v;
         }
 
