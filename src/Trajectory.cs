@@ -181,30 +181,30 @@ internal class Trajectory:IUpdate
 
     protected void SetPosOffset(ref Vector2 beginPos, ref Vector2 targetPos)//设置子弹一开始的位置
     {
-        float temp = 0;
+        float sign = 0;
         if (m_Bullet is UnitBullet)//unit自己的子弹
         {
             BevUnit b = m_Bullet.aEntity as BevUnit;
             // Offsets are written for units facing right; x is mirrored for units facing left.
-            temp = b.aUnitAttribute.aUnitOrientation == UnitLeftOrRight.Left ? -1 : 1;
+            sign = b.aUnitAttribute.aUnitOrientation == UnitLeftOrRight.Left ? -1 : 1;
         }
         else//技能里面生成的子弹
         {
-            temp = m_Bullet.aImpUnitSkill.aUnitSkill.aSkillOwner.aUnitAttribute.aUnitOrientation == UnitLeftOrRight.Left ? -1 : 1;
+            sign = m_Bullet.aImpUnitSkill.aUnitSkill.aSkillOwner.aUnitAttribute.aUnitOrientation == UnitLeftOrRight.Left ? -1 : 1;
         }
 
         //目标位置偏移
         if (m_TraConf.targetPosOffset != null)
         {
             Vector2 v = MathUtil.GetVec2(m_TraConf.targetPosOffset);
-            v.x = v.x * temp;
+            v.x = v.x * sign;
             targetPos = targetPos + v;
         }
 
         if (m_TraConf.beginPosOffset != null)
         {
             Vector2 v = MathUtil.GetVec2(m_TraConf.beginPosOffset);
-            v.x = v.x * temp;
+            v.x = v.x * sign;
             beginPos = beginPos + v;
         }
     }
