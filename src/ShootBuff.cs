@@ -38,24 +38,24 @@ class ShootBuff : Buff
         {
 		
         
-            int imsTargetIndex = 0;
+            int targetIdx = 0;
             // Only one bullet per target: if a bullet already holds this unit, Init returns early
             // and base.Init is not run.
-            if (BattleApp.aBullet.ContainEntity(m_UnitTargets[imsTargetIndex]))
+            if (BattleApp.aBullet.ContainEntity(m_UnitTargets[targetIdx]))
 				return;
            
             // The target's own skill is interrupted unless the target is the caster.
-            if(m_UnitTargets[imsTargetIndex] != m_ImpUnitSkill.aUnitSkill.aSkillOwner)
+            if(m_UnitTargets[targetIdx] != m_ImpUnitSkill.aUnitSkill.aSkillOwner)
             {
-                m_UnitTargets[imsTargetIndex].SkillBreak();
+                m_UnitTargets[targetIdx].SkillBreak();
             }
 
             // The bullet starts and ends at the target's position.
             BaseBullet bullet = Factory.CreateBullet(null,
-                            m_UnitTargets[imsTargetIndex].aPostion,
-                            m_UnitTargets[imsTargetIndex].aPostion,
+                            m_UnitTargets[targetIdx].aPostion,
+                            m_UnitTargets[targetIdx].aPostion,
                             BulletConfig.dic[m_BuffConf.bulletId],
-                            m_ImpUnitSkill,m_UnitTargets[imsTargetIndex]);
+                            m_ImpUnitSkill,m_UnitTargets[targetIdx]);
 
             if (bullet == null)
             {
