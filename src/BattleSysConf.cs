@@ -47,7 +47,7 @@ class BattleSysConf
 	/// </summary>
 	public const int ScreenWidth = 1136;
 	public const int ScreenHeight = 640;
-	public const int SceneWidth1704 = 1400;
+	public const int SceneWidth1400 = 1400;
 	public const int SceneWidth1136 = 1136;
 
 
