@@ -384,12 +384,12 @@ class BattleMgr : IUpdate
         int cameraWidthX = 0, initOffsetX = 0;
         if (!BattleApp.aScene.CheckIsBigMap())
         {
-            cameraWidthX = 1136;
+            cameraWidthX = BattleSysConf.SceneWidth1136;
             initOffsetX = 180;
         }
         else
         {
-            cameraWidthX = 1400;
+            cameraWidthX = BattleSysConf.SceneWidth1400;
         }
 
         // Left units extend left from x 0; right units extend right from the camera width. For

@@ -454,7 +454,7 @@ class BattleSceneMgr
     public int GetSceneWidth()
     {
         // Widths match CheckIsBigMap: 1400 for PVE, otherwise 1136.
-        return CheckIsBigMap() ? 1400 : 1136;
+        return CheckIsBigMap() ? BattleSysConf.SceneWidth1400 : BattleSysConf.SceneWidth1136;
     }
 
     public bool CheckIsBigMap()

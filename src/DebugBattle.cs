@@ -26,7 +26,7 @@ public class DebugBattle : MonoBehaviour {
 		// These reset every time the panel starts, whatever values the static fields held before.
 		EnemyCanCastSkill = false;
 		AutoCastSkill = false;
-		Screen.SetResolution(1136, 640, false);
+		Screen.SetResolution(BattleSysConf.ScreenWidth, BattleSysConf.ScreenHeight, false);
 	}
 	
 	// Update is called once per frame

@@ -143,7 +143,7 @@ internal class Trajectory:IUpdate
                 {
                     // Keeps x 50 units inside each edge of an 1136-wide window that ends at the
                     // scene's right edge.
-                    posA.x = Mathf.Clamp(posA.x, BattleApp.aScene.GetSceneWidth() - 1136 + 50, BattleApp.aScene.GetSceneWidth() - 50);
+                    posA.x = Mathf.Clamp(posA.x, BattleApp.aScene.GetSceneWidth() - BattleSysConf.ScreenWidth + 50, BattleApp.aScene.GetSceneWidth() - 50);
                     m_Bullet.aEntity.aPostion = posA;
                 }                                                   
 
@@ -226,7 +226,7 @@ internal class Trajectory:IUpdate
         Vector3 nextPoint = NextPoint();
         if (m_Bullet.aBulletConf.traWall)//是否能够穿越消失
         {
-            nextPoint.x = Mathf.Clamp(nextPoint.x, BattleApp.aScene.GetSceneWidth() - 1136 + 50, BattleApp.aScene.GetSceneWidth() - 50);
+            nextPoint.x = Mathf.Clamp(nextPoint.x, BattleApp.aScene.GetSceneWidth() - BattleSysConf.ScreenWidth + 50, BattleApp.aScene.GetSceneWidth() - 50);
         }
 
         bool isBevUnit = m_Bullet.aEntity is BevUnit;//判断是不是一个UNIT
