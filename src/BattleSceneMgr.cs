@@ -120,7 +120,7 @@ class BattleSceneMgr
             go.SetActive(false);
         }
 
-        NGUITools.SetLayer(sceneRoot.gameObject, 8);
+        NGUITools.SetLayer(sceneRoot.gameObject, BattleCameraDef.LAYER_UI_2D);
 
         // mask
         m_BattleSceneTexFgs[3].atlas = App.UI.Root.CommonAtlas[0];
