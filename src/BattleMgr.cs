@@ -394,11 +394,11 @@ class BattleMgr : IUpdate
 
         // Left units extend left from x 0; right units extend right from the camera width. For
         // example, on a small map with offsetX 100, the right unit's x is (100+180)+1136 = 1416.
-        float dirFlag = (lor == UnitLeftOrRight.Left) ? 0 : cameraWidthX;
+        float edgeX = (lor == UnitLeftOrRight.Left) ? 0 : cameraWidthX;
 
         float orient = (lor == UnitLeftOrRight.Left) ? -1 : 1;
         // offsetX and offsetY must have at least as many entries as a side has units.
-        float initX = (BattleInitConfig.dic[0].offsetX[idx] + initOffsetX) * orient + dirFlag;
+        float initX = (BattleInitConfig.dic[0].offsetX[idx] + initOffsetX) * orient + edgeX;
 		float centerY =  ( BattleSysConf.BattleBottomBoard + BattleSysConf.BattleTopBoard) / 2f;
         float initY = BattleInitConfig.dic[0].offsetY[idx] + 320f + BattleApp.aScene.aSceneConf.battleCenterOffset;
 
