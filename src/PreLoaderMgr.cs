@@ -37,8 +37,8 @@ class PreLoaderMgr
         int[] figures = new int[m_OwnFigureCount];
         for (int i = 0; i < heroUids.Length; i++)
         {
-            HeroProp hp = App.Prop.GetHeroByUID(heroUids[i]);
-            if (hp == null)
+            HeroProp hero = App.Prop.GetHeroByUID(heroUids[i]);
+            if (hero == null)
             {
                 // Missing heroes are removed from the count; their slot stays 0 and ReqFigure
                 // skips it.
