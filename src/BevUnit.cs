@@ -382,23 +382,23 @@ internal class BevUnit : SimpleFigureUnit, IUpdate
     public void TriggerPassivitySkill(ImpUnitSkill impSkill)
     {
         //遍历Buff列表 
-        foreach (Buff skill in m_BuffList)
+        foreach (Buff buff in m_BuffList)
         {
-            foreach (int triggerSkillId in skill.aBuffConf.passTriggerSkillIDs)
+            foreach (int triggerSkillId in buff.aBuffConf.passTriggerSkillIDs)
             {
                 if (triggerSkillId == impSkill.aImpSkillCnf.id)
                 {
-                    foreach (int passImpSkillId in skill.aBuffConf.impSkillIds)
+                    foreach (int passImpSkillId in buff.aBuffConf.impSkillIds)
                     {
                         // Checks that the id is present before indexing the config dictionary.
                         OtherUtil.CheckCollectionContain(ImpSkillConfig.dic, passImpSkillId);
-                        ImpUnitSkill impusSkill = Factory.CreateImpSkill(
-                            skill.aImpUnitSkill.aUnitSkill,
+                        ImpUnitSkill passImpSkill = Factory.CreateImpSkill(
+                            buff.aImpUnitSkill.aUnitSkill,
                            ImpSkillConfig.dic[passImpSkillId],
                            this.aPostion,
                             impSkill.aSkillTargets,
                             null);
-                        impusSkill.Execute(Vector2.zero);
+                        passImpSkill.Execute(Vector2.zero);
                     }
                     return;
 
