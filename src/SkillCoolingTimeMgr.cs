@@ -15,7 +15,7 @@ class SkillCoolingTimeMgr : IUpdate
     Dictionary<UnitSkill, UnitSkillData> m_SkillTimeDic;
 
     private bool m_Pause;
-    private bool m_ResetVirgin;
+    private bool m_SkipNextFrame;
 
     public SkillCoolingTimeMgr()
     {
@@ -29,9 +29,9 @@ class SkillCoolingTimeMgr : IUpdate
             return;
         }
         // Skips the first frame after ResumeTime, so that frame's delta is not added to cooldowns.
-        if (m_ResetVirgin)
+        if (m_SkipNextFrame)
         {
-            m_ResetVirgin = false;
+            m_SkipNextFrame = false;
             return;
         }
         foreach (var kv in m_SkillTimeDic)
@@ -113,7 +113,7 @@ class SkillCoolingTimeMgr : IUpdate
         }
 
         m_SkillTimeDic[skill].Pause = false;
-        m_ResetVirgin = true;
+        m_SkipNextFrame = true;
     }
 
     public bool ContainSkill(UnitSkill skill)
