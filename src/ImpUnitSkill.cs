@@ -154,7 +154,7 @@ class ImpUnitSkill
 
 
 		// Buff-type skills (SkillBuff and subclasses) never show the dodge text.
-		bool isResurge = ( this is SkillBuff );
+		bool isSkillBuff = ( this is SkillBuff );
 		bool isAdvancedSkill = ( m_UnitSkill.aSkillConf.skillType == ( int )UnitConstValue.SkillType.Advanced );
 		bool isEpCalced = m_UnitSkill.EPCalced || m_UnitSkill.aSkillConf.skillType == ( int )UnitConstValue.SkillType.Advanced;
 
@@ -165,7 +165,7 @@ class ImpUnitSkill
 		double ep = 0;
 	
 		bool isDodge = SkillFormula.IsDodge( this, m_UnitSkill.aSkillOwner, target ); //dodge
-		if( isDodge && !isResurge && m_UnitSkill.aSkillOwner != target ) {
+		if( isDodge && !isSkillBuff && m_UnitSkill.aSkillOwner != target ) {
 			BattleApp.aBattle.atk2dBattleFrame.ShowText( target, 
 			                                      BattleJumpTextConfig.dic[ 9 ].desc,
 			                                      BattleJumpTextConfig.dic[ 9 ].texIdx,
