@@ -155,7 +155,6 @@ class ImpUnitSkill
 
 		// Buff-type skills (SkillBuff and subclasses) never show the dodge text.
 		bool isSkillBuff = ( this is SkillBuff );
-		bool isAdvancedSkill = ( m_UnitSkill.aSkillConf.skillType == ( int )UnitConstValue.SkillType.Advanced );
 		bool isEpCalced = m_UnitSkill.EPCalced || m_UnitSkill.aSkillConf.skillType == ( int )UnitConstValue.SkillType.Advanced;
 
 		double selfHp = 0;
@@ -177,7 +176,6 @@ class ImpUnitSkill
 		// Negative skillProp means damage and positive means healing; a dodge, and the avoid buffs
 		// below for the matching damage type, zero it.
 		double skillProp = SkillFormula.GetDamage( this, m_UnitSkill.aSkillOwner, target, out isCrt );	//发生战斗时的伤害计算
-		double avoidDmg = 0;
 		if( isDodge ) {
 			skillProp = 0.0;
 		}
