@@ -120,7 +120,7 @@ class BattleSceneMgr
             go.SetActive(false);
         }
 
-        NGUITools.SetLayer(sceneRoot.gameObject, 8);
+        NGUITools.SetLayer(sceneRoot.gameObject, BattleCameraDef.LAYER_UI_2D);
 
         // mask
         m_BattleSceneTexFgs[3].atlas = App.UI.Root.CommonAtlas[0];
@@ -316,7 +316,7 @@ class BattleSceneMgr
     /// </summary>
     public void FadeInScene()
     {
-        bool fadeOutScene = false;
+        bool fadeInScene = false;
         float sceneAlpha = m_SceneAlpha;
         sceneAlpha += Time.deltaTime * 0.8f;
         if (sceneAlpha > 1)
@@ -325,10 +325,10 @@ class BattleSceneMgr
         }
         else
         {
-            fadeOutScene = true;
+            fadeInScene = true;
         }
         SetMaskAlpha(1 - sceneAlpha);
-        m_FadeInScene = fadeOutScene;
+        m_FadeInScene = fadeInScene;
         m_SceneAlpha = sceneAlpha;
     }
 
@@ -454,7 +454,7 @@ class BattleSceneMgr
     public int GetSceneWidth()
     {
         // Widths match CheckIsBigMap: 1400 for PVE, otherwise 1136.
-        return CheckIsBigMap() ? 1400 : 1136;
+        return CheckIsBigMap() ? BattleSysConf.SceneWidth1400 : BattleSysConf.SceneWidth1136;
     }
 
     public bool CheckIsBigMap()

@@ -143,7 +143,7 @@ internal class Trajectory:IUpdate
                 {
                     // Keeps x 50 units inside each edge of an 1136-wide window that ends at the
                     // scene's right edge.
-                    posA.x = Mathf.Clamp(posA.x, BattleApp.aScene.GetSceneWidth() - 1136 + 50, BattleApp.aScene.GetSceneWidth() - 50);
+                    posA.x = Mathf.Clamp(posA.x, BattleApp.aScene.GetSceneWidth() - BattleSysConf.ScreenWidth + 50, BattleApp.aScene.GetSceneWidth() - 50);
                     m_Bullet.aEntity.aPostion = posA;
                 }                                                   
 
@@ -181,31 +181,30 @@ internal class Trajectory:IUpdate
 
     protected void SetPosOffset(ref Vector2 beginPos, ref Vector2 targetPos)//设置子弹一开始的位置
     {
-        float temp = 0;
+        float sign = 0;
         if (m_Bullet is UnitBullet)//unit自己的子弹
         {
             BevUnit b = m_Bullet.aEntity as BevUnit;
             // Offsets are written for units facing right; x is mirrored for units facing left.
-            temp = b.aUnitAttribute.aUnitOrientation == UnitLeftOrRight.Left ? -1 : 1;
+            sign = b.aUnitAttribute.aUnitOrientation == UnitLeftOrRight.Left ? -1 : 1;
         }
         else//技能里面生成的子弹
         {
-            temp = m_Bullet.aImpUnitSkill.aUnitSkill.aSkillOwner.aUnitAttribute.aUnitOrientation == UnitLeftOrRight.Left ? -1 : 1;
+            sign = m_Bullet.aImpUnitSkill.aUnitSkill.aSkillOwner.aUnitAttribute.aUnitOrientation == UnitLeftOrRight.Left ? -1 : 1;
         }
 
-        float lastBulletOffsetX = temp;
         //目标位置偏移
         if (m_TraConf.targetPosOffset != null)
         {
             Vector2 v = MathUtil.GetVec2(m_TraConf.targetPosOffset);
-            v.x = v.x * lastBulletOffsetX;
+            v.x = v.x * sign;
             targetPos = targetPos + v;
         }
 
         if (m_TraConf.beginPosOffset != null)
         {
             Vector2 v = MathUtil.GetVec2(m_TraConf.beginPosOffset);
-            v.x = v.x * temp;
+            v.x = v.x * sign;
             beginPos = beginPos + v;
         }
     }
@@ -227,7 +226,7 @@ internal class Trajectory:IUpdate
         Vector3 nextPoint = NextPoint();
         if (m_Bullet.aBulletConf.traWall)//是否能够穿越消失
         {
-            nextPoint.x = Mathf.Clamp(nextPoint.x, BattleApp.aScene.GetSceneWidth() - 1136 + 50, BattleApp.aScene.GetSceneWidth() - 50);
+            nextPoint.x = Mathf.Clamp(nextPoint.x, BattleApp.aScene.GetSceneWidth() - BattleSysConf.ScreenWidth + 50, BattleApp.aScene.GetSceneWidth() - 50);
         }
 
         bool isBevUnit = m_Bullet.aEntity is BevUnit;//判断是不是一个UNIT

@@ -154,8 +154,7 @@ class ImpUnitSkill
 
 
 		// Buff-type skills (SkillBuff and subclasses) never show the dodge text.
-		bool isResurge = ( this is SkillBuff );
-		bool isAdvancedSkill = ( m_UnitSkill.aSkillConf.skillType == ( int )UnitConstValue.SkillType.Advanced );
+		bool isSkillBuff = ( this is SkillBuff );
 		bool isEpCalced = m_UnitSkill.EPCalced || m_UnitSkill.aSkillConf.skillType == ( int )UnitConstValue.SkillType.Advanced;
 
 		double selfHp = 0;
@@ -165,7 +164,7 @@ class ImpUnitSkill
 		double ep = 0;
 	
 		bool isDodge = SkillFormula.IsDodge( this, m_UnitSkill.aSkillOwner, target ); //dodge
-		if( isDodge && !isResurge && m_UnitSkill.aSkillOwner != target ) {
+		if( isDodge && !isSkillBuff && m_UnitSkill.aSkillOwner != target ) {
 			BattleApp.aBattle.atk2dBattleFrame.ShowText( target, 
 			                                      BattleJumpTextConfig.dic[ 9 ].desc,
 			                                      BattleJumpTextConfig.dic[ 9 ].texIdx,
@@ -177,7 +176,6 @@ class ImpUnitSkill
 		// Negative skillProp means damage and positive means healing; a dodge, and the avoid buffs
 		// below for the matching damage type, zero it.
 		double skillProp = SkillFormula.GetDamage( this, m_UnitSkill.aSkillOwner, target, out isCrt );	//发生战斗时的伤害计算
-		double avoidDmg = 0;
 		if( isDodge ) {
 			skillProp = 0.0;
 		}
