@@ -162,6 +162,10 @@ class BattleApp : MonoBehaviour
 
     void DropFrame()
     {
+        for (int i =0; i <60; i ++)
+        {
+            Debug.Log("tttttttttttttttt");
+        }
     }
 
     /// <summary>
